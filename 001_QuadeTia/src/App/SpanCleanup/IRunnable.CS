@@ -1,0 +1,14 @@
+using System.IO.Compression;
+using System.Runtime.InteropServices.ComTypes;
+using System.Windows.Forms;
+
+using QuadeTia.HtmlEditorControl.FrameworkExtensions.HtmlAgilityPack;
+using QuadeTia.HtmlEditorControl.FrameworkExtensions.edtFTP.ftp;
+
+namespace App.SpanCleanup
+{
+	internal interface IRunnable
+	{
+        void Run();
+	}
+}
