@@ -58,7 +58,7 @@ namespace Phoenix
 					string newfolder = System.IO.Path.Combine(Globals.ProjectsFolder, Globals.Project.ProjectMeta.Title);
 					System.IO.Directory.CreateDirectory(newfolder);
 
-					Globals.Project.SolutionContainerPath = newfolder + "\\" + Globals.Project.ProjectMeta.Title + ".phx";
+					Globals.Project.SolutionContainerPath = System.IO.Path.Combine(newfolder, Globals.Project.ProjectMeta.Title + ".phx");
 					//save all stuff
 					SaveAll(false);
 
@@ -87,7 +87,7 @@ namespace Phoenix
 			string newfolder = System.IO.Path.Combine(Globals.ProjectsFolder, Globals.Project.ProjectMeta.Title);
 			System.IO.Directory.CreateDirectory(newfolder);
 
-			Globals.Project.SolutionContainerPath = newfolder + "\\" + Globals.Project.ProjectMeta.Title + ".phx";
+			Globals.Project.SolutionContainerPath = System.IO.Path.Combine(newfolder, Globals.Project.ProjectMeta.Title + ".phx");
 			//save all stuff
 			SaveAll(false);
 
@@ -155,9 +155,11 @@ namespace Phoenix
 							L_SolutionContainerPathname = System.IO.Path.Combine(path, System.IO.Path.GetFileName(L_SolutionContainerPathname));
 							System.IO.Directory.CreateDirectory(path);
 
-							//Open it for debugging!!
+							//Open it for debugging!! (explorer.exe is on Windows only)
 							System.IO.Directory.SetCurrentDirectory(path);
-							System.Diagnostics.Process.Start("explorer.exe", path);
+							if (System.Environment.OSVersion.Platform == System.PlatformID.Win32NT) {
+								System.Diagnostics.Process.Start("explorer.exe", path);
+							}
 						} catch (System.Exception ex) {
 							Microsoft.VisualBasic.Interaction.MsgBox("There was a problem trying to create a temporary folder to store your serialized project", Microsoft.VisualBasic.MsgBoxStyle.Exclamation, null);
 						}
@@ -196,7 +198,7 @@ namespace Phoenix
 							try {
 								if (!Globals.isUrl(myfile))
 								{
-									string testfile = myfile.Replace("/", "\\");
+									string testfile = myfile.Replace("/", System.IO.Path.DirectorySeparatorChar.ToString());
 									if (testfile.ToLower().StartsWith(Globals.Project.SolutionFolder.ToLower())) {
 										thisfilespecs.DocPath = testfile.Remove(0, Globals.Project.SolutionFolder.Length + 1);
 									}
@@ -216,7 +218,7 @@ namespace Phoenix
 							//Make the pathname absolute once again
 							try {
 								if (!Globals.isUrl(thisfilespecs.DocPath)) {
-									thisfilespecs.DocPath = System.IO.Path.GetFullPath(thisfilespecs.DocPath);
+									thisfilespecs.DocPath = System.IO.Path.GetFullPath(System.IO.Path.Combine(Globals.Project.SolutionFolder, thisfilespecs.DocPath));
 								}
 							} catch (System.Exception ex){
 							}
@@ -287,6 +289,7 @@ namespace Phoenix
 				node.ForeColor = System.Drawing.Color.DarkBlue;
 
 			}
+			ShowProjectFiles();
 			SolutionTree.ExpandAll();
 		}
 

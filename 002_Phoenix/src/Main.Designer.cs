@@ -3,7 +3,6 @@ using System.IO;
 using System.Resources;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
-using Atalasoft.dotImage.WinControls;
 using DevExpress.Data;
 using DevExpress.LookAndFeel;
 using DevExpress.XtraBars;

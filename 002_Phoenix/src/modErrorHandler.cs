@@ -12,6 +12,8 @@ namespace Phoenix
 		/// </summary>
 		public static void WriteError(string msg, modErrorHandler.ErrorType ErrType = modErrorHandler.ErrorType.tError, string caption = null, System.Windows.Forms.MessageBoxButtons buttons = System.Windows.Forms.MessageBoxButtons.OK)
 		{
+			// Every message is appended to the error log, ErrorLog.txt in the application's folder.
+			System.IO.File.AppendAllText(System.IO.Path.Combine(Globals.AppDataFolder, "ErrorLog.txt"), System.DateTime.Now.ToString("s") + " " + ErrType.ToString() + " " + caption + ": " + msg + System.Environment.NewLine);
 			// A value outside the three cases below falls through silently and shows no message.
 			switch (ErrType) {
 				case ErrorType.tError:
