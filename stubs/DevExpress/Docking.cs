@@ -34,17 +34,6 @@ namespace DevExpress.XtraBars.Docking
             set { caption.Text = value; }
         }
 
-        /// <summary>The container that the panel's contents go in.</summary>
-        public ControlContainer ControlContainer
-        {
-            get
-            {
-                foreach (Control child in Controls)
-                    if (child is ControlContainer) return (ControlContainer)child;
-                return null;
-            }
-        }
-
         // A container fills what the caption leaves, so it is docked after the caption.
         protected override void OnControlAdded(ControlEventArgs e)
         {

@@ -50,8 +50,6 @@ namespace DevExpress.XtraEditors
         private SuperToolTip supertip;
         private ToolTip tip;
 
-        public event EventHandler EditValueChanged;
-
         public TextEdit() { Properties = new RepositoryItemTextEdit(this); }
 
         public RepositoryItemTextEdit Properties { get; }
@@ -67,19 +65,11 @@ namespace DevExpress.XtraEditors
             get { return supertip; }
             set { supertip = value; SuperTips.Show(this, ref tip, value); }
         }
-
-        protected override void OnTextChanged(EventArgs e)
-        {
-            base.OnTextChanged(e);
-            EditValueChanged?.Invoke(this, EventArgs.Empty);
-        }
     }
 
     /// <summary>A text editor with a list of values to pick from.</summary>
     public class ComboBoxEdit : ComboBox
     {
-        public event EventHandler EditValueChanged;
-
         public ComboBoxEdit() { Properties = new RepositoryItemComboBox(this); }
 
         public RepositoryItemComboBox Properties { get; }
@@ -88,12 +78,6 @@ namespace DevExpress.XtraEditors
         {
             get { return Text; }
             set { Text = Convert.ToString(value); }
-        }
-
-        protected override void OnTextChanged(EventArgs e)
-        {
-            base.OnTextChanged(e);
-            EditValueChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 
@@ -135,17 +119,9 @@ namespace DevExpress.XtraEditors
 
     public class PictureEdit : PictureBox
     {
-        public event EventHandler EditValueChanged;
-
         public PictureEdit() { Properties = new RepositoryItemPictureEdit(this); }
 
         public RepositoryItemPictureEdit Properties { get; }
-
-        public object EditValue
-        {
-            get { return Image; }
-            set { Image = value as Image; EditValueChanged?.Invoke(this, EventArgs.Empty); }
-        }
     }
 }
 

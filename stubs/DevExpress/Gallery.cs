@@ -15,28 +15,22 @@ namespace DevExpress.XtraBars.Ribbon
 
     public class GalleryItemClickEventArgs : EventArgs
     {
-        public GalleryItemClickEventArgs(BaseGallery gallery, GalleryItem item) { Gallery = gallery; Item = item; }
-        public BaseGallery Gallery { get; }
+        public GalleryItemClickEventArgs(GalleryItem item) { Item = item; }
         public GalleryItem Item { get; }
     }
 
     public class GalleryItem : ICloneable
     {
-        public GalleryItem() { }
-        public GalleryItem(Image image, string caption, string description) { Image = image; Caption = caption; Description = description; }
-
         public string Caption { get; set; }
-        public string Description { get; set; }
         public Image Image { get; set; }
-        public object Tag { get; set; }
 
         /// <summary>The group that holds the item, or null.</summary>
         public GalleryItemGroup GalleryGroup { get; internal set; }
 
         public BaseGallery Gallery { get { return GalleryGroup?.Gallery; } }
 
-        /// <summary>A new item, in no group, with the same caption, description, image and tag.</summary>
-        public object Clone() { return new GalleryItem(Image, Caption, Description) { Tag = Tag }; }
+        /// <summary>A new item, in no group, with the same caption and image.</summary>
+        public object Clone() { return new GalleryItem { Caption = Caption, Image = Image }; }
     }
 
     public class GalleryItemCollection : IEnumerable
@@ -139,7 +133,7 @@ namespace DevExpress.XtraBars.Ribbon
             foreach (GalleryItemGroup group in Groups) group.Items.Clear();
         }
 
-        internal void RaiseItemClick(GalleryItem item) { ItemClick?.Invoke(this, new GalleryItemClickEventArgs(this, item)); }
+        internal void RaiseItemClick(GalleryItem item) { ItemClick?.Invoke(this, new GalleryItemClickEventArgs(item)); }
 
         internal virtual void Changed() { }
     }
@@ -153,8 +147,6 @@ namespace DevExpress.XtraBars.Ribbon
         private readonly GalleryControl owner;
 
         internal GalleryControlGallery(GalleryControl owner) { this.owner = owner; }
-
-        public GalleryControl GalleryControl { get { return owner; } }
 
         internal override void Changed() { owner.Invalidate(); }
     }

@@ -19,16 +19,14 @@ namespace DevExpress.XtraBars.Ribbon
 
     public class RibbonCustomizationMenuEventArgs : EventArgs
     {
-        public RibbonCustomizationMenuEventArgs(PopupMenu menu, Point hitpoint)
+        public RibbonCustomizationMenuEventArgs(PopupMenu menu)
         {
             CustomizationMenu = menu;
-            HitPoint = hitpoint;
             ShowCustomizationMenu = true;
         }
 
         /// <summary>The menu shown after the event, when it has items and ShowCustomizationMenu stays true.</summary>
         public PopupMenu CustomizationMenu { get; }
-        public Point HitPoint { get; }
         public bool ShowCustomizationMenu { get; set; }
     }
 
@@ -96,7 +94,7 @@ namespace DevExpress.XtraBars.Ribbon
             if (e.Button != MouseButtons.Right) return;
             using (PopupMenu menu = new PopupMenu())
             {
-                RibbonCustomizationMenuEventArgs args = new RibbonCustomizationMenuEventArgs(menu, e.Location);
+                RibbonCustomizationMenuEventArgs args = new RibbonCustomizationMenuEventArgs(menu);
                 ShowCustomizationMenu?.Invoke(this, args);
                 if (args.ShowCustomizationMenu && menu.ItemLinks.Count > 0) menu.ShowPopup(Cursor.Position);
             }
@@ -110,18 +108,15 @@ namespace DevExpress.XtraBars.Ribbon
         public BarItemLinkCollection ItemLinks { get; }
     }
 
-    public class RibbonPageCollection : IEnumerable
+    public class RibbonPageCollection
     {
         private readonly TabControl tabs;
 
         internal RibbonPageCollection(TabControl tabs) { this.tabs = tabs; }
 
-        public int Count { get { return tabs.TabPages.Count; } }
-        public RibbonPage this[int index] { get { return (RibbonPage)tabs.TabPages[index]; } }
         public void Add(RibbonPage page) { tabs.TabPages.Add(page); }
         public void Remove(RibbonPage page) { tabs.TabPages.Remove(page); }
         public bool Contains(RibbonPage page) { return tabs.TabPages.Contains(page); }
-        public IEnumerator GetEnumerator() { return tabs.TabPages.GetEnumerator(); }
     }
 
     /// <summary>A page of the ribbon: its groups side by side.</summary>
@@ -138,23 +133,18 @@ namespace DevExpress.XtraBars.Ribbon
             Groups = new RibbonPageGroupCollection(flow);
         }
 
-        public RibbonPage(string text) : this() { Text = text; }
-
         public RibbonPageGroupCollection Groups { get; }
     }
 
-    public class RibbonPageGroupCollection : IEnumerable
+    public class RibbonPageGroupCollection
     {
         private readonly Control owner;
 
         internal RibbonPageGroupCollection(Control owner) { this.owner = owner; }
 
         public int Count { get { return owner.Controls.Count; } }
-        public RibbonPageGroup this[int index] { get { return (RibbonPageGroup)owner.Controls[index]; } }
         public void Add(RibbonPageGroup group) { owner.Controls.Add(group); }
         public void AddRange(RibbonPageGroup[] groups) { foreach (RibbonPageGroup group in groups) Add(group); }
-        public void Remove(RibbonPageGroup group) { owner.Controls.Remove(group); }
-        public IEnumerator GetEnumerator() { return owner.Controls.GetEnumerator(); }
     }
 
     /// <summary>A group of a page: links to its items over its caption.</summary>
@@ -179,8 +169,6 @@ namespace DevExpress.XtraBars.Ribbon
             Fit();
         }
 
-        public RibbonPageGroup(string text) : this() { Text = text; }
-
         public BarItemLinkCollection ItemLinks { get; }
 
         public override string Text
@@ -204,9 +192,6 @@ namespace DevExpress.XtraBars.Ribbon
     /// <summary>The status bar at the bottom of a ribbon form.</summary>
     public class RibbonStatusBar : StatusStrip
     {
-        public RibbonStatusBar() { ItemLinks = new BarItemLinkCollection(Items, false); }
-
-        public BarItemLinkCollection ItemLinks { get; }
     }
 
     /// <summary>The menu of the ribbon's application button.</summary>

@@ -14,7 +14,6 @@ namespace DevExpress.Utils
     public class FormatInfo
     {
         public FormatType FormatType { get; set; }
-        public string FormatString { get; set; } = "";
     }
 
     public class AppearanceOptions
@@ -59,13 +58,10 @@ namespace DevExpress.Utils
         }
     }
 
-    /// <summary>A list of images that items pick by index.</summary>
+    /// <summary>A list of images that items pick by index; Phoenix's are empty.</summary>
     public class ImageCollection : Component
     {
-        public ImageCollection() { }
         public ImageCollection(IContainer container) { container?.Add(this); }
-
-        public List<Image> Images { get; } = new List<Image>();
     }
 }
 
@@ -83,13 +79,10 @@ namespace DevExpress.Data
 
 namespace DevExpress.LookAndFeel
 {
-    /// <summary>The application's skin; with no skins here it holds only the skin's name.</summary>
+    /// <summary>The application's skin; there are no skins here.</summary>
     public class DefaultLookAndFeel : Component
     {
-        public DefaultLookAndFeel() { }
         public DefaultLookAndFeel(IContainer container) { container?.Add(this); }
-
-        public string SkinName { get; set; } = "";
     }
 }
 

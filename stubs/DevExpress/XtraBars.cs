@@ -27,10 +27,6 @@ namespace DevExpress.XtraBars
 
         public event ItemClickEventHandler ItemClick;
 
-        public string Name { get; set; }
-        public object Tag { get; set; }
-        public Image Glyph { get; set; }
-
         public string Caption
         {
             get { return caption; }
@@ -58,7 +54,6 @@ namespace DevExpress.XtraBars
         {
             ToolStripItem link = NewLink(inMenu);
             link.Text = caption;
-            link.Image = Glyph;
             link.Enabled = enabled;
             links.Add(link);
             return link;
@@ -92,8 +87,6 @@ namespace DevExpress.XtraBars
         public BarSubItem() { ItemLinks = new BarItemLinkCollection(Add); }
 
         public BarItemLinkCollection ItemLinks { get; }
-
-        public void AddItem(BarItem item) { ItemLinks.Add(item); }
 
         private void Add(BarItem item)
         {
@@ -178,7 +171,6 @@ namespace DevExpress.XtraBars
         }
 
         public int Count { get { return items.Count; } }
-        public BarItem this[int index] { get { return items[index]; } }
 
         public void Add(BarItem item) { items.Add(item); add(item); }
 
@@ -196,10 +188,6 @@ namespace DevExpress.XtraBars
 
         /// <summary>Shows the menu at a point on the screen.</summary>
         public void ShowPopup(Point screenpoint) { menu.Show(screenpoint); }
-
-        public void HidePopup() { menu.Close(); }
-
-        public bool Visible { get { return menu.Visible; } }
 
         protected override void Dispose(bool disposing)
         {
