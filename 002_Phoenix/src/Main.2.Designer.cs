@@ -382,7 +382,7 @@ namespace Phoenix
 				System.Drawing.Size dragsize = System.Windows.Forms.SystemInformation.DragSize;
 				System.Drawing.Rectangle dragrect = new System.Drawing.Rectangle(dragItemHitInfo.HitPoint.X - dragsize.Width / 2, dragItemHitInfo.HitPoint.Y - dragsize.Height / 2, dragsize.Width, dragsize.Height);
 				if (!dragrect.Contains(e.Location)) {
-					GalleryControl_Toolbox.DoDragDrop(dragItemHitInfo.GalleryItem, System.Windows.Forms.DragDropEffects.Move);
+					((DevExpress.XtraBars.Ribbon.GalleryControl)sender).DoDragDrop(dragItemHitInfo.GalleryItem, System.Windows.Forms.DragDropEffects.Move);
 				}
 			}
 		}

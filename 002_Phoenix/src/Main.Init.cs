@@ -16,6 +16,8 @@ namespace Phoenix
     {
         public Main()
         {
+            //the tools saved in the user's folder, or the starting list
+            Globals.Tools = class_Tools.Load();
             InitializeComponent();
         }
 
@@ -388,6 +390,7 @@ namespace Phoenix
             GalleryControl_Toolbox.GiveFeedback += GalleryControl_Toolbox_GiveFeedback;
             GalleryControl_Toolbox.DragOver += galleryControl2_DragOver;
             GalleryControl_Toolbox.DragDrop += galleryControl2_DragDrop;
+            GalleryControl_Toolbox.DragDrop += ToolboxReordered;
             DockPanel1_Container.Controls.Add(GalleryControl_Toolbox);
             panel_Project.Controls.Add(DockPanel1_Container);
             panel_Project.Dock = DockStyle.Fill;

@@ -107,20 +107,118 @@ namespace Phoenix
 		}
 
 		// Issue "Tools: tool list, configure tools, toolbox gallery, launching, Go".
+		/// <summary>
+		/// Go saves everything, then carries out the active document's Action: "None" does
+		/// nothing, "Copy" copies the document to its Object in the project's folder, and
+		/// "Build" (or no action) runs the tool its Builder names. The tool's CLI Syntax gives the
+		/// arguments: %switches% stands for the switches of the document's ticked Functions (the
+		/// builder's own ticks when the document has none) and its Switches, %source% for the
+		/// document and %object% for its Object.
+		/// </summary>
 		private void _GoRun(object sender, ItemClickEventArgs e)
 		{
+			SubClass_MyBase editor = Globals.GetActiveEditor();
+			if (editor == null) {
+				return;
+			}
+			SaveAll(false);
+			try {
+				if (editor.Action == "None") {
+					return;
+				}
+				if (editor.Action == "Copy") {
+					string target = System.IO.Path.Combine(Globals.Project.SolutionFolder, editor.Object);
+					System.IO.File.Copy(editor.DocPath, target, true);
+					Readout.AppendText("Copied " + editor.DocPath + " to " + target + System.Environment.NewLine);
+					return;
+				}
+				class_Tool tool = Globals.Tools.FindByName(editor.Builder);
+				if (tool == null) {
+					Readout.AppendText("Go: no tool is named " + editor.Builder + System.Environment.NewLine);
+					return;
+				}
+				System.Collections.Specialized.StringCollection functions = editor.Functions == null || editor.Functions.Count == 0 ? tool.Functions : editor.Functions;
+				string switches = "";
+				foreach (string function in functions) {
+					string[] parts = function.Split(new string[] { "::" }, System.StringSplitOptions.None);
+					bool ticked = false;
+					if (parts.Length > 3 && bool.TryParse(parts[3], out ticked) && ticked) {
+						switches += parts[2] + " ";
+					}
+				}
+				switches += editor.Switches;
+				string arguments = (tool.Arguments ?? "").Replace("%switches%", switches.Trim()).Replace("%source%", "\"" + editor.DocPath + "\"").Replace("%object%", "\"" + editor.Object + "\"");
+				LaunchTool(tool.Nickname, arguments);
+			} catch (System.Exception ex) {
+				Readout.AppendText("Go: " + ex.Message + System.Environment.NewLine);
+			}
 		}
 
 		private void _ConfigureTools(object sender, ItemClickEventArgs e)
 		{
+			Phoenix.My.MyProject.Forms.Dialog_Tools.InitialTool = null;
+			Phoenix.My.MyProject.Forms.Dialog_Tools.ShowDialog();
+			ToolGalleryLoad();
 		}
 
 		private void bmi_ResetTools_ItemClick(object sender, ItemClickEventArgs e)
 		{
+			Globals.Tools = new class_Tools();
+			Globals.Tools.Save();
+			ToolGalleryLoad();
 		}
 
+		/// <summary>After a drop in the toolbox gallery, the tools take the gallery's order and are saved.</summary>
+		private void ToolboxReordered(object sender, System.Windows.Forms.DragEventArgs e)
+		{
+			System.Collections.Generic.List<class_Tool> rest = new System.Collections.Generic.List<class_Tool>(Globals.Tools.ToolBox);
+			System.Collections.Generic.List<class_Tool> ordered = new System.Collections.Generic.List<class_Tool>();
+			foreach (DevExpress.XtraBars.Ribbon.GalleryItemGroup group in GalleryControl_Toolbox.Gallery.Groups) {
+				foreach (DevExpress.XtraBars.Ribbon.GalleryItem item in group.Items) {
+					class_Tool tool = rest.Find(t => t.Nickname == item.Caption);
+					rest.Remove(tool);
+					ordered.Add(tool);
+				}
+			}
+			Globals.Tools.ToolBox = ordered;
+			Globals.Tools.Save();
+		}
+
+		/// <summary>
+		/// Starts a tool's program with these arguments and the tool's environment variables
+		/// ("NAME=value") in the project's folder; what it prints comes into the Readout box.
+		/// </summary>
 		private void LaunchTool(string nickname, string arguments)
 		{
+			class_Tool tool = Globals.Tools.FindByName(nickname);
+			System.Diagnostics.Process process = new System.Diagnostics.Process();
+			process.StartInfo.FileName = System.IO.Path.Combine(tool.Folder, System.IO.Path.GetFileName(tool.Pathname));
+			process.StartInfo.Arguments = arguments;
+			process.StartInfo.WorkingDirectory = Globals.Project == null ? Globals.ProjectsFolder : Globals.Project.SolutionFolder;
+			process.StartInfo.UseShellExecute = false;
+			process.StartInfo.RedirectStandardOutput = true;
+			process.StartInfo.RedirectStandardError = true;
+			foreach (string variable in tool.EnvironmentVars) {
+				int equals = variable.IndexOf('=');
+				if (equals > 0) {
+					process.StartInfo.EnvironmentVariables[variable.Substring(0, equals)] = variable.Substring(equals + 1);
+				}
+			}
+			System.Diagnostics.DataReceivedEventHandler show = (s, e) => {
+				if (e.Data != null) {
+					try {
+						Readout.BeginInvoke(new System.Action(() => Readout.AppendText(e.Data + System.Environment.NewLine)));
+					} catch (System.InvalidOperationException ex) {
+						//Phoenix closed while the tool ran
+					}
+				}
+			};
+			process.OutputDataReceived += show;
+			process.ErrorDataReceived += show;
+			Readout.AppendText("> " + process.StartInfo.FileName + " " + arguments + System.Environment.NewLine);
+			process.Start();
+			process.BeginOutputReadLine();
+			process.BeginErrorReadLine();
 		}
 
 		// Issue "The HTML editor control WinFormHtmlEditor, and Phoenix's HTML pane".
