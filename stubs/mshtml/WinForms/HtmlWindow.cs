@@ -1,0 +1,14 @@
+// Stand-in for System.Windows.Forms.HtmlWindow: the size of the WebBrowser stand-in's view.
+// Compiled into QuadeTia from source.
+namespace System.Windows.Forms
+{
+    using System.Drawing;
+
+    public sealed class HtmlWindow
+    {
+        public Size Size
+        {
+            get { throw new NotImplementedException(); }
+        }
+    }
+}
