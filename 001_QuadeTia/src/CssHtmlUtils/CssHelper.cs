@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using System.IO;
 using System.Text.RegularExpressions;
 using App.TextEncoding;
-using QuadeTia.HtmlEditorControl.FrameworkExtensions.HtmlAgilityPack;
+using HtmlAgilityPack;
 
 namespace CssHtmlUtils
 {
@@ -445,7 +445,7 @@ namespace CssHtmlUtils
 				return htmlText;
 			}
 
-			var htmlDocument = HtmlDocumentFactory.smethod_2(htmlText);
+			var htmlDocument = HtmlDocumentFactory.CreateDocument(htmlText);
 			// Only the first node of the parsed fragment is changed; an empty value removes the
 			// attribute, and a missing attribute is added only for a non-empty value.
 			var firstNode = htmlDocument.DocumentNode.FirstChild;
@@ -456,7 +456,7 @@ namespace CssHtmlUtils
 				{
 					if (string.IsNullOrEmpty(value))
 					{
-						currentAttribute.method_1();
+						currentAttribute.Remove();
 					}
 					else
 					{
@@ -466,7 +466,7 @@ namespace CssHtmlUtils
 				else
 				{
 					if (!string.IsNullOrEmpty(value))
-						firstNode.Attributes.method_0(attribute, value);
+						firstNode.Attributes.Add(attribute, value);
 				}
 			}
 			return htmlDocument.DocumentNode.InnerHtml;

@@ -1,4 +1,4 @@
-using QuadeTia.HtmlEditorControl.FrameworkExtensions.HtmlAgilityPack;
+using HtmlAgilityPack;
 using QuadeTia.HtmlEditorControl.Domain.BOs.DTOs;
 using App.SpanCleanup;
 using App.TableCellStyles;
@@ -35,7 +35,7 @@ namespace HtmlMailExport
 
         public MailMessage CreateMailMessage()
         {
-            var htmlDoc = HtmlDocumentFactory.LoadDocument(this.documentHtml);
+            var htmlDoc = HtmlDocumentFactory.CreateDocument(this.documentHtml);
             var localImageMaps = this.getLocalImages(htmlDoc);
             var image64s = this.getBase64Images(htmlDoc);
             int imgCount = 0;
@@ -46,7 +46,7 @@ namespace HtmlMailExport
                 var refName = String.Format("cid:{0}", localImageMaps[localFileName].ProcessedImageName);
                 foreach (var htmlNode in localImageMaps[localFileName].LocalImages)
                 {
-                    htmlNode.SetAttribute("src", refName);
+                    htmlNode.SetAttributeValue("src", refName);
                 }
             }
 
@@ -54,14 +54,14 @@ namespace HtmlMailExport
             {
                 base64Image.ProcessedImageName = String.Format("Img{0}", ++imgCount);
                 var refName = String.Format("cid:{0}", base64Image.ProcessedImageName);
-                base64Image.HtmlNode.SetAttribute("src", refName);
+                base64Image.HtmlNode.SetAttributeValue("src", refName);
             }
 
             var alternameView = AlternateView.CreateAlternateViewFromString(htmlDoc.DocumentNode.OuterHtml, null, "text/html");
             this.attachImages(alternameView, localImageMaps);
             this.attachImages(alternameView, image64s);
 
-            var mailMessage = new MailMessage { Body = HtmlToTextConverter.GetPlainContent(documentHtml) };
+            var mailMessage = new MailMessage { Body = HtmlToTextConverter.ConvertToPlainText(documentHtml) };
             mailMessage.AlternateViews.Add(alternameView);
 
             return mailMessage;
@@ -157,7 +157,7 @@ namespace HtmlMailExport
                 {
                     ContentId = localImageMaps[fileName].ProcessedImageName
                 };
-                var _contentType = MimeTypeResolver.GetImageMimeType(Path.GetExtension(fileName));
+                var _contentType = MimeTypeResolver.GetMimeType(Path.GetExtension(fileName));
                 if (!string.IsNullOrEmpty(_contentType))
                 {
                     linkedResource.ContentType = new System.Net.Mime.ContentType(_contentType);

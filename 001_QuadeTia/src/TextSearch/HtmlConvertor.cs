@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Text.RegularExpressions;
-using QuadeTia.HtmlEditorControl.FrameworkExtensions.HtmlAgilityPack;
+using HtmlAgilityPack;
 using QuadeTia.HtmlEditorControl.FrameworkExtensions.ZeroBorderTableUtils;
 
 namespace TextSearch
@@ -221,22 +221,22 @@ namespace App.TextEncoding {
                 {
                 }
 
-                doc.method_25(cconvertParams.RawHtml);
+                doc.LoadHtml(cconvertParams.RawHtml);
 
                 // set parse options
-                doc.bool_13 = true;
-                doc.bool_4 = true;
-                doc.bool_8 = true;
-                doc.bool_15 = true;
+                doc.OptionCheckSyntax = true;
+                doc.OptionAutoCloseOnEnd = true;
+                doc.OptionFixNestedTags = true;
+                doc.OptionWriteEmptyNodes = true;
 
                 // Notes: need to set the output option here rather than
                 // within the options object
-                doc.bool_9 = cconvertParams.GetAsXML;
+                doc.OptionOutputAsXml = cconvertParams.GetAsXML;
 
                 if (!bWrapHtml)
                 {
                     // optionally remove any generator meta
-                    var imageNodes = doc.DocumentNode.method_35("//meta");
+                    var imageNodes = doc.DocumentNode.SelectNodes("//meta");
                     if (imageNodes != null)
                     {
                         if (!cconvertParams.OutputMetaGenerator)
@@ -246,10 +246,10 @@ namespace App.TextEncoding {
                             for (int i = 0; i < imageNodes.Count; i++)
                             {
                                 HtmlNode o = imageNodes[i];
-                                string sName = o.method_22("name", string.Empty);
+                                string sName = o.GetAttributeValue("name", string.Empty);
                                 if (sName != string.Empty && sName.Equals("GENERATOR", StringComparison.OrdinalIgnoreCase))
                                 {
-                                    o.method_29();
+                                    o.Remove();
                                     break;
                                 }
                             }
@@ -259,21 +259,21 @@ namespace App.TextEncoding {
                     // optionally remove any doctype
                     if (cconvertParams.OverrtrideWithDocType != null)
                     {
-                        HtmlNode doctype = doc.DocumentNode.method_36("/comment()[starts-with(.,'<!DOCTYPE')]");
+                        HtmlNode doctype = doc.DocumentNode.SelectSingleNode("/comment()[starts-with(.,'<!DOCTYPE')]");
 
                         if (cconvertParams.OverrtrideWithDocType == string.Empty)
                         {
                             // remove the doctype
                             if (doctype != null)
                             {
-                                doctype.method_29();
+                                doctype.Remove();
                             }
                         }
                         else
                         {
                             if (doctype == null)
                             {
-                                doctype = doc.DocumentNode.method_27(doc.method_2());
+                                doctype = doc.DocumentNode.PrependChild(doc.CreateComment());
                             }
                             doctype.InnerHtml = cconvertParams.OverrtrideWithDocType;
                         }
@@ -282,14 +282,14 @@ namespace App.TextEncoding {
                 }
 
                 // clean up the href attributes
-                var oLinkNodes = doc.DocumentNode.method_35("//a");
+                var oLinkNodes = doc.DocumentNode.SelectNodes("//a");
                 if (oLinkNodes != null)
                 {
                     for (int i = 0; i < oLinkNodes.Count; i++)
                     {
                         HtmlNode o = oLinkNodes[i];
 
-                        string sHref = o.method_22("href", string.Empty);
+                        string sHref = o.GetAttributeValue("href", string.Empty);
                         // A link with an empty href or href "blank" loses both href and target.
                         if (!string.IsNullOrEmpty(sHref) && !string.Equals(sHref,"blank",StringComparison.OrdinalIgnoreCase))
                         {
@@ -297,50 +297,50 @@ namespace App.TextEncoding {
                             // Only one leading "about:" is stripped.
                             string sTempHref = sHref.Replace("&amp;", "&");
                             sTempHref = StripStringStart(sTempHref, "about:");
-                            o.method_37("href", sTempHref);
+                            o.SetAttributeValue("href", sTempHref);
 
                             // The old target is kept in previous_target, so a later pass with the
                             // option off can put it back.
                             if (cconvertParams.SetHyperlinkTargetToBlank)
                             {
-                                string sCurrentTarget = o.method_22("target", string.Empty);
-                                o.method_37("target", "_blank");
-                                o.method_37("previous_target", sCurrentTarget);
+                                string sCurrentTarget = o.GetAttributeValue("target", string.Empty);
+                                o.SetAttributeValue("target", "_blank");
+                                o.SetAttributeValue("previous_target", sCurrentTarget);
                             }
                             else
                             {
                                 // The saved value is restored even when it is empty, and
                                 // previous_target is dropped.
-                                App.SpanCleanup.HtmlAttribute previousTargetAttribute = o.Attributes["previous_target"];
+                                HtmlAttribute previousTargetAttribute = o.Attributes["previous_target"];
                                 if (previousTargetAttribute != null)
                                 {
                                     string prevTarget = previousTargetAttribute.Value;
-                                    EditorDefaults.HtmlAttributeCollection attributes = o.Attributes;
-                                    attributes.RemoveAttribute(previousTargetAttribute);
-                                    o.method_37("target", prevTarget);
+                                    HtmlAttributeCollection attributes = o.Attributes;
+                                    attributes.Remove(previousTargetAttribute);
+                                    o.SetAttributeValue("target", prevTarget);
                                 }
                             }
                         }
                         else
                         {
-                            o.Attributes.RemoveAttributesByName("href");
-                            o.Attributes.RemoveAttributesByName("target");
+                            o.Attributes.Remove("href");
+                            o.Attributes.Remove("target");
                         }
                     }
                 }
 
                 // clean up the SRC attributes for Image
-                var oImageNodes = doc.DocumentNode.method_35("//img");
+                var oImageNodes = doc.DocumentNode.SelectNodes("//img");
                 if (oImageNodes != null && oImageNodes.Count > 0)
                 {
                     for (int i = 0; i < oImageNodes.Count; i++)
                     {
                         HtmlNode o = oImageNodes[i];
-                        string imgSrc = o.method_22("src", string.Empty);
+                        string imgSrc = o.GetAttributeValue("src", string.Empty);
                         // Image sources get the same unescaping and "about:" stripping as links.
                         string sTempSrc = imgSrc.Replace("&amp;", "&");
                         sTempSrc = StripStringStart(sTempSrc, "about:");
-                        o.method_37("src", sTempSrc);
+                        o.SetAttributeValue("src", sTempSrc);
                     }
                 }
 
@@ -348,7 +348,7 @@ namespace App.TextEncoding {
                 // recognises.
                 if (cconvertParams.FilterForZeroBorderTable)
                 {
-                    var tableNodes = doc.DocumentNode.method_35("//table");
+                    var tableNodes = doc.DocumentNode.SelectNodes("//table");
                     if (tableNodes != null)
                     {
                         for (int i = 0; i < tableNodes.Count; i++)
@@ -364,7 +364,7 @@ namespace App.TextEncoding {
 
                 if (cconvertParams.FilterForTableCellMerging)
                 {
-                    var tableCells = doc.DocumentNode.method_35("//td");
+                    var tableCells = doc.DocumentNode.SelectNodes("//td");
                     if (tableCells != null)
                     {
                         for (int i = 0; i < tableCells.Count; i++)
@@ -380,17 +380,17 @@ namespace App.TextEncoding {
 
                 if (cconvertParams.FilterForInlineSpellCheck)
                 {
-                    var inlineSpanNodes = doc.DocumentNode.method_35("//span");
+                    var inlineSpanNodes = doc.DocumentNode.SelectNodes("//span");
                     if (inlineSpanNodes != null)
                     {
                         for (int i = 0; i < inlineSpanNodes.Count; i++)
                         {
                             var o = inlineSpanNodes[i];
-                            if (CssRules.SpellCheckerComponentBase.smethod_0(o))
+                            if (o.GetAttributeValue("name", string.Empty).StartsWith(EditorDefaults.StyleConstants.SpellCheckMarkerPrefix))
                             {
                                 // The span is unwrapped: its children stay in place and its own
                                 // tag goes away.
-                                o.OuterHtml = o.InnerHtml;
+                                o.ParentNode.RemoveChild(o, true);
                             }
                         }
                     }
@@ -400,14 +400,14 @@ namespace App.TextEncoding {
                 if (!bWrapHtml && doc.DocumentNode != null)
                 {
                     // remove any accidental extra DOCTYPE
-                    EditorDefaults.HtmlNodeCollection doctype = doc.DocumentNode.method_35("/comment()[starts-with(.,'<!DOCTYPE')]");
+                    HtmlNodeCollection doctype = doc.DocumentNode.SelectNodes("/comment()[starts-with(.,'<!DOCTYPE')]");
                     if (doctype != null)
                     {
                         // Starting at 1 keeps the first doctype, which may be the one set above,
                         // and removes the rest.
                         for (int i = 1; i < doctype.Count; i++)
                         {
-                            doctype[i].method_29();
+                            doctype[i].Remove();
                         }
                     }
 
@@ -419,7 +419,7 @@ namespace App.TextEncoding {
 
                 if (doc.DocumentNode != null)
                 {
-                    HtmlNode body = doc.DocumentNode.method_36("/html/body");
+                    HtmlNode body = doc.DocumentNode.SelectSingleNode("/html/body");
                     string result = body == null ? string.Empty : body.InnerHtml;
                     return result == null ? string.Empty : result.Trim();
                 }
@@ -431,16 +431,16 @@ namespace App.TextEncoding {
         }
 
         /// <summary>
-        /// Sets three of the parse flags used by CleanDocument. bool_13 and bool_9 are not set, and
+        /// Sets three of the parse flags used by CleanDocument. OptionCheckSyntax and OptionOutputAsXml are not set, and
         /// no charset rewrite is done.
         /// </summary>
         public static HtmlDocument CreateDocument(string rawHtml)
         {
             var doc = new HtmlDocument();
-            doc.bool_15 = true;
-            doc.bool_4 = true;
-            doc.bool_8 = true;
-            doc.method_25(rawHtml);
+            doc.OptionWriteEmptyNodes = true;
+            doc.OptionAutoCloseOnEnd = true;
+            doc.OptionFixNestedTags = true;
+            doc.LoadHtml(rawHtml);
             return doc;
         }
 
@@ -468,7 +468,7 @@ namespace App.TextEncoding {
 
                     HtmlDocument doc = CreateDocument(rawhtml);
 
-                    HtmlNode bodyNode = doc.DocumentNode.method_36("/html/body");
+                    HtmlNode bodyNode = doc.DocumentNode.SelectSingleNode("/html/body");
                     string result = bodyNode == null ? string.Empty : bodyNode.InnerHtml;
                     return result == null ? string.Empty : result.Trim();
                 }
@@ -478,7 +478,7 @@ namespace App.TextEncoding {
                     return rawhtml;
 
                 HtmlDocument doc2 = CreateDocument(rawhtml);
-                HtmlNode bodyNode2 = doc2.DocumentNode.method_36("/html/body");
+                HtmlNode bodyNode2 = doc2.DocumentNode.SelectSingleNode("/html/body");
                 string result2 = bodyNode2 == null ? string.Empty : bodyNode2.InnerHtml;
                 return result2 == null ? string.Empty : result2.Trim();
             }
@@ -505,7 +505,7 @@ namespace App.TextEncoding {
             try
             {
                 HtmlDocument doc = CreateDocument(html);
-                EditorDefaults.HtmlNodeCollection bodyNodes = doc.DocumentNode.method_35("//body");
+                HtmlNodeCollection bodyNodes = doc.DocumentNode.SelectNodes("//body");
                 // Only the first body is replaced. The result is the whole document, untrimmed.
                 if (bodyNodes.Count > 0)
                 {
@@ -539,7 +539,7 @@ namespace App.TextEncoding {
                 }
 
                 HtmlDocument doc = CreateDocument(htmlFragment);
-                HtmlNode body = doc.DocumentNode.method_36("/html/body");
+                HtmlNode body = doc.DocumentNode.SelectSingleNode("/html/body");
                 // Text only, without markup. On failure the fragment is returned with its markup,
                 // wrapped if wrapping happened.
                 return body == null ? string.Empty : body.InnerText;
@@ -558,8 +558,8 @@ namespace App.TextEncoding {
         public static string GetDoctype(string rawHtml)
         {
             var doc = new HtmlDocument();
-            doc.method_25(rawHtml);
-            EditorDefaults.HtmlNodeCollection nodes = doc.DocumentNode.method_35("/comment()[starts-with(.,'<!DOCTYPE')]");
+            doc.LoadHtml(rawHtml);
+            HtmlNodeCollection nodes = doc.DocumentNode.SelectNodes("/comment()[starts-with(.,'<!DOCTYPE')]");
 
             // Returns the first doctype's full text, or null when none is found.
             if (nodes != null)

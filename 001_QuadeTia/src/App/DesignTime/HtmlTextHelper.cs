@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using QuadeTia.HtmlEditorControl.FrameworkExtensions.HtmlAgilityPack;
+using HtmlAgilityPack;
 using System.Text.RegularExpressions;
 using System.Web;
 using System.Globalization;
@@ -136,7 +136,7 @@ namespace App.SpanCleanup
         {
             if (TagIsEmpty(root))
             {
-                root.method_29();
+                root.Remove();
             }
             else
             {
@@ -149,7 +149,7 @@ namespace App.SpanCleanup
 
                 if (TagIsEmpty(root))
                 {
-                    root.method_29();
+                    root.Remove();
                 }
             }
         }
@@ -182,11 +182,11 @@ namespace App.SpanCleanup
                 // the parent.
                 foreach (HtmlNode c in root.ChildNodes)
                 {
-                    root.ParentNode.method_25(c, previous);
+                    root.ParentNode.InsertAfter(c, previous);
                     previous = c;
                 }
 
-                root.ParentNode.method_32(root); 
+                root.ParentNode.RemoveChild(root); 
             }
         }
     }

@@ -2,7 +2,7 @@ using System.IO.Compression;
 using System.Runtime.InteropServices.ComTypes;
 using System.Windows.Forms;
 
-using QuadeTia.HtmlEditorControl.FrameworkExtensions.HtmlAgilityPack;
+using HtmlAgilityPack;
 using QuadeTia.HtmlEditorControl.FrameworkExtensions.edtFTP.ftp;
 
 namespace App.SpanCleanup

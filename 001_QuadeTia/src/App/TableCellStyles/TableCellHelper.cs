@@ -2,7 +2,7 @@ using System;
 using System.Text.RegularExpressions;
 using mshtml;
 using System.Windows.Forms;
-using QuadeTia.HtmlEditorControl.FrameworkExtensions.HtmlAgilityPack;
+using HtmlAgilityPack;
 
 namespace App.TableCellStyles
 {
@@ -291,20 +291,20 @@ namespace App.TableCellStyles
         public static void RestoreSelectedCellNode(HtmlNode element)
         {
             //若dmElement為選擇項目(以CellID記錄)
-            string selectedCell = element.method_22("data-SelectedCell", null);
+            string selectedCell = element.GetAttributeValue("data-SelectedCell", null);
             if (selectedCell != null)
             {
-                element.Attributes.method_7("data-SelectedCell");
+                element.Attributes.Remove("data-SelectedCell");
                 //移除樣式
-                element.Attributes.method_7("style");
+                element.Attributes.Remove("style");
 
                 //還原初始樣式
-                string cellOriginalStyle = element.method_22("data-CellOriginalStyle", null);
+                string cellOriginalStyle = element.GetAttributeValue("data-CellOriginalStyle", null);
                 if (!string.IsNullOrEmpty(cellOriginalStyle))
                 {
-                    element.Attributes.method_7("data-CellOriginalStyle");
+                    element.Attributes.Remove("data-CellOriginalStyle");
                     //還原樣式
-                    element.Attributes.method_0("style", cellOriginalStyle);
+                    element.Attributes.Add("style", cellOriginalStyle);
                 }
             }
         }

@@ -12,14 +12,14 @@ using App.TableCellStyles;
 using CssHtmlUtils;
 using EditorDomHelpers;
 using ElementMatching;
-using NativeComContracts;
+using App.TextEncoding;
 using QuadeTia.HtmlEditorControl.Algorithms.CleaningLogic;
 using QuadeTia.HtmlEditorControl.Domain.BOs;
 using QuadeTia.HtmlEditorControl.Domain.BOs.DTOs;
 using QuadeTia.HtmlEditorControl.Domain.BOs.EditorEventArgs;
 
-using HtmlNode = QuadeTia.HtmlEditorControl.FrameworkExtensions.HtmlAgilityPack.HtmlNode;
-using HtmlNodeType = QuadeTia.HtmlEditorControl.FrameworkExtensions.HtmlAgilityPack.HtmlNodeType;
+using HtmlNode = HtmlAgilityPack.HtmlNode;
+using HtmlNodeType = HtmlAgilityPack.HtmlNodeType;
 
 #endregion
 
@@ -505,7 +505,7 @@ namespace QuadeTia.HtmlEditorControl.Algorithms
                     {
                         // When the selection under body is exactly one table, the same execCommand
                         // route is taken.
-                        var htmlDoc = HtmlDocumentFactory.GetHtmlDoc(final);
+                        var htmlDoc = HtmlDocumentFactory.CreateDocument(final);
                         if (htmlDoc.DocumentNode.ChildNodes.Count == 1 &&
                             htmlDoc.DocumentNode.FirstChild.Name.Equals("table", StringComparison.OrdinalIgnoreCase))
                         {
@@ -758,7 +758,7 @@ namespace QuadeTia.HtmlEditorControl.Algorithms
                 }
                 if (htmlElement.tagName.Equals("body", StringComparison.OrdinalIgnoreCase))
                 {
-                    var htmlDoc = HtmlDocumentFactory.GetHtmlDoc(final);
+                    var htmlDoc = HtmlDocumentFactory.CreateDocument(final);
                     if (htmlDoc.DocumentNode.ChildNodes.Count == 1 &&
                         htmlDoc.DocumentNode.FirstChild.Name.Equals("table", StringComparison.OrdinalIgnoreCase))
                     {
@@ -1281,7 +1281,7 @@ namespace QuadeTia.HtmlEditorControl.Algorithms
                 // Try to repair the original text with html agility pack.
                 try
                 {
-                    var doc = HtmlDocumentFactory.GetHtmlDoc(originalText);
+                    var doc = HtmlDocumentFactory.CreateDocument(originalText);
                     // This strips the property from every element in the fragment, so the wrapping
                     // span's value is the one that shows.
                     HaveLastStyleValueActivated(doc.DocumentNode.ChildNodes, styleName);
@@ -1315,7 +1315,7 @@ namespace QuadeTia.HtmlEditorControl.Algorithms
                 // Try to repair the original text with html agility pack.
                 try
                 {
-                    var doc = HtmlDocumentFactory.GetHtmlDoc(originalText);
+                    var doc = HtmlDocumentFactory.CreateDocument(originalText);
                     HaveLastStyleValueActivated(doc.DocumentNode.ChildNodes);
                     var docfinal = doc.DocumentNode.OuterHtml;
                     docfinal = Regex.Replace(docfinal, @"(<td[^>]*>)(.+?)(</td>)",

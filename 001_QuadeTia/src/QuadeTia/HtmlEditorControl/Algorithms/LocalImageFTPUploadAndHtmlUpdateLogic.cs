@@ -9,7 +9,7 @@ using QuadeTia.HtmlEditorControl.Domain.BOs.DTOs;
 using QuadeTia.HtmlEditorControl.Domain.BOs.EditorEventArgs;
 using QuadeTia.HtmlEditorControl.Domain.BOs.UserOptions;
 using QuadeTia.HtmlEditorControl.FrameworkExtensions.edtFTP.ftp;
-using QuadeTia.HtmlEditorControl.FrameworkExtensions.HtmlAgilityPack;
+using HtmlAgilityPack;
 
 namespace QuadeTia.HtmlEditorControl.Algorithms
 {
@@ -206,7 +206,7 @@ namespace QuadeTia.HtmlEditorControl.Algorithms
                 string remoteFileName = fileName;
                 string remotePath = remoteFolderPath;
                 int? port = ftpSettings.Port;
-                FtpFileTransfer ftpFileTransfer = new FtpFileTransfer(host, userName, password, localFilePath, remoteFileName, remotePath, ftpSettings.ConnectionMode == FTPConnectionMode.ACTIVE ? FTPConnectMode.ACTIVE : FTPConnectMode.PASV, ftpSettings.Timeout, port);
+                FtpFileTransfer ftpFileTransfer = new FtpFileTransfer(host, userName, password, localFilePath, remoteFileName, remotePath, ftpSettings.ConnectionMode == FTPSettings.ConnectionModes.Active ? FTPConnectMode.ACTIVE : FTPConnectMode.PASV, ftpSettings.Timeout, port);
                 // Copies the loop counter so each progress handler reports its own file index
                 // rather than the final value of num.
                 int index = num;
@@ -218,7 +218,7 @@ namespace QuadeTia.HtmlEditorControl.Algorithms
                 // The upload happens here, before any src is changed, so an exception thrown by
                 // the transfer leaves the remaining tags as they were and ends the whole
                 // operation.
-                ftpFileTransfer.method_1();
+                ftpFileTransfer.Start();
                 if (fileName != null)
                 {
                     imageInfo.ProcessedImageName = Path.Combine(ftpSettings.UrlOfTheRemoteFolderPath, fileName);

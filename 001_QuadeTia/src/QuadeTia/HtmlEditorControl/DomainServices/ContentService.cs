@@ -13,7 +13,7 @@ using QuadeTia.HtmlEditorControl.Domain.BOs.DTOs;
 using QuadeTia.HtmlEditorControl.Domain.BOs.Entities;
 using QuadeTia.HtmlEditorControl.Algorithms;
 using QuadeTia.HtmlEditorControl.Algorithms.CleaningLogic;
-using QuadeTia.HtmlEditorControl.FrameworkExtensions.HtmlAgilityPack;
+using HtmlAgilityPack;
 using App.TextEncoding;
 using App.SpanCleanup;
 using CssHtmlUtils;
@@ -21,7 +21,7 @@ using EditorDomHelpers;
 using HtmlMailExport;
 using ComStreamContracts;
 using Grid;
-using HtmlDocument = QuadeTia.HtmlEditorControl.FrameworkExtensions.HtmlAgilityPack.HtmlDocument;
+using HtmlDocument = HtmlAgilityPack.HtmlDocument;
 
 namespace QuadeTia.HtmlEditorControl.DomainServices
 {
@@ -86,7 +86,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
                 case EditorModes.HTML_Edit:
                     // In raw-source mode, text is taken from the browser's DocumentText, not from
                     // the text box.
-                    return HtmlDocumentFactory.ValidateBodyTextString(_editorMembers.EditorWebBrowser.DocumentText);
+                    return HtmlDocumentFactory.ExtractBodyText(_editorMembers.EditorWebBrowser.DocumentText);
                
                 case EditorModes.ReadOnly_Preview:
                     try
@@ -140,7 +140,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
                     // inner HTML, so markup in it is kept as markup.
                     if (_editorMembers.Options.DefaultHtmlType == HtmlContentTypes.DocumentHtml)
                     {
-                        string docHtml = HtmlDocumentFactory.SetInnerHtmlToBodyElement(_editorMembers.EditorTextBoxForRawHtml.Text, text);
+                        string docHtml = HtmlDocumentFactory.ReplaceBodyHtml(_editorMembers.EditorTextBoxForRawHtml.Text, text);
                         _editorMembers.EditorTextBoxForRawHtml.Text = docHtml;
                     }
                     else
@@ -190,14 +190,14 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
                
                         // The body's InnerText is already plain text at this point, yet it is
                         // still passed through the HTML-to-text converter.
-                        return HtmlToTextConverter.HtmlToFormattedPlainText(temp);
+                        return HtmlToTextConverter.ConvertToPlainText(temp);
                     }
                     catch
                     {
                         return string.Empty;
                     }
                 case EditorModes.HTML_Edit:
-                    return HtmlToTextConverter.HtmlToFormattedPlainText(_editorMembers.EditorTextBoxForRawHtml.Text);
+                    return HtmlToTextConverter.ConvertToPlainText(_editorMembers.EditorTextBoxForRawHtml.Text);
              
                 case EditorModes.ReadOnly_Preview:
                     try
@@ -211,7 +211,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
                                        ? _editorMembers.PreviewWebBrowser.Document.Body.InnerText
                                        : string.Empty;
                         
-                        return HtmlToTextConverter.HtmlToFormattedPlainText(temp);
+                        return HtmlToTextConverter.ConvertToPlainText(temp);
                     }
                     catch
                     {
@@ -245,7 +245,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
                     break;
 
                 case EditorModes.HTML_Edit:
-                    HtmlDocument hdoc = HtmlDocumentFactory.CreateHTMLDocument(_editorMembers.EditorTextBoxForRawHtml.Text);
+                    HtmlDocument hdoc = HtmlDocumentFactory.CreateDocument(_editorMembers.EditorTextBoxForRawHtml.Text);
                     HtmlNode bodyElement = hdoc.DocumentNode.SelectSingleNode("/html/body");
                     if (bodyElement != null)
                     {
@@ -301,7 +301,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
                     }
                 case EditorModes.HTML_Edit:
                     {
-                        var hdoc = HtmlDocumentFactory.CreateHTMLDocument(_editorMembers.EditorTextBoxForRawHtml.Text);
+                        var hdoc = HtmlDocumentFactory.CreateDocument(_editorMembers.EditorTextBoxForRawHtml.Text);
                         var bodyElement = hdoc.DocumentNode.SelectSingleNode("/html/body");
                         if (bodyElement == null)
                         {
@@ -341,7 +341,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
                     while (!_editorMembers.EditorWebBrowser.IsReady) Application.DoEvents();
 
                     var temp1 = _editorMembers.EditorWebBrowser.Document != null && _editorMembers.EditorWebBrowser.Document.Body != null
-                                    ? HtmlDocumentFactory.ValidateHtmlString(new HtmlCleanupOptions(_editorMembers.EditorWebBrowser.Document.Body.InnerHtml)
+                                    ? HtmlDocumentFactory.CleanDocument(new HtmlCleanupOptions(_editorMembers.EditorWebBrowser.Document.Body.InnerHtml)
                                         {
                                             FilterForInlineSpellCheck = true,
                                             FilterForZeroBorderTable = true,
@@ -354,7 +354,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
                 case EditorModes.HTML_Edit:
                     // Only this branch uses getInXhtml; the browser branches return the cleaned
                     // markup.
-                    return HtmlDocumentFactory.GetBodyInnerHtml(_editorMembers.EditorTextBoxForRawHtml.Text, getInXhtml);
+                    return HtmlDocumentFactory.ExtractBody(_editorMembers.EditorTextBoxForRawHtml.Text, getInXhtml);
 
                 case EditorModes.ReadOnly_Preview:
                     while (_editorMembers.PreviewWebBrowser.ReadyState != WebBrowserReadyState.Complete && _editorMembers.PreviewWebBrowser.ReadyState != WebBrowserReadyState.Interactive)
@@ -371,10 +371,10 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
                     {
                         // If reading the live body throws, the body is parsed from the preview's
                         // DocumentText instead.
-                        body = HtmlDocumentFactory.GetBodyInnerHtml(_editorMembers.PreviewWebBrowser.DocumentText, true);
+                        body = HtmlDocumentFactory.ExtractBody(_editorMembers.PreviewWebBrowser.DocumentText, true);
                     }
 
-                    var temp = HtmlDocumentFactory.ValidateHtmlString(new HtmlCleanupOptions(body)
+                    var temp = HtmlDocumentFactory.CleanDocument(new HtmlCleanupOptions(body)
                             {
                                 FilterForTableCellMerging = true,
                                 FilterForInlineSpellCheck = true,
@@ -395,7 +395,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
                     case EditorModes.WYSIWYG_Design:
                         // Design mode rebuilds the full document around the new body and goes
                         // through SetDocumentHtml, so caret and scroll are restored.
-                        SetDocumentHtml(HtmlDocumentFactory.SetInnerHtmlToBodyElement(_editorMembers.EditorWebBrowser.DocumentText, bodyHtml));
+                        SetDocumentHtml(HtmlDocumentFactory.ReplaceBodyHtml(_editorMembers.EditorWebBrowser.DocumentText, bodyHtml));
                         break;
 
                     case EditorModes.HTML_Edit:
@@ -403,14 +403,14 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
                         // and replaces only the body content.
                         _editorMembers.EditorTextBoxForRawHtml.Text = _editorMembers.Options.DefaultHtmlType == HtmlContentTypes.BodyHtml
                                                                           ? bodyHtml
-                                                                          : HtmlDocumentFactory.SetInnerHtmlToBodyElement(_editorMembers.EditorTextBoxForRawHtml.Text, bodyHtml);
+                                                                          : HtmlDocumentFactory.ReplaceBodyHtml(_editorMembers.EditorTextBoxForRawHtml.Text, bodyHtml);
                         break;
                    
                     case EditorModes.ReadOnly_Preview:
                         while (_editorMembers.PreviewWebBrowser.ReadyState != WebBrowserReadyState.Interactive && _editorMembers.PreviewWebBrowser.ReadyState != WebBrowserReadyState.Complete)
                             Application.DoEvents();
 
-                        SetDocumentHtml(HtmlDocumentFactory.SetInnerHtmlToBodyElement(_editorMembers.PreviewWebBrowser.DocumentText, bodyHtml));
+                        SetDocumentHtml(HtmlDocumentFactory.ReplaceBodyHtml(_editorMembers.PreviewWebBrowser.DocumentText, bodyHtml));
                         break;
                 }
             }
@@ -425,7 +425,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
             switch ((EditorModes)_editorMembers.FlagValueGetterMethod(AppFlags.EditorModeValue))
             {
                 case EditorModes.WYSIWYG_Design:
-                    return HtmlDocumentFactory.ValidateHtmlString(
+                    return HtmlDocumentFactory.CleanDocument(
                             new HtmlCleanupOptions(_editorMembers.EditorWebBrowser.DocumentText)
                             {
                                 FilterForZeroBorderTable = true,
@@ -437,7 +437,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
                             });
                
                 case EditorModes.HTML_Edit:
-                    return HtmlDocumentFactory.ValidateHtmlString(
+                    return HtmlDocumentFactory.CleanDocument(
                         new HtmlCleanupOptions(_editorMembers.EditorTextBoxForRawHtml.Text)
                         {
                             FilterForZeroBorderTable = true,
@@ -448,7 +448,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
                         });
                    
                 case EditorModes.ReadOnly_Preview:
-                    return HtmlDocumentFactory.ValidateHtmlString(
+                    return HtmlDocumentFactory.CleanDocument(
                         new HtmlCleanupOptions(_editorMembers.PreviewWebBrowser.DocumentText)
                         {
                             FilterForZeroBorderTable = true,
@@ -466,7 +466,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
             switch ((EditorModes)_editorMembers.FlagValueGetterMethod(AppFlags.EditorModeValue))
             {
                 case EditorModes.WYSIWYG_Design:
-                    return HtmlDocumentFactory.ValidateHtmlString(
+                    return HtmlDocumentFactory.CleanDocument(
                             new HtmlCleanupOptions(_editorMembers.EditorWebBrowser.DocumentText)
                             {
                                 FilterForZeroBorderTable = true,
@@ -479,7 +479,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
                             });
                 
                 case EditorModes.HTML_Edit:
-                    return HtmlDocumentFactory.ValidateHtmlString(
+                    return HtmlDocumentFactory.CleanDocument(
                             new HtmlCleanupOptions(_editorMembers.EditorTextBoxForRawHtml.Text)
                             {
                                 FilterForZeroBorderTable = true,
@@ -491,7 +491,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
                             });
                 
                 case EditorModes.ReadOnly_Preview:
-                    return HtmlDocumentFactory.ValidateHtmlString(
+                    return HtmlDocumentFactory.CleanDocument(
                             new HtmlCleanupOptions(_editorMembers.PreviewWebBrowser.DocumentText)
                             {
                                 FilterForZeroBorderTable = true,
@@ -537,7 +537,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
                                     // Storing the doctype is best-effort. A failure to read it
                                     // must not stop the document from being written, so the
                                     // exception is ignored.
-                                    _editorMembers.FlagValueSetterMethod(AppFlags.LastWysiwygDocType, HtmlDocumentFactory.GetDocTypeFromHtml(docHtml));
+                                    _editorMembers.FlagValueSetterMethod(AppFlags.LastWysiwygDocType, HtmlDocumentFactory.GetDoctype(docHtml));
                                 }
                                 catch (Exception)
                                 {
@@ -681,7 +681,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
 
                                 try
                                 {
-                                    _editorMembers.FlagValueSetterMethod(AppFlags.LastWysiwygDocType, HtmlDocumentFactory.GetDocTypeFromHtml(docHtml));
+                                    _editorMembers.FlagValueSetterMethod(AppFlags.LastWysiwygDocType, HtmlDocumentFactory.GetDoctype(docHtml));
                                 }
                                 catch (Exception)
                                 {
@@ -882,7 +882,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
                     //html type is documentHtml
                     try
                     {
-                        var hdoc = HtmlDocumentFactory.CreateHTMLDocument(_editorMembers.EditorTextBoxForRawHtml.Text);
+                        var hdoc = HtmlDocumentFactory.CreateDocument(_editorMembers.EditorTextBoxForRawHtml.Text);
                         var bodyNode = hdoc.DocumentNode.SelectSingleNode("/html/body");
                         // With no body node this throws a NullReferenceException, which the catch
                         // turns into an empty string.
@@ -992,13 +992,13 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
                     {
                         try
                         {
-                            var hdoc = HtmlDocumentFactory.CreateHTMLDocument(_editorMembers.EditorTextBoxForRawHtml.Text);
+                            var hdoc = HtmlDocumentFactory.CreateDocument(_editorMembers.EditorTextBoxForRawHtml.Text);
                             var bodyNode = hdoc.DocumentNode.SelectSingleNode("/html/body");
                             var bodyHtml = bodyNode.OuterHtml;
                             var setStyleNode = CssHelper.SetHtmlAttribute(bodyHtml, "style", styleValue);
                             // Replacing OuterHtml swaps in a new body node built from the edited
                             // markup; bodyNode still refers to the old node afterwards.
-                            bodyNode.OuterHtml = setStyleNode;
+                            bodyNode.ParentNode.ReplaceChild(HtmlNode.CreateNode(setStyleNode), bodyNode);
 
                             _editorMembers.EditorTextBoxForRawHtml.Text = hdoc.DocumentNode.OuterHtml;
                         }
@@ -1383,7 +1383,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
             try
             {
                 var html = this.GetDocumentHtml();
-                var htmlDoc = HtmlDocumentFactory.CreateHTMLDocument(html);
+                var htmlDoc = HtmlDocumentFactory.CreateDocument(html);
                 // The id is inserted directly into the XPath literal, so an id containing a single
                 // quote makes the expression invalid. That exception is reported through the error
                 // event.
@@ -1409,7 +1409,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
             try
             {
                 var html = GetDocumentHtml();
-                var htmlDoc = HtmlDocumentFactory.CreateHTMLDocument(html);
+                var htmlDoc = HtmlDocumentFactory.CreateDocument(html);
                 var selectedNodes = htmlDoc.DocumentNode.SelectNodes(string.Format("//*[@id='{0}']", id));
                 if (selectedNodes != null)
                 {
@@ -1433,7 +1433,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
             try
             {
                 var html = GetDocumentHtml();
-                var htmlDoc = HtmlDocumentFactory.CreateHTMLDocument(html);
+                var htmlDoc = HtmlDocumentFactory.CreateDocument(html);
                 // tagName is used as an XPath step, so it must be a valid element name or the
                 // select throws.
                 var selectedNodes = htmlDoc.DocumentNode.SelectNodes(string.Format("//head//{0}", tagName));
@@ -1459,7 +1459,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
             try
             {
                 var html = this.GetDocumentHtml();
-                var htmlDoc = HtmlDocumentFactory.CreateHTMLDocument(html);
+                var htmlDoc = HtmlDocumentFactory.CreateDocument(html);
                 var head = htmlDoc.DocumentNode.SelectSingleNode("//head");
                 if (head != null)
                 {
@@ -1763,7 +1763,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
             hdoc.OptionXmlForceOriginalComment = true;
             hdoc.OptionOutputAsXml = true;
             hdoc.OptionCheckSyntax = true;
-            hdoc.OptionLogicalStreamOutput = true;
+            hdoc.OptionWriteEmptyNodes = true;
             hdoc.Save(fileName);
         }
 
@@ -1847,7 +1847,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
 
             // An empty but non-null document string is parsed as it is; the skeleton is used only
             // when no mode matched.
-            var htmlDoc = HtmlDocumentFactory.CreateHTMLDocument(html ?? "<html><head></head><body></body></html>");
+            var htmlDoc = HtmlDocumentFactory.CreateDocument(html ?? "<html><head></head><body></body></html>");
 
             var baseNode = htmlDoc.DocumentNode.SelectSingleNode("//head//base");
             if (string.IsNullOrEmpty(updatedBaseURl) && baseNode == null)
@@ -2104,7 +2104,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
             
             if (_editorMembers.Options.DefaultHtmlType == HtmlContentTypes.BodyHtml)
             {
-                htmlContent = HtmlDocumentFactory.GetBodyInnerHtml(htmlContent, true);
+                htmlContent = HtmlDocumentFactory.ExtractBody(htmlContent, true);
             }
 
             // Spell-check markers are cleared before the new content is loaded, so no old marker
@@ -2134,7 +2134,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
         private HtmlNode getElementById(string elementId, out HtmlDocument doc)
         {
             var html = GetDocumentHtml();
-            doc = HtmlDocumentFactory.CreateHTMLDocument(html);
+            doc = HtmlDocumentFactory.CreateDocument(html);
             var node = doc.DocumentNode.SelectSingleNode(string.Format("//*[@id='{0}']", elementId));
             return node;
         }

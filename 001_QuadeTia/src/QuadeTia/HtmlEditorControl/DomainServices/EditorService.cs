@@ -633,7 +633,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
         {
             // All print actions stop with a message box when no default printer is found, whatever
             // the mode.
-            if (PrinterChecker.GetDefaultPrinter() == null)
+            if (PrinterChecker.FindDefaultPrinterName() == null)
             {
                 MessageBox.Show("There is no printer installed on this machine.", NoPrinterMessageCaption);
                 return;
@@ -670,7 +670,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
         /// </summary>
         public void ShowPrintPreviewDialog()
         {
-            if (PrinterChecker.GetDefaultPrinter() == null)
+            if (PrinterChecker.FindDefaultPrinterName() == null)
             {
                 MessageBox.Show("There is no printer installed on this machine.", NoPrinterMessageCaption);
                 return;
@@ -692,7 +692,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
         /// </summary>
         public void ShowPageSetupDialog()
         {
-            if (PrinterChecker.GetDefaultPrinter() == null)
+            if (PrinterChecker.FindDefaultPrinterName() == null)
             {
                 MessageBox.Show("There is no printer installed on this machine.", NoPrinterMessageCaption);
                 return;

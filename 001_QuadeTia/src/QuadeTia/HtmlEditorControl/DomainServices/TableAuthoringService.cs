@@ -82,7 +82,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
         /// </summary>
         public void ResetTableManipulator()
         {
-            _tableManipulator.Dispose();
+            ((System.IDisposable)_tableManipulator).Dispose();
             _tableManipulator = new TableManipulator(_editorElement.EditorWebBrowser)
             {
                 EnabledCellMerge = _editorElement.Options.EnableTableCellMerge
@@ -93,7 +93,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
         {
             // Structural edits run only in design mode; in any other mode the call does nothing
             // and raises no error.
-            if ((EditorModes)_editorElement.FlagValueGetterMethod(AppFlags.EditorModeValue) == EditorModes.DesignMode)
+            if ((EditorModes)_editorElement.FlagValueGetterMethod(AppFlags.EditorModeValue) == EditorModes.WYSIWYG_Design)
             {
                 _tableManipulator.InsertColumn(position);
             }
@@ -101,7 +101,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
 
         public void DeleteColumn()
         {
-            if ((EditorModes)_editorElement.FlagValueGetterMethod(AppFlags.EditorModeValue) == EditorModes.DesignMode)
+            if ((EditorModes)_editorElement.FlagValueGetterMethod(AppFlags.EditorModeValue) == EditorModes.WYSIWYG_Design)
             {
                 _tableManipulator.DeleteColumn();
             }
@@ -109,7 +109,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
 
         public void InsertRow(InsertPositions position)
         {
-            if ((EditorModes)_editorElement.FlagValueGetterMethod(AppFlags.EditorModeValue) == EditorModes.DesignMode)
+            if ((EditorModes)_editorElement.FlagValueGetterMethod(AppFlags.EditorModeValue) == EditorModes.WYSIWYG_Design)
             {
                 _tableManipulator.InsertRow(position);
             }
@@ -117,7 +117,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
 
         public void DeleteRow()
         {
-            if ((EditorModes)_editorElement.FlagValueGetterMethod(AppFlags.EditorModeValue) == EditorModes.DesignMode)
+            if ((EditorModes)_editorElement.FlagValueGetterMethod(AppFlags.EditorModeValue) == EditorModes.WYSIWYG_Design)
             {
                 _tableManipulator.DeleteRow();
             }
@@ -144,7 +144,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
         {
             // Guidelines are only added or removed in design mode, so the document keeps its
             // guideline state when the mode changes.
-            if ((EditorModes)_editorElement.FlagValueGetterMethod(AppFlags.EditorModeValue) != EditorModes.DesignMode)
+            if ((EditorModes)_editorElement.FlagValueGetterMethod(AppFlags.EditorModeValue) != EditorModes.WYSIWYG_Design)
                 return;
             // The guideline style comes from the editor options on each call, so an options change
             // takes effect on the next show.
@@ -156,7 +156,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
         /// </summary>
         public void HideGuidelinesOfTablesWithZeroBorder()
         {
-            if ((EditorModes)_editorElement.FlagValueGetterMethod(AppFlags.EditorModeValue) != EditorModes.DesignMode)
+            if ((EditorModes)_editorElement.FlagValueGetterMethod(AppFlags.EditorModeValue) != EditorModes.WYSIWYG_Design)
                 return;
             _zeroBorderManager.RemoveZeroBorders();
         }
@@ -182,7 +182,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
         /// </summary>
         public void Dispose()
         {
-            _tableManipulator.Dispose();
+            ((System.IDisposable)_tableManipulator).Dispose();
         }
 
         #endregion

@@ -666,7 +666,7 @@ namespace QuadeTia.HtmlEditorControl.Algorithms.SpellCheck
 
 
             // Extract text from html
-            var document = new FrameworkExtensions.HtmlAgilityPack.HtmlDocument();
+            var document = new global::HtmlAgilityPack.HtmlDocument();
             document.LoadHtml(resultText);
             var text = document.DocumentNode.InnerText;
 

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using mshtml;
 using System.ComponentModel;
 
-using QuadeTia.HtmlEditorControl.FrameworkExtensions.Models;
+using QuadeTia.HtmlEditorControl.Domain.BOs.EditorEventArgs;
 
 namespace QuadeTia.HtmlEditorControl.FrameworkExtensions.Controls{
 	/// <summary>
@@ -17,7 +17,7 @@ namespace QuadeTia.HtmlEditorControl.FrameworkExtensions.Controls{
 	[ToolboxItem(false)]
 	public class SpiceWebBrowser: WebBrowser {
 
-		public event EventHandler<PreProcessMessageEventArgs> PreProcessMessageEvent;
+		public event EventHandler<EditorPreProcessMessageEventArgs> PreProcessMessageEvent;
 		public event EventHandler<EventArgs> SearchEvent;
 		public event EventHandler<EventArgs> PasteEvent;
 
@@ -44,7 +44,7 @@ namespace QuadeTia.HtmlEditorControl.FrameworkExtensions.Controls{
         /// </summary>
         public override bool PreProcessMessage(ref System.Windows.Forms.Message msg) {
 			if (PreProcessMessageEvent != null) {
-				PreProcessMessageEventArgs args = new PreProcessMessageEventArgs(ref msg);
+				EditorPreProcessMessageEventArgs args = new EditorPreProcessMessageEventArgs(msg);
 				PreProcessMessageEvent(this, args);
 				if (args.Cancel) {
 					return true;

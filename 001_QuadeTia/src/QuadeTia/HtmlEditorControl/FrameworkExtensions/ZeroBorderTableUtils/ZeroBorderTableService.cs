@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 
 namespace QuadeTia.HtmlEditorControl.FrameworkExtensions.ZeroBorderTableUtils
 {
-	using QuadeTia.HtmlEditorControl.FrameworkExtensions.HtmlAgilityPack;
+	using global::HtmlAgilityPack;
 
 	/// <summary>
 	/// Service class for Zero Border tables
@@ -344,7 +344,7 @@ namespace QuadeTia.HtmlEditorControl.FrameworkExtensions.ZeroBorderTableUtils
 			}
 
 			// Read border type state out of document
-			var borderTypeState = element.method_22(BORDER_TYPE_ATTRIBUTE_NAME, string.Empty);
+			var borderTypeState = element.GetAttributeValue(BORDER_TYPE_ATTRIBUTE_NAME, string.Empty);
 
 			if (!string.IsNullOrEmpty(borderTypeState))
 			{
@@ -352,24 +352,24 @@ namespace QuadeTia.HtmlEditorControl.FrameworkExtensions.ZeroBorderTableUtils
 				var type = (BorderAttributeType)Enum.Parse(typeof(BorderAttributeType), borderTypeState, true);
 				if (type == BorderAttributeType.BorderAttribute)
 				{
-					element.method_37("border", "0");
+					element.SetAttributeValue("border", "0");
 				}
 				// Remove flag indicated about zero border
-				element.Attributes.method_7(BORDER_TYPE_ATTRIBUTE_NAME);
+				element.Attributes.Remove(BORDER_TYPE_ATTRIBUTE_NAME);
 			}
 
 			// Remove flag indicated about table is decorated
-			element.Attributes.method_7("data-ZERO_BORDER_TABLE");
+			element.Attributes.Remove("data-ZERO_BORDER_TABLE");
 
 			// Restore the original css style
-			var originalCssStyle = element.method_22("data-OriginalStyle", string.Empty);
-			element.Attributes.method_7("data-OriginalStyle");
+			var originalCssStyle = element.GetAttributeValue("data-OriginalStyle", string.Empty);
+			element.Attributes.Remove("data-OriginalStyle");
 
 			// An empty saved style removes the style attribute entirely instead of leaving an
 			// empty one.
-			element.method_37("style", originalCssStyle);
+			element.SetAttributeValue("style", originalCssStyle);
 			if (string.IsNullOrEmpty(originalCssStyle))
-				element.Attributes.method_7("style");
+				element.Attributes.Remove("style");
 		}
 
 		private void _backgroundDecorateTablesWorker_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
@@ -450,7 +450,7 @@ namespace QuadeTia.HtmlEditorControl.FrameworkExtensions.ZeroBorderTableUtils
 			}
 
 			// Any non-empty marker value counts as decorated, as in the DOM overloads.
-			var flag = element.method_22("data-ZERO_BORDER_TABLE", null);
+			var flag = element.GetAttributeValue("data-ZERO_BORDER_TABLE", null);
 			return !string.IsNullOrEmpty(flag);
 		}
 

@@ -343,7 +343,7 @@ namespace QuadeTia.WinHTMLEditor.WinForm.ToolbarModule
                   File.WriteAllText(fileDialog.FileName,
                                     (_myEditor.EditorMode == EditorModes.HTML_Edit)
                                        ? _myEditor.GetTheRawHtmlTextEditor().Text
-                                       : (_myEditor.Options.DefaultHtmlType == HtmlType.BodyHtml)
+                                       : (_myEditor.Options.DefaultHtmlType == HtmlContentTypes.BodyHtml)
                                             ? _myEditor.Content.GetBodyHtml(true)
                                             : _myEditor.Content.GetDocumentHtml());
                }
@@ -640,7 +640,7 @@ namespace QuadeTia.WinHTMLEditor.WinForm.ToolbarModule
 
                string preFillLinkText = string.Empty;
 
-               if (_myEditor.EditorMode == EditorModes.Design)
+               if (_myEditor.EditorMode == EditorModes.WYSIWYG_Design)
                {
                   IHTMLDocument2 doc = _myEditor.webBrowserEditor.Document != null ? (_myEditor.webBrowserEditor.Document.DomDocument as IHTMLDocument2) : null;
                   if (doc != null)
@@ -1109,7 +1109,7 @@ namespace QuadeTia.WinHTMLEditor.WinForm.ToolbarModule
 
          // Spell checking runs only in Design mode. In other modes it returns, with a message only
          // if one is configured.
-         if (_myEditor.EditorMode != EditorModes.Design)
+         if (_myEditor.EditorMode != EditorModes.WYSIWYG_Design)
          {
             if (_myEditor.SpellCheckOptions.ShowMessageBoxIfInvokedDialogInNonWYSIWYGMode)
             {

@@ -1,6 +1,6 @@
 #region
 
-using QuadeTia.HtmlEditorControl.FrameworkExtensions.HtmlAgilityPack;
+using HtmlAgilityPack;
 
 #endregion
 

@@ -1,7 +1,7 @@
 #region
 
 using System.Collections.Generic;
-using QuadeTia.HtmlEditorControl.FrameworkExtensions.HtmlAgilityPack;
+using HtmlAgilityPack;
 
 #endregion
 

@@ -89,7 +89,7 @@ namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
 
                 // Editor-only markers for spell check, merged cells and zero-border tables are
                 // filtered out, so they are not copied into the link text.
-                InnerHtml = HtmlDocumentFactory.Filter(new HtmlCleanupOptions(theIHtmlElement.innerHTML)
+                InnerHtml = HtmlDocumentFactory.CleanDocument(new HtmlCleanupOptions(theIHtmlElement.innerHTML)
                     {
                         FilterForInlineSpellCheck = true,
                         FilterForTableCellMerging = true,
@@ -100,7 +100,7 @@ namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
             {
                 // For an image, the whole img tag becomes the link content, so the link will wrap
                 // the image.
-                InnerHtml = HtmlDocumentFactory.Filter(new HtmlCleanupOptions(theIHtmlElement.outerHTML)
+                InnerHtml = HtmlDocumentFactory.CleanDocument(new HtmlCleanupOptions(theIHtmlElement.outerHTML)
                     {
                         FilterForInlineSpellCheck = true,
                         FilterForTableCellMerging = true,
@@ -111,7 +111,7 @@ namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
             {
                 if (selectedHtml != null && selectedHtml.Trim() != string.Empty)
                 {
-                    var doc = HtmlDocumentFactory.GetHtmlAgilityPackInstance(selectedHtml);
+                    var doc = HtmlDocumentFactory.CreateDocument(selectedHtml);
 
                     // Uses the first anchor in the selection that has an href; its inner HTML
                     // becomes the link text.

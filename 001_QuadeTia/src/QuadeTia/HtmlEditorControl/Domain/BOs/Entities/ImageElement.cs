@@ -142,7 +142,7 @@ namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
                                 absoluteFilePath = Path.Combine(BaseURL, SrcUrl);
                                 if (File.Exists(absoluteFilePath))
                                 {
-                                    dimensions = ImageFileSizeReader.GetBitmapDimension(absoluteFilePath);
+                                    dimensions = ImageTools.ImageFileSizeReader.GetImageSize(absoluteFilePath);
                                     if (dimensions.HasValue)
                                     {
                                         // Invariant culture keeps the numbers free of
@@ -157,7 +157,7 @@ namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
                         {
                             if (File.Exists(SrcUrl))
                             {
-                                dimensions = ImageFileSizeReader.GetBitmapDimension(SrcUrl);
+                                dimensions = ImageTools.ImageFileSizeReader.GetImageSize(SrcUrl);
                                 if (dimensions.HasValue)
                                 {
                                     Width = dimensions.Value.Width.ToString(CultureInfo.InvariantCulture);

@@ -761,31 +761,31 @@ namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
         private void FillCssBuilder(CSSStyleBuilder cssStyleBuilder)
         {
             //fill in the existing css text for default values.
-            cssStyleBuilder.AddCssPropsFromText(CSSStyle);
+            cssStyleBuilder.Parse(CSSStyle);
             SetBorderStyleValuesForBuilder(cssStyleBuilder);
             if (BgColorChanged)
             {
                 // A changed but empty value is written as an empty string, which clears that
                 // property from the style.
-                cssStyleBuilder.Set("background-color",(!String.IsNullOrEmpty(BgColor))?BgColor:String.Empty);
+                cssStyleBuilder.SetProperty("background-color",(!String.IsNullOrEmpty(BgColor))?BgColor:String.Empty);
             }
             // A change to either the number or the unit rewrites width. For example Width 50 with
             // unit "%" gives "50%", and a null Width clears it.
             if (WidthChanged || WidthUnitChanged)
             {
-                cssStyleBuilder.Set("width", (Width.HasValue) ? String.Format("{0}{1}", Width, WidthUnit) : String.Empty);
+                cssStyleBuilder.SetProperty("width", (Width.HasValue) ? String.Format("{0}{1}", Width, WidthUnit) : String.Empty);
             }
             if (HeightChanged || HeightUnitChanged)
             {
-                cssStyleBuilder.Set("height", (Height.HasValue) ? String.Format("{0}{1}", Height, HeightUnit) : String.Empty);
+                cssStyleBuilder.SetProperty("height", (Height.HasValue) ? String.Format("{0}{1}", Height, HeightUnit) : String.Empty);
             }
             if (HorizontalAlignChanged)
             {
-                cssStyleBuilder.Set("text-align", (!String.IsNullOrEmpty(HorizontalAlign))?HorizontalAlign:String.Empty);
+                cssStyleBuilder.SetProperty("text-align", (!String.IsNullOrEmpty(HorizontalAlign))?HorizontalAlign:String.Empty);
             }
             if (VerticalAlignChanged)
             {
-                cssStyleBuilder.Set("vertical-align", (!String.IsNullOrEmpty(VerticalAlign)) ? VerticalAlign : String.Empty);
+                cssStyleBuilder.SetProperty("vertical-align", (!String.IsNullOrEmpty(VerticalAlign)) ? VerticalAlign : String.Empty);
             }
         }
 
@@ -793,7 +793,7 @@ namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
         {
             if (BorderStyleChanged)
             {
-                cssStyleBuilder.Set("border-style", (String.IsNullOrEmpty(BorderStyle)) ? String.Empty : BorderStyle);
+                cssStyleBuilder.SetProperty("border-style", (String.IsNullOrEmpty(BorderStyle)) ? String.Empty : BorderStyle);
             }
             // A change to any border width writes all five width properties. The per-side entries
             // come after border-width, so in the style text they override the shorthand.
@@ -807,7 +807,7 @@ namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
             }
             if (BorderColorChanged)
             {
-                cssStyleBuilder.Set("border-color", (!String.IsNullOrEmpty(BorderColor)) ? BorderColor : String.Empty);
+                cssStyleBuilder.SetProperty("border-color", (!String.IsNullOrEmpty(BorderColor)) ? BorderColor : String.Empty);
             }
         }
 
@@ -815,7 +815,7 @@ namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
         {
             // Widths are always written in pixels. For example 4 gives "4px", and null clears the
             // entry.
-            cssStyleBuilder.Set(styleName, (width.HasValue) ? String.Format("{0}px", width.Value) : String.Empty);
+            cssStyleBuilder.SetProperty(styleName, (width.HasValue) ? String.Format("{0}px", width.Value) : String.Empty);
         }
 
         /// <summary>
@@ -842,7 +842,7 @@ namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
             {
                 if(thePropertyToStyleMapping.TryGetValue(theProperty,out theCssStyle) && !String.IsNullOrEmpty(theCssStyle))
                 {
-                    theCssStyleBuilder.Set(theCssStyle, null);
+                    theCssStyleBuilder.SetProperty(theCssStyle, null);
                 }
             }           
             return theCssStyleBuilder.CSSText;

@@ -1985,7 +1985,7 @@ namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
         /// <param name="cssStyleBuilder">The css style builder.</param>
         private void FillCssBuilder(CSSStyleBuilder cssStyleBuilder)
         {
-            cssStyleBuilder.SetCssText(this.CSSStyle);
+            cssStyleBuilder.Parse(this.CSSStyle);
             if (this.WidthChanged || this.WidthUnitChanged)
             {
                 // Width and unit are joined without a separator. Example: Width 50 and WidthUnit
