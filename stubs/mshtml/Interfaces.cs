@@ -216,4 +216,24 @@ namespace mshtml
     public interface HTMLTableCell : IHTMLTableCell, IHTMLElement, IHTMLDOMNode
     {
     }
+
+    // The caret of a document: its document object implements IDisplayServices (QuadeTia's
+    // CaretManipulator hides, shows and locates the caret through it).
+    public interface IDisplayServices
+    {
+        void GetCaret(out IHTMLCaret ppCaret);
+    }
+
+    public interface IHTMLCaret
+    {
+        void Show(int fScrollIntoView);
+        void Hide();
+        void GetLocation(out tagPOINT pPoint, int fTranslate);
+    }
+
+    public struct tagPOINT
+    {
+        public int x;
+        public int y;
+    }
 }

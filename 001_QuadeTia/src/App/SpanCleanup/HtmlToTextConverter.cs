@@ -1,6 +1,6 @@
 using System;
 using System.Web; // Add reference to System.Web.dll
-using QuadeTia.HtmlEditorControl.FrameworkExtensions.HtmlAgilityPack; // Add reference to HtmlAgiliyPack.cs
+using HtmlAgilityPack; // Add reference to HtmlAgiliyPack.cs
 using App.TableCellStyles;
 
 namespace App.SpanCleanup
@@ -22,6 +22,14 @@ namespace App.SpanCleanup
             // Trim removes the CRLF added by a leading block tag and any edge spaces. For example,
             // "<p>Hi</p>" builds "\r\nHi" and returns "Hi".
             return result.Trim();
+        }
+
+        /// <summary>
+        /// Drops the null characters ('\0') of a text; null stays null.
+        /// </summary>
+        public static string RemoveNullChars(string text)
+        {
+            return string.IsNullOrEmpty(text) ? text : text.Replace("\0", string.Empty);
         }
 
         private static void ConvertContentTo(HtmlNode node, System.Text.StringBuilder outText)

@@ -1,0 +1,9 @@
+namespace ComStreamContracts
+{
+    /// <summary>
+    /// A parameter type of CssHtmlUtils.IComContainerSite, which nothing calls.
+    /// </summary>
+    public interface IComClientSite
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace ns7
+{
+    /// <summary>
+    /// Argument of EditorDefaults.SenderEventHandler, which nothing raises yet.
+    /// </summary>
+    internal class ChangeEventArgs : EventArgs
+    {
+    }
+}
