@@ -1,29 +1,48 @@
 // Stand-in for System.Windows.Forms.HtmlDocument (WinForms' wrapper of an MSHTML document), over
-// the mshtml stand-in's engine. Compiled into QuadeTia from source.
+// the mshtml stand-in's engine. The WebBrowser stand-in raises its mouse and context-menu events
+// from its text view. Compiled into QuadeTia from source.
+using System.Linq;
+
 namespace System.Windows.Forms
 {
     using System.Drawing;
 
     public sealed class HtmlDocument
     {
+        internal const int MouseDownEvent = 0;
+        internal const int MouseUpEvent = 1;
+        internal const int MouseOverEvent = 2;
+        internal const int ContextMenuShowingEvent = 3;
+
+        private readonly WebBrowser browser;
+        private readonly mshtml.Engine.Document engine;
+        private readonly HtmlWindow window;
+
+        internal HtmlDocument(WebBrowser browser, mshtml.Engine.Document engine)
+        {
+            this.browser = browser;
+            this.engine = engine;
+            window = new HtmlWindow(browser);
+        }
+
         public HtmlElementCollection All
         {
-            get { throw new NotImplementedException(); }
+            get { return Collection(engine.all); }
         }
 
         public HtmlElement Body
         {
-            get { throw new NotImplementedException(); }
+            get { return HtmlElement.For(browser, engine.body); }
         }
 
         public object DomDocument
         {
-            get { throw new NotImplementedException(); }
+            get { return engine; }
         }
 
         public HtmlWindow Window
         {
-            get { throw new NotImplementedException(); }
+            get { return window; }
         }
 
         public event HtmlElementEventHandler MouseDown;
@@ -33,17 +52,31 @@ namespace System.Windows.Forms
 
         public HtmlElement CreateElement(string elementTag)
         {
-            throw new NotImplementedException();
+            return HtmlElement.For(browser, engine.createElement(elementTag));
         }
 
         public HtmlElement GetElementFromPoint(Point point)
         {
-            throw new NotImplementedException();
+            return HtmlElement.For(browser, engine.elementFromPoint(point.X, point.Y));
         }
 
         public HtmlElementCollection GetElementsByTagName(string tagName)
         {
-            throw new NotImplementedException();
+            return new HtmlElementCollection(engine.ElementsByTagName(tagName).Select(e => HtmlElement.For(browser, e)));
+        }
+
+        internal HtmlElementCollection Collection(object elements)
+        {
+            return new HtmlElementCollection(((mshtml.IHTMLElementCollection)elements).Cast<mshtml.IHTMLElement>().Select(e => HtmlElement.For(browser, e)));
+        }
+
+        internal void Raise(int which, MouseButtons buttons, Point position)
+        {
+            var handler = which == MouseDownEvent ? MouseDown : which == MouseUpEvent ? MouseUp : which == MouseOverEvent ? MouseOver : ContextMenuShowing;
+            if (handler != null)
+            {
+                handler(this, new HtmlElementEventArgs(buttons, position));
+            }
         }
     }
 }

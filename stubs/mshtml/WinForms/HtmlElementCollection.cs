@@ -1,34 +1,43 @@
 // Stand-in for System.Windows.Forms.HtmlElementCollection, over the mshtml stand-in's engine.
 // Compiled into QuadeTia from source.
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace System.Windows.Forms
 {
     public sealed class HtmlElementCollection : ICollection
     {
+        private readonly List<HtmlElement> items;
+
+        internal HtmlElementCollection(IEnumerable<HtmlElement> items)
+        {
+            this.items = items.ToList();
+        }
+
         public int Count
         {
-            get { throw new NotImplementedException(); }
+            get { return items.Count; }
         }
 
         public HtmlElement this[int index]
         {
-            get { throw new NotImplementedException(); }
+            get { return items[index]; }
         }
 
         public HtmlElementCollection GetElementsByName(string name)
         {
-            throw new NotImplementedException();
+            return new HtmlElementCollection(items.Where(e => string.Equals(e.Name, name, StringComparison.OrdinalIgnoreCase)));
         }
 
         public IEnumerator GetEnumerator()
         {
-            throw new NotImplementedException();
+            return items.GetEnumerator();
         }
 
         void ICollection.CopyTo(Array array, int index)
         {
-            throw new NotImplementedException();
+            ((ICollection)items).CopyTo(array, index);
         }
 
         object ICollection.SyncRoot

@@ -9,15 +9,16 @@ namespace System.Windows.Forms
 
     public sealed class HtmlElementEventArgs : EventArgs
     {
-        public MouseButtons MouseButtonsPressed
+        internal HtmlElementEventArgs(MouseButtons buttons, Point position)
         {
-            get { throw new NotImplementedException(); }
+            MouseButtonsPressed = buttons;
+            MousePosition = position;
         }
 
-        public Point MousePosition
-        {
-            get { throw new NotImplementedException(); }
-        }
+        public MouseButtons MouseButtonsPressed { get; }
+
+        /// <summary>Where the mouse is, in the browser's client area.</summary>
+        public Point MousePosition { get; }
 
         public bool ReturnValue { get; set; } = true;
     }

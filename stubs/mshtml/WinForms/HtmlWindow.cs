@@ -6,9 +6,16 @@ namespace System.Windows.Forms
 
     public sealed class HtmlWindow
     {
+        private readonly WebBrowser browser;
+
+        internal HtmlWindow(WebBrowser browser)
+        {
+            this.browser = browser;
+        }
+
         public Size Size
         {
-            get { throw new NotImplementedException(); }
+            get { return browser.TextView.ClientSize; }
         }
     }
 }

@@ -1,10 +1,13 @@
 // Stand-in for System.Windows.Forms.WebBrowser, which on Mono has no MSHTML engine. It is compiled
-// into QuadeTia from source, so it wins over Mono's type of the same name there. It shows the
-// document plainly: the body's text in a text view whose selection is the document's selection.
-using System;
-
+// into QuadeTia from source, so it wins over Mono's type of the same name there. It holds a
+// document of the mshtml stand-in's engine and shows it plainly: the body's text in a text view
+// whose selection is the document's selection. With designMode on, typing, Enter and Backspace
+// edit the document through the engine. There is no layout or rendering engine.
 namespace System.Windows.Forms
 {
+    using System.Drawing;
+    using System.Drawing.Printing;
+
     public enum WebBrowserReadyState
     {
         Uninitialized = 0,
@@ -16,44 +19,394 @@ namespace System.Windows.Forms
 
     public class WebBrowser : Control
     {
+        private readonly mshtml.Engine.Document engine = new mshtml.Engine.Document();
+        private readonly HtmlDocument document;
+        private readonly View view;
+        private PrintDocument printDocument;
+        private bool refreshing;
+        private bool refreshQueued;
+        private HtmlElement elementUnderMouse;
+
+        public WebBrowser()
+        {
+            document = new HtmlDocument(this, engine);
+            view = new View(this)
+            {
+                Multiline = true,
+                ReadOnly = true,
+                HideSelection = false,
+                ScrollBars = ScrollBars.Vertical,
+                BorderStyle = BorderStyle.None,
+                BackColor = SystemColors.Window,
+                Dock = DockStyle.Fill
+            };
+            Controls.Add(view);
+            engine.ContentChanged += OnEngineChanged;
+            engine.SelectionChanged += OnEngineChanged;
+            engine.ScrollRequested += (sender, offset) => RunOnView(() => ScrollTo(offset));
+            engine.CharIndexFromPoint = (x, y) => view.TextLength == 0 ? -1 : view.GetCharIndexFromPosition(new Point(x, y));
+            view.KeyDown += OnViewKeyDown;
+            view.KeyPress += OnViewKeyPress;
+            view.KeyUp += (sender, e) => SyncSelectionFromView();
+            view.MouseDown += OnViewMouseDown;
+            view.MouseUp += OnViewMouseUp;
+            view.MouseMove += OnViewMouseMove;
+        }
+
         public HtmlDocument Document
         {
-            get { throw new NotImplementedException(); }
+            get { return document; }
         }
 
         public string DocumentText
         {
-            get { throw new NotImplementedException(); }
-            set { throw new NotImplementedException(); }
+            get { return engine.Html; }
+            set
+            {
+                engine.Load(value);
+                var handler = DocumentCompleted;
+                if (handler != null)
+                {
+                    handler(this, new WebBrowserDocumentCompletedEventArgs(new Uri("about:blank")));
+                }
+            }
         }
 
+        /// <summary>The document is parsed as it is set, so it is always complete.</summary>
         public WebBrowserReadyState ReadyState
         {
-            get { throw new NotImplementedException(); }
+            get { return WebBrowserReadyState.Complete; }
         }
 
         public bool AllowWebBrowserDrop { get; set; } = true;
 
         public event WebBrowserDocumentCompletedEventHandler DocumentCompleted;
 
+        internal View TextView
+        {
+            get { return view; }
+        }
+
+        /// <summary>A browser has no key handling of its own before the page's.</summary>
+        public override bool PreProcessMessage(ref Message msg)
+        {
+            return false;
+        }
+
         public void Print()
         {
-            throw new NotImplementedException();
+            WithPrinter(() => PrintDocumentOfText().Print());
         }
 
         public void ShowPrintDialog()
         {
-            throw new NotImplementedException();
+            WithPrinter(() =>
+            {
+                using (var dialog = new PrintDialog { Document = PrintDocumentOfText(), UseEXDialog = true })
+                {
+                    if (dialog.ShowDialog(FindForm()) == DialogResult.OK)
+                    {
+                        dialog.Document.Print();
+                    }
+                }
+            });
         }
 
         public void ShowPrintPreviewDialog()
         {
-            throw new NotImplementedException();
+            WithPrinter(() =>
+            {
+                using (var dialog = new PrintPreviewDialog { Document = PrintDocumentOfText() })
+                {
+                    dialog.ShowDialog(FindForm());
+                }
+            });
         }
 
         public void ShowPageSetupDialog()
         {
-            throw new NotImplementedException();
+            WithPrinter(() =>
+            {
+                using (var dialog = new PageSetupDialog { Document = PrintDocumentOfText() })
+                {
+                    dialog.ShowDialog(FindForm());
+                }
+            });
+        }
+
+        /// <summary>Without a printer the browser prints nothing, and says nothing to its caller.</summary>
+        private static void WithPrinter(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (InvalidPrinterException)
+            {
+            }
+        }
+
+        protected override void OnGotFocus(EventArgs e)
+        {
+            base.OnGotFocus(e);
+            view.Focus();
+        }
+
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            RefreshView();
+        }
+
+        /// <summary>The height of the text as the view shows it.</summary>
+        internal int ContentHeight(string text)
+        {
+            int lines = 1;
+            foreach (char c in text ?? string.Empty)
+            {
+                if (c == '\n')
+                {
+                    lines++;
+                }
+            }
+
+            return lines * view.Font.Height;
+        }
+
+        internal void ScrollTo(int offset)
+        {
+            int start = view.SelectionStart;
+            int length = view.SelectedText.Length;
+            refreshing = true;
+            try
+            {
+                view.Select(Math.Min(offset, view.TextLength), 0);
+                view.ScrollToCaret();
+                view.Select(start, length);
+            }
+            finally
+            {
+                refreshing = false;
+            }
+        }
+
+        private void RunOnView(Action action)
+        {
+            if (view.InvokeRequired)
+            {
+                view.BeginInvoke(action);
+            }
+            else
+            {
+                action();
+            }
+        }
+
+        private void OnEngineChanged(object sender, EventArgs e)
+        {
+            if (!view.InvokeRequired)
+            {
+                RefreshView();
+            }
+            else if (!refreshQueued)
+            {
+                refreshQueued = true;
+                view.BeginInvoke(new Action(RefreshView));
+            }
+        }
+
+        private void RefreshView()
+        {
+            refreshQueued = false;
+            refreshing = true;
+            try
+            {
+                string text = engine.Text;
+                if (view.Text != text)
+                {
+                    view.Text = text;
+                }
+
+                int start = engine.SelectionStart;
+                int length = engine.SelectionEnd - start;
+                if (view.SelectionStart != start || view.SelectedText.Length != length)
+                {
+                    view.Select(start, length);
+                }
+            }
+            finally
+            {
+                refreshing = false;
+            }
+        }
+
+        private void SyncSelectionFromView()
+        {
+            if (!refreshing)
+            {
+                engine.SelectByUser(view.SelectionStart, view.SelectionStart + view.SelectedText.Length);
+            }
+        }
+
+        private void OnViewKeyDown(object sender, KeyEventArgs e)
+        {
+            string command = null;
+            if (e.Control)
+            {
+                switch (e.KeyCode)
+                {
+                    case Keys.A:
+                        command = "SelectAll";
+                        break;
+                    case Keys.C:
+                        command = "Copy";
+                        break;
+                    case Keys.X:
+                        command = "Cut";
+                        break;
+                    case Keys.V:
+                        command = "Paste";
+                        break;
+                    case Keys.Z:
+                        command = "Undo";
+                        break;
+                    case Keys.Y:
+                        command = "Redo";
+                        break;
+                }
+            }
+            else if (e.KeyCode == Keys.Insert)
+            {
+                command = "OverWrite";
+            }
+
+            bool editing = engine.IsDesignMode;
+            if (command != null)
+            {
+                SyncSelectionFromView();
+                if (editing || command == "SelectAll" || command == "Copy")
+                {
+                    engine.execCommand(command);
+                }
+            }
+            else if (editing && (e.KeyCode == Keys.Back || e.KeyCode == Keys.Delete || e.KeyCode == Keys.Enter))
+            {
+                SyncSelectionFromView();
+                if (e.KeyCode == Keys.Back)
+                {
+                    engine.TypeBackspace();
+                }
+                else if (e.KeyCode == Keys.Delete)
+                {
+                    engine.TypeDelete();
+                }
+                else
+                {
+                    engine.TypeEnter();
+                }
+            }
+            else
+            {
+                return;
+            }
+
+            e.Handled = true;
+            e.SuppressKeyPress = true;
+        }
+
+        private void OnViewKeyPress(object sender, KeyPressEventArgs e)
+        {
+            if (engine.IsDesignMode && !char.IsControl(e.KeyChar))
+            {
+                SyncSelectionFromView();
+                engine.TypeText(e.KeyChar.ToString());
+            }
+
+            e.Handled = true;
+        }
+
+        private void OnViewMouseDown(object sender, MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Right && view.TextLength > 0)
+            {
+                // A right click outside the selection moves the caret there, as in a browser.
+                int index = view.GetCharIndexFromPosition(e.Location);
+                if (index < view.SelectionStart || index > view.SelectionStart + view.SelectedText.Length)
+                {
+                    view.Select(index, 0);
+                }
+            }
+
+            SyncSelectionFromView();
+            document.Raise(HtmlDocument.MouseDownEvent, e.Button, e.Location);
+        }
+
+        private void OnViewMouseUp(object sender, MouseEventArgs e)
+        {
+            SyncSelectionFromView();
+            document.Raise(HtmlDocument.MouseUpEvent, e.Button, e.Location);
+            if (e.Button == MouseButtons.Right)
+            {
+                document.Raise(HtmlDocument.ContextMenuShowingEvent, e.Button, e.Location);
+            }
+        }
+
+        private void OnViewMouseMove(object sender, MouseEventArgs e)
+        {
+            if (e.Button != MouseButtons.None)
+            {
+                SyncSelectionFromView();
+            }
+
+            var element = document.GetElementFromPoint(e.Location);
+            if (element != elementUnderMouse)
+            {
+                elementUnderMouse = element;
+                document.Raise(HtmlDocument.MouseOverEvent, e.Button, e.Location);
+            }
+        }
+
+        private PrintDocument PrintDocumentOfText()
+        {
+            if (printDocument != null)
+            {
+                return printDocument;
+            }
+
+            printDocument = new PrintDocument { DocumentName = "Document" };
+            int printed = 0;
+            printDocument.BeginPrint += (sender, e) => printed = 0;
+            printDocument.PrintPage += (sender, e) =>
+            {
+                string text = engine.Text;
+                using (var format = new StringFormat(StringFormatFlags.LineLimit))
+                {
+                    int characters;
+                    int lines;
+                    e.Graphics.MeasureString(text.Substring(printed), view.Font, e.MarginBounds.Size, format, out characters, out lines);
+                    e.Graphics.DrawString(text.Substring(printed), view.Font, Brushes.Black, e.MarginBounds, format);
+                    printed += Math.Max(characters, 1);
+                }
+
+                e.HasMorePages = printed < text.Length;
+            };
+            return printDocument;
+        }
+
+        /// <summary>The text view. Its keys go to the browser first, as they would to a page.</summary>
+        internal sealed class View : TextBox
+        {
+            private readonly WebBrowser owner;
+
+            public View(WebBrowser owner)
+            {
+                this.owner = owner;
+            }
+
+            public override bool PreProcessMessage(ref Message msg)
+            {
+                return owner.PreProcessMessage(ref msg) || base.PreProcessMessage(ref msg);
+            }
         }
     }
 }
