@@ -364,14 +364,9 @@ namespace mshtml.Engine
             return wrapper;
         }
 
-        internal static List<Element> AllElements(HtmlNode root)
+        internal List<Element> AllElements(HtmlNode root)
         {
-            return root.Descendants().Where(n => n.NodeType == HtmlNodeType.Element).Select(n => (Element)Owner(n).Wrap(n)).ToList();
-        }
-
-        internal static Document Owner(HtmlNode node)
-        {
-            return Node.DocumentOf(node);
+            return root.Descendants().Where(n => n.NodeType == HtmlNodeType.Element).Select(n => (Element)Wrap(n)).ToList();
         }
 
         internal HtmlNode ParseFragment(string html)
@@ -379,7 +374,6 @@ namespace mshtml.Engine
             var fragment = new HtmlDocument();
             Configure(fragment);
             fragment.LoadHtml(html ?? string.Empty);
-            Node.Register(fragment, this);
             return fragment.DocumentNode;
         }
 
@@ -501,7 +495,6 @@ namespace mshtml.Engine
             var parsed = new HtmlDocument();
             Configure(parsed);
             parsed.LoadHtml(html ?? string.Empty);
-            Node.Register(parsed, this);
             hap = parsed;
             wrappers.Clear();
             bodyNode = EnsureBody(parsed);

@@ -5,16 +5,12 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Runtime.CompilerServices;
 using HtmlAgilityPack;
 
 namespace mshtml.Engine
 {
     public class Node : IHTMLDOMNode
     {
-        private static readonly ConditionalWeakTable<HtmlDocument, Document> Owners = new ConditionalWeakTable<HtmlDocument, Document>();
-
         internal readonly Document Doc;
         internal readonly HtmlNode N;
 
@@ -24,26 +20,8 @@ namespace mshtml.Engine
             N = node;
         }
 
-        internal static void Register(HtmlDocument hap, Document doc)
-        {
-            Owners.Remove(hap);
-            Owners.Add(hap, doc);
-        }
-
-        internal static Document DocumentOf(HtmlNode node)
-        {
-            Document doc;
-            Owners.TryGetValue(node.OwnerDocument, out doc);
-            return doc;
-        }
-
         internal static Node Create(Document doc, HtmlNode node)
         {
-            if (node.NodeType == HtmlNodeType.Text)
-            {
-                return new Node(doc, node);
-            }
-
             if (node.NodeType != HtmlNodeType.Element)
             {
                 return new Node(doc, node);
@@ -346,7 +324,7 @@ namespace mshtml.Engine
 
         public int sourceIndex
         {
-            get { lock (Doc.SyncRoot) { return Document.AllElements(Doc.Hap.DocumentNode).IndexOf(this); } }
+            get { lock (Doc.SyncRoot) { return Doc.AllElements(Doc.Hap.DocumentNode).IndexOf(this); } }
         }
 
         public string innerHTML
@@ -422,7 +400,7 @@ namespace mshtml.Engine
 
         public object all
         {
-            get { lock (Doc.SyncRoot) { return new ElementCollection(Document.AllElements(N)); } }
+            get { lock (Doc.SyncRoot) { return new ElementCollection(Doc.AllElements(N)); } }
         }
 
         internal bool InBody

@@ -407,6 +407,13 @@ namespace System.Windows.Forms
             {
                 return owner.PreProcessMessage(ref msg) || base.PreProcessMessage(ref msg);
             }
+
+            /// <summary>Mono gives a new text box its one-line height; the browser's layout fills it again.</summary>
+            protected override void OnHandleCreated(EventArgs e)
+            {
+                base.OnHandleCreated(e);
+                owner.PerformLayout();
+            }
         }
     }
 }
