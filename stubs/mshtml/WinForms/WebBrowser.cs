@@ -158,19 +158,11 @@ namespace System.Windows.Forms
             RefreshView();
         }
 
-        /// <summary>The height of the text as the view shows it.</summary>
+        /// <summary>The height of the text as the view shows it, wrapped at the view's width.</summary>
         internal int ContentHeight(string text)
         {
-            int lines = 1;
-            foreach (char c in text ?? string.Empty)
-            {
-                if (c == '\n')
-                {
-                    lines++;
-                }
-            }
-
-            return lines * view.Font.Height;
+            var size = new Size(Math.Max(1, view.ClientSize.Width), int.MaxValue);
+            return TextRenderer.MeasureText(string.IsNullOrEmpty(text) ? " " : text, view.Font, size, TextFormatFlags.WordBreak | TextFormatFlags.TextBoxControl).Height;
         }
 
         internal void ScrollTo(int offset)
