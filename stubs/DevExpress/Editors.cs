@@ -173,7 +173,11 @@ namespace DevExpress.XtraEditors.Repository
         protected virtual void Apply()
         {
             Owner.TabStop = AllowFocused;
-            if (UseParentBackground && Owner.Parent != null) Owner.BackColor = Owner.Parent.BackColor;
+            if (UseParentBackground && Owner.Parent != null)
+            {
+                // A see-through parent colour, which these controls refuse, leaves the editor's own.
+                if (Owner.Parent.BackColor.A == 255) Owner.BackColor = Owner.Parent.BackColor;
+            }
             else if (Appearance.Options.UseBackColor && Appearance.BackColor.A == 255) Owner.BackColor = Appearance.BackColor;
         }
     }
