@@ -282,12 +282,10 @@ namespace Phoenix
 			int charparts = 1;
 			int blockspace = 0;
 			int charoffset = 16;
-			// Each 8-byte glyph goes into a 16-byte slot. Rows 8 to 15 are zeroed below, so the
-			// glyph occupies the top half of the grid.
+			// The font is cleared, then each 8-byte glyph of the file is read into its 16-byte
+			// slot. Rows 8 to 15 are zeroed below, so the glyph occupies the top half of the grid.
 			Fontbytes = checked((byte)(charparts * charoffset));
 			memloc = checked(blockspace * Fontbytes);
-			if (numchars > 0)
-				f.Read(Fontdata, 0, checked(numchars * 8));
 			Array.Resize(ref Fontdata, GetCharMem(256));
 			Array.Clear(Fontdata, 0, GetCharMem(256));
 			

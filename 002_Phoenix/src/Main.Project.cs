@@ -116,6 +116,12 @@ namespace Phoenix
 			switch (specs.ClassName) {
 				case "Disk":
 					return new SuperClass_CoCoDrivePak(specs);
+				case "HexEditor":
+					return new SuperClass_HexEditor(specs);
+				case "HexViewer":
+					return new SuperClass_HexViewer(specs);
+				case "BitmapFont":
+					return new SuperClass_BitmapFont(specs);
 			}
 			return null;
 		}

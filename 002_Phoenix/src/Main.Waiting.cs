@@ -80,30 +80,60 @@ namespace Phoenix
 		// Issue "Hex editor, hex viewer, bitmap font editor and virtual disk panes".
 		private void tbNewHexFile_Click(object sender, ItemClickEventArgs e)
 		{
+			OpenPickedFile("HexEditor", new System.Windows.Forms.SaveFileDialog { Title = "New Hex File", Filter = "Binary|*.bin|Binary|*.*" });
 		}
 
 		private void tbOpenHexFile_Click(object sender, ItemClickEventArgs e)
 		{
+			OpenPickedFile("HexEditor", new System.Windows.Forms.OpenFileDialog { Title = "Open Hex File", Filter = "Binary|*.bin|Binary|*.*" });
 		}
 
 		private void _tbOpenHexViewer(object sender, ItemClickEventArgs e)
 		{
+			OpenPickedFile("HexViewer", new System.Windows.Forms.OpenFileDialog { Title = "View Hex File", Filter = "Binary|*.bin|Binary|*.*" });
 		}
 
 		private void _newBitmapFont(object sender, ItemClickEventArgs e)
 		{
+			OpenPickedFile("BitmapFont", new System.Windows.Forms.SaveFileDialog { Title = "New Bitmap Font", Filter = "Bitmap Font|*.*" });
 		}
 
 		private void tbOpenBitmapFont_Click(object sender, ItemClickEventArgs e)
 		{
+			OpenPickedFile("BitmapFont", new System.Windows.Forms.OpenFileDialog { Title = "Open Bitmap Font", Filter = "Bitmap Font|*.*" });
 		}
 
 		private void _newDisk(object sender, ItemClickEventArgs e)
 		{
+			OpenPickedFile("Disk", new System.Windows.Forms.SaveFileDialog { Title = "New Virtual Disk", Filter = "Drive Pak|*.*" });
 		}
 
 		private void menuOpenDisk(object sender, ItemClickEventArgs e)
 		{
+			OpenPickedFile("Disk", new System.Windows.Forms.OpenFileDialog { Title = "Open Virtual Disk", Filter = "Drive Pak|*.*" });
+		}
+
+		/// <summary>
+		/// Picks a file, starting in the project's folder, and opens it in the pane of this class;
+		/// a file picked for a new document is made empty first. A file of the project keeps its
+		/// specs, another joins the project.
+		/// </summary>
+		private void OpenPickedFile(string classname, System.Windows.Forms.FileDialog dialog)
+		{
+			using (dialog) {
+				if (Globals.Project == null) {
+					return;
+				}
+				dialog.InitialDirectory = Globals.Project.SolutionFolder;
+				if (dialog.ShowDialog() != System.Windows.Forms.DialogResult.OK) {
+					return;
+				}
+				if (dialog is System.Windows.Forms.SaveFileDialog) {
+					System.IO.File.WriteAllBytes(dialog.FileName, new byte[0]);
+				}
+				Class_FileSpecs specs = Globals.Project.FileSpecs.Find(s => s.DocPath == dialog.FileName && s.ClassName == classname && s.EditorForm == null);
+				OpenEditor(specs ?? new Class_FileSpecs { ClassName = classname, DocPath = dialog.FileName });
+			}
 		}
 
 		// Issue "Tools: tool list, configure tools, toolbox gallery, launching, Go".

@@ -84,7 +84,7 @@ namespace Phoenix
 
 		public override void SelectAll()
 		{
-			if (editor.CanSelect()) {
+			if (editor.CanSelectAll()) {
 				editor.SelectAll();
 				base.SelectAll();
 			}
