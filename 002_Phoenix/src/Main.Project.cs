@@ -116,6 +116,15 @@ namespace Phoenix
 			switch (specs.ClassName) {
 				case "Disk":
 					return new SuperClass_CoCoDrivePak(specs);
+				case "SourceCode":
+				case "Text":
+					return new SuperClass_SourceCode(specs);
+				case "LinuxSource":
+					SuperClass_SourceCode linux = new SuperClass_SourceCode(specs);
+					linux.editor.syntaxedit.Lines.LineTerminator = "\n";
+					return linux;
+				case "MacSource":
+					return new SuperClass_MacSource(specs);
 			}
 			return null;
 		}

@@ -9,72 +9,121 @@ namespace Phoenix
 	public partial class Main : DevExpress.XtraBars.Ribbon.RibbonForm
 	{
 		// Issue "Source and text editors; edit, find and print commands".
+		/// <summary>The edit and print commands go to the pane of the selected document tab.</summary>
+		private static void ToActiveEditor(System.Action<SubClass_MyBase> command)
+		{
+			SubClass_MyBase editor = Globals.GetActiveEditor();
+			if (editor != null) {
+				command(editor);
+			}
+		}
+
 		private void _Find(object sender, ItemClickEventArgs e)
 		{
+			ToActiveEditor(editor => editor.Find());
 		}
 
 		private void CutToolStripMenuItem_Click(object sender, ItemClickEventArgs e)
 		{
+			ToActiveEditor(editor => editor.CutSelection());
 		}
 
 		private void CopyToolStripMenuItem_Click(object sender, ItemClickEventArgs e)
 		{
+			ToActiveEditor(editor => editor.CopySelection());
 		}
 
 		private void PasteToolStripMenuItem_Click(object sender, ItemClickEventArgs e)
 		{
+			ToActiveEditor(editor => editor.PasteSelection());
 		}
 
 		private void DeleteToolStripMenuItem_Click(object sender, ItemClickEventArgs e)
 		{
+			ToActiveEditor(editor => editor.DeleteSelection());
 		}
 
 		private void UndoToolStripMenuItem_Click(object sender, ItemClickEventArgs e)
 		{
+			ToActiveEditor(editor => editor.Undo());
 		}
 
 		private void RedoToolStripMenuItem_Click(object sender, ItemClickEventArgs e)
 		{
+			ToActiveEditor(editor => editor.Redo());
 		}
 
 		private void SelectAllToolStripMenuItem_Click(object sender, ItemClickEventArgs e)
 		{
+			ToActiveEditor(editor => editor.SelectAll());
 		}
 
 		private void _PageSetup(object sender, ItemClickEventArgs e)
 		{
+			ToActiveEditor(editor => editor.PageSetupDialog());
 		}
 
 		private void _PrintPreview(object sender, ItemClickEventArgs e)
 		{
+			ToActiveEditor(editor => editor.PrintPreviewDialog());
 		}
 
 		private void _Print(object sender, ItemClickEventArgs e)
 		{
+			ToActiveEditor(editor => editor.PrintDialog());
 		}
 
 		private void tbNewSourceFile_Click(object sender, ItemClickEventArgs e)
 		{
+			AddDocument("SourceCode", "New Source File", "Source Code|*.src|Source Code|*.*", true);
 		}
 
 		private void tbNewMacSourceFile_Click(object sender, ItemClickEventArgs e)
 		{
+			AddDocument("MacSource", "New Mac Source File", "Source Code|*.src|Source Code|*.*", true);
 		}
 
 		private void tbNewLinuxSourceFile_Click(object sender, ItemClickEventArgs e)
 		{
+			AddDocument("LinuxSource", "New Linux Source File", "Source Code|*.src|Source Code|*.*", true);
 		}
 
 		private void tbNewTextFile_Click(object sender, ItemClickEventArgs e)
 		{
+			AddDocument("Text", "New Text File", "Text File|*.txt|Text File|*.*", true);
 		}
 
 		private void tbOpenSourceFile_Click(object sender, ItemClickEventArgs e)
 		{
+			AddDocument("SourceCode", "Open Source File", "Source Code|*.src|Source Code|*.*", false);
 		}
 
 		private void tbOpenTextFile_Click(object sender, ItemClickEventArgs e)
 		{
+			AddDocument("Text", "Open Text File", "Text File|*.txt|Text File|*.*", false);
+		}
+
+		/// <summary>
+		/// Adds a file to the project and opens it in the pane of its class: an existing file
+		/// picked in an open dialog, or a new one named in a save dialog and made empty.
+		/// </summary>
+		private void AddDocument(string classname, string title, string filter, bool create)
+		{
+			if (Globals.Project == null) {
+				return;
+			}
+			using (System.Windows.Forms.FileDialog dialog = create ? (System.Windows.Forms.FileDialog)new System.Windows.Forms.SaveFileDialog() : new System.Windows.Forms.OpenFileDialog()) {
+				dialog.Title = title;
+				dialog.Filter = filter;
+				dialog.InitialDirectory = Globals.Project.SolutionFolder;
+				if (dialog.ShowDialog() != System.Windows.Forms.DialogResult.OK) {
+					return;
+				}
+				if (create) {
+					System.IO.File.WriteAllText(dialog.FileName, "");
+				}
+				OpenEditor(new Class_FileSpecs { ClassName = classname, DocPath = dialog.FileName });
+			}
 		}
 
 		// Issue "Hex editor, hex viewer, bitmap font editor and virtual disk panes".
