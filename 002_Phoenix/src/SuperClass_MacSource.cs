@@ -251,15 +251,15 @@ namespace Phoenix
             return _Load;
         }
         /// <summary>
-        /// The modified flags are cleared before writing, so a failed write still leaves the
-        /// document marked unchanged, and a later close will not ask to save.
+        /// The modified flags are cleared only after the write, so a failed write leaves the
+        /// document marked changed, and a later close asks to save.
         /// </summary>
         public override bool Save() {
             bool _Save = false;
-            this.editor.syntaxedit.Modified = false;
-            this.DocChanged = false;
             try {
                 File.WriteAllText(this.DocPath, this.editor.syntaxedit.Lines.Text);
+                this.editor.syntaxedit.Modified = false;
+                this.DocChanged = false;
                 return true;
             } catch (Exception ex) {
                 Interaction.MsgBox("There was a problem saving the file: " + this.DocPath, MsgBoxStyle.OkOnly);

@@ -294,19 +294,19 @@ namespace Phoenix
         }
 
         /// <summary>
-        /// The change flags are cleared before writing, so if SaveFile throws, the document still
-        /// counts as saved and closing will not prompt.
+        /// The change flags are cleared only after the write, so if SaveFile throws, the document
+        /// still counts as changed and closing will prompt.
         /// </summary>
         public override bool Save()
         {
             bool _Save = false;
-            this.editor.syntaxedit.Modified = false;
-            this.DocChanged = false;
             try
             {
                 // Writing goes through the control's own SaveFile, unlike the carriage-return
                 // variant, which writes Lines.Text directly.
                 this.editor.syntaxedit.SaveFile(this.DocPath);
+                this.editor.syntaxedit.Modified = false;
+                this.DocChanged = false;
                 return true;
             }
             catch (Exception ex)

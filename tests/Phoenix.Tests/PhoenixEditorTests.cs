@@ -89,6 +89,22 @@ namespace Phoenix.Tests
         }
 
         [Fact]
+        public void P6_AFailedSaveLeavesTheDocumentChanged()
+        {
+            string folder = Path.Combine(Globals.Project.SolutionFolder, Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "a.src"), "one");
+            SubClass_MyBase pane = AddFile(main.BarButtonItem14, Path.Combine(folder, "a.src"));
+            Text(pane).SelectedText = "typed ";
+            Directory.Delete(folder, true);
+            PhoenixRun.OnDialog(form => form.Close());
+
+            main.tidybar_Save.PerformClick();
+
+            Assert.True(pane.DocChanged);
+        }
+
+        [Fact]
         public void P7_MacSourceFileIsMadeEditedSavedWithCarriageReturnsAndSavedAs()
         {
             SubClass_MyBase pane = AddFile(main.BarButtonItem18, "p7.src");
