@@ -122,6 +122,15 @@ namespace Phoenix
 					return new SuperClass_HexViewer(specs);
 				case "BitmapFont":
 					return new SuperClass_BitmapFont(specs);
+				case "SourceCode":
+				case "Text":
+					return new SuperClass_SourceCode(specs);
+				case "LinuxSource":
+					SuperClass_SourceCode linux = new SuperClass_SourceCode(specs);
+					linux.editor.syntaxedit.Lines.LineTerminator = "\n";
+					return linux;
+				case "MacSource":
+					return new SuperClass_MacSource(specs);
 			}
 			return null;
 		}
