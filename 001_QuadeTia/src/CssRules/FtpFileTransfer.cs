@@ -12,7 +12,7 @@ namespace CssRules
     /// Uploads one local file to one remote path over FTP. It raises ProgressChanged while bytes
     /// move, and TransferCompleted when the background worker finishes.
     /// </summary>
-    internal partial class FtpFileTransfer : IDisposable
+    internal class FtpFileTransfer : IDisposable
     {
         private readonly string localPath;
 
@@ -165,9 +165,63 @@ namespace CssRules
         }
 
         /// <summary>
-        /// Implemented in FtpFileTransfer.Upload.cs, which needs the FTP client (see QuadeTia.csproj).
+        /// Connects, uploads localPath to remoteFtpPath, then disconnects. Each call builds a fresh
+        /// client.
         /// </summary>
-        partial void Upload();
+        private void Upload()
+        {
+            // TransferNotifyInterval is a byte count, so BytesTransferred fires roughly every 100
+            // bytes.
+            ftpClient = new FtpClient
+            {
+                ServerAddress = ftpHost,
+                UserName = ftpUserName,
+                Password = ftpPassword,
+                ConnectMode = connectionMode,
+                StrictReturnCodes = true,
+                Timeout = timeout,
+                ServerDirectory = remoteDirectory,
+                TransferNotifyInterval = 100L
+            };
+            if (ftpPort.HasValue)
+            {
+                ftpClient.ServerPort = ftpPort.Value;
+            }
+            // Subscribed before connecting, so the handler is in place for every notification of
+            // this transfer.
+            ftpClient.BytesTransferred += OnBytesTransferred;
+            if (!ftpClient.IsConnected)
+            {
+                ftpClient.vmethod_0();
+            }
+            ftpClient.TransferType = ((!("".Contains("text") || "".Contains("xml"))) ? FTPTransferType.BINARY : FTPTransferType.ASCII);
+            // The speed baseline is reset just before sending, so the first rate is not measured
+            // from a previous upload.
+            lastByteCount = 0L;
+            lastProgressTime = DateTime.Now;
+            // The file is checked after connecting. The session is closed before throwing, so a
+            // missing file does not leave a connection open.
+            if (!File.Exists(localPath))
+            {
+                if (ftpClient.IsConnected)
+                {
+                    ftpClient.vmethod_3(false);
+                }
+                throw new Exception($"Local path {localPath} does not exist");
+            }
+            ftpClient.vmethod_8(localPath, remoteFtpPath);
+            if (ftpClient.IsConnected)
+            {
+                ftpClient.vmethod_3(false);
+            }
+            // Unsubscribing keeps the discarded client from holding a reference back to this
+            // instance.
+            ftpClient.BytesTransferred -= OnBytesTransferred;
+            if (ftpClient.IsConnected)
+            {
+                ftpClient.vmethod_3(false);
+            }
+        }
 
         private readonly BackgroundWorker backgroundWorker;
 
@@ -181,6 +235,8 @@ namespace CssRules
             backgroundWorker.DoWork -= BackgroundWorker_DoWork;
             backgroundWorker.Dispose();
         }
+
+        private FtpClient ftpClient;
 
         private readonly string ftpHost;
 
