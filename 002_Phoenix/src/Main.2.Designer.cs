@@ -210,6 +210,9 @@ namespace Phoenix
 
 					//S A V E  T H E  P R O J E C T
 					Globals.SaveSerializedObject(Globals.Project, L_SolutionContainerPathname);
+					if (Bundled) {
+						BundledProjectPath = L_SolutionContainerPathname;
+					}
 
 					if ((Globals.Project.FileSpecs != null))
 					{
@@ -239,14 +242,13 @@ namespace Phoenix
 				SaveAll(true);
 
 				byte[] BinaryData = null;
-				System.Net.FtpWebRequest FtpRequest = (System.Net.FtpWebRequest)System.Net.WebRequest.Create("ftp://ftp.projects.example/" + System.IO.Path.GetFileName(Globals.Project.SolutionContainerPath));
+				System.Net.FtpWebRequest FtpRequest = (System.Net.FtpWebRequest)System.Net.WebRequest.Create(Phoenix.My.MySettingsProperty.Settings.FTPServer + System.IO.Path.GetFileName(Globals.Project.SolutionContainerPath));
 				FtpRequest.Method = "STOR";
 				FtpRequest.UsePassive = true;
-				FtpRequest.Credentials = new System.Net.NetworkCredential("anonymous@projects.example", "<ftp-password>");
+				FtpRequest.Credentials = new System.Net.NetworkCredential(Phoenix.My.MySettingsProperty.Settings.FTPUserName, Phoenix.My.MySettingsProperty.Settings.FTPPassword);
 
-				System.IO.StreamReader FileToOpen = new System.IO.StreamReader(Globals.Project.SolutionContainerPath);
-				BinaryData = System.Text.Encoding.UTF8.GetBytes(FileToOpen.ReadToEnd());
-				FileToOpen.Close();
+				//the bundle SaveAll(true) has just written, as it is (the project is binary)
+				BinaryData = System.IO.File.ReadAllBytes(BundledProjectPath);
 
 				FtpRequest.ContentLength = BinaryData.Length;
 				System.IO.Stream OutputStream = FtpRequest.GetRequestStream();

@@ -273,7 +273,10 @@ namespace Phoenix
             appmenu_NewProject.Caption = "New Project";
             appmenu_CloseProject.Caption = "Close Project";
             appmenu_SaveAllAndExit.Caption = "Save All and Exit";
-            AppMenu.ItemLinks.AddRange(new BarItem[] { appmenu_NewProject, appmenu_CloseProject, appmenu_SaveAllAndExit });
+            //BarButtonItem1 uploads the project by FTP
+            BarButtonItem1.Caption = "Upload Project";
+            BarButtonItem1.ItemClick += FTPUploadProject;
+            AppMenu.ItemLinks.AddRange(new BarItem[] { appmenu_NewProject, appmenu_CloseProject, BarButtonItem1, appmenu_SaveAllAndExit });
             //
             //Quick access toolbar
             //
@@ -360,7 +363,7 @@ namespace Phoenix
             RibbonControl_Main.ApplicationButtonDropDownControl = AppMenu;
             RibbonControl_Main.Toolbar.ItemLinks.AddRange(new BarItem[] { tidybar_Save, tidybar_SaveAll, tidybar_Go, tidybar_Undo, tidybar_Redo, tidybar_Cut, tidybar_Copy, tidybar_Paste, tidybar_Delete, tidybar_SelectAll, tidybar_ListFiles });
             RibbonControl_Main.Pages.Add(RibbonPage2);
-            RibbonControl_Main.Items.AddRange(new BarItem[] { BarButtonItem1, BarButtonItem21, BarButtonItem23, BarButtonItem27, BarSubItem1, BarSubItem2, RibbonGalleryBarItem1, RibbonGalleryBarItem2 });
+            RibbonControl_Main.Items.AddRange(new BarItem[] { BarButtonItem21, BarButtonItem23, BarButtonItem27, BarSubItem1, BarSubItem2, RibbonGalleryBarItem1, RibbonGalleryBarItem2 });
             RibbonControl_Main.Name = "RibbonControl_Main";
             //
             //popup_ProjectRightClicked (solution tree)

@@ -13,6 +13,9 @@ namespace Phoenix
 	{
 		private DevExpress.XtraBars.Ribbon.RibbonPage editorpage;
 
+		/// <summary>The project file that the last SaveAll(true) wrote in its temp folder.</summary>
+		internal string BundledProjectPath;
+
 		private void Main_Load(object sender, EventArgs e)
 		{
 			Globals.CreateFolders();

@@ -284,8 +284,5 @@ namespace Phoenix
 		private void ribbon_ShowCustomizationMenu(object sender, DevExpress.XtraBars.Ribbon.RibbonCustomizationMenuEventArgs e)
 		{
 		}
-
-		// Issue "FTP: the control's upload of local images, and Phoenix's project upload" wires
-		// FTPUploadProject (Main.2.Designer.cs) to an item.
 	}
 }

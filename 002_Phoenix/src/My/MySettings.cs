@@ -19,6 +19,10 @@ namespace Phoenix.My
 		public bool RemoveEmptyGalleryGroups { get; set; } = true;
 		public StringCollection DiskFileTypes { get; set; }
 		public StringCollection LineTerminators { get; set; }
+		//where Upload Project sends the bundled project (a folder URL ending in "/")
+		public string FTPServer { get; set; } = "ftp://ftp.projects.example/";
+		public string FTPUserName { get; set; } = "anonymous@projects.example";
+		public string FTPPassword { get; set; } = "<ftp-password>";
 
 		private static string SettingsFile {
 			get { return Path.Combine(Globals.AppDataFolder, "user.config"); }
