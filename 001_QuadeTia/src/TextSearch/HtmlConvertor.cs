@@ -386,7 +386,7 @@ namespace App.TextEncoding {
                         for (int i = 0; i < inlineSpanNodes.Count; i++)
                         {
                             var o = inlineSpanNodes[i];
-                            if (o.GetAttributeValue("name", string.Empty).StartsWith(EditorDefaults.StyleConstants.SpellCheckMarkerPrefix))
+                            if (CssRules.SpellCheckerComponentBase.smethod_0(o))
                             {
                                 // The span is unwrapped: its children stay in place and its own
                                 // tag goes away.

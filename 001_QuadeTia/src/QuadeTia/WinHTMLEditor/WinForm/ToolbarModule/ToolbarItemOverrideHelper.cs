@@ -130,7 +130,7 @@ namespace QuadeTia.WinHTMLEditor.WinForm.ToolbarModule
          // Spell error marks are cleared together with the content so that no marks remain for
          // text that is gone.
          _myEditor.Content.ClearContent();
-         _myEditor.SpellCheckerService.ClearSpellErrors();
+         _myEditor.SpellCheckerService.CancelCheck();
       }
 
       /// <summary>
@@ -626,7 +626,7 @@ namespace QuadeTia.WinHTMLEditor.WinForm.ToolbarModule
             {
                // Spell error highlights are hidden first, so the element and selection text read
                // below do not include the markup for those highlights.
-               _myEditor.SpellCheckerService.HideSpellErrorHighlight();
+               _myEditor.SpellCheckerService.ResetCheck();
                // Counts as an image link only when the image is the sole content of its parent
                // anchor. For example, <a href="x"><img src="y"></a> matches, but an anchor holding
                // text plus an image does not.
@@ -1132,7 +1132,7 @@ namespace QuadeTia.WinHTMLEditor.WinForm.ToolbarModule
          _myEditor.SpellCheckerService.SpellCheckerDialog = _myEditor.Dialog.SpellCheckerDialog;
          _myEditor.SpellCheckerService.SpellCheckerOptions = _myEditor.SpellCheckOptions;
 
-         _myEditor.SpellCheckerService.CheckSpelling();
+         _myEditor.SpellCheckerService.CheckWithDialog();
       }
       #endregion
    }
