@@ -1,6 +1,6 @@
 // Stand-in for System.Windows.Forms.HtmlDocument (WinForms' wrapper of an MSHTML document), over
-// the mshtml stand-in's engine. The WebBrowser stand-in raises its mouse and context-menu events
-// from its text view. Compiled into QuadeTia from source.
+// the mshtml stand-in's engine. The WebBrowser stand-in raises its mouse, context-menu and key-press
+// events from its text view. Compiled into QuadeTia from source.
 using System.Linq;
 
 namespace System.Windows.Forms
@@ -50,6 +50,9 @@ namespace System.Windows.Forms
         public event HtmlElementEventHandler MouseOver;
         public event HtmlElementEventHandler ContextMenuShowing;
 
+        /// <summary>A character typed in the view; a handler's ReturnValue false keeps it out of the document.</summary>
+        public event HtmlElementEventHandler KeyPress;
+
         public HtmlElement CreateElement(string elementTag)
         {
             return HtmlElement.For(browser, engine.createElement(elementTag));
@@ -68,6 +71,18 @@ namespace System.Windows.Forms
         internal HtmlElementCollection Collection(object elements)
         {
             return new HtmlElementCollection(((mshtml.IHTMLElementCollection)elements).Cast<mshtml.IHTMLElement>().Select(e => HtmlElement.For(browser, e)));
+        }
+
+        internal bool RaiseKeyPress(char key)
+        {
+            var args = new HtmlElementEventArgs(key);
+            var handler = KeyPress;
+            if (handler != null)
+            {
+                handler(this, args);
+            }
+
+            return args.ReturnValue;
         }
 
         internal void Raise(int which, MouseButtons buttons, Point position)

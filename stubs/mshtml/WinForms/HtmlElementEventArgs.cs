@@ -1,5 +1,5 @@
-// Stand-in for System.Windows.Forms.HtmlElementEventArgs and HtmlElementEventHandler: the mouse and
-// context-menu events that the WebBrowser stand-in's text view raises on its HtmlDocument.
+// Stand-in for System.Windows.Forms.HtmlElementEventArgs and HtmlElementEventHandler: the mouse,
+// context-menu and key-press events that the WebBrowser stand-in's text view raises on its HtmlDocument.
 // Compiled into QuadeTia from source.
 namespace System.Windows.Forms
 {
@@ -15,7 +15,23 @@ namespace System.Windows.Forms
             MousePosition = position;
         }
 
+        internal HtmlElementEventArgs(char key)
+        {
+            KeyPressedCode = key;
+            AltKeyPressed = (Control.ModifierKeys & Keys.Alt) != 0;
+            CtrlKeyPressed = (Control.ModifierKeys & Keys.Control) != 0;
+            ShiftKeyPressed = (Control.ModifierKeys & Keys.Shift) != 0;
+        }
+
         public MouseButtons MouseButtonsPressed { get; }
+
+        public int KeyPressedCode { get; }
+
+        public bool AltKeyPressed { get; }
+
+        public bool CtrlKeyPressed { get; }
+
+        public bool ShiftKeyPressed { get; }
 
         /// <summary>Where the mouse is, in the browser's client area.</summary>
         public Point MousePosition { get; }

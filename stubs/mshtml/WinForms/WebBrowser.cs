@@ -308,7 +308,7 @@ namespace System.Windows.Forms
 
         private void OnViewKeyPress(object sender, KeyPressEventArgs e)
         {
-            if (engine.IsDesignMode && !char.IsControl(e.KeyChar))
+            if (document.RaiseKeyPress(e.KeyChar) && engine.IsDesignMode && !char.IsControl(e.KeyChar))
             {
                 SyncSelectionFromView();
                 engine.TypeText(e.KeyChar.ToString());
