@@ -5,6 +5,10 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Windows.Forms;
+using QuadeTia.HtmlEditorControl.Domain.BOs.EditorEventArgs;
+using QuadeTia.HtmlEditorControl.Domain.BOs.UserOptions;
+using QuadeTia.WinHTMLEditor.WinForm;
 using Xunit;
 
 namespace Phoenix.Tests
@@ -66,6 +70,84 @@ namespace Phoenix.Tests
 
     public class FtpTests
     {
+        /// <summary>
+        /// The HTML editor in a window, its document holding two local images of a temp folder
+        /// (the base URL), its FTP settings pointing at 127.0.0.1 on this port.
+        /// </summary>
+        private static WinFormHtmlEditor EditorWithTwoLocalImages(Form form, string images, int port)
+        {
+            Directory.CreateDirectory(images);
+            File.WriteAllBytes(Path.Combine(images, "a.png"), Enumerable.Range(0, 5000).Select(i => (byte)i).ToArray());
+            File.WriteAllBytes(Path.Combine(images, "b.png"), new byte[] { 1, 2, 3 });
+            WinFormHtmlEditor editor = new WinFormHtmlEditor { Dock = DockStyle.Fill };
+            form.Controls.Add(editor);
+            form.Show();
+            editor.BaseUrl = images;
+            editor.DocumentHtml = "<html><body><p><img src=\"a.png\"> and <img src=\"b.png\"></p></body></html>";
+            FTPSettings ftp = editor.Options.FTPSettingsForRemoteResources;
+            ftp.Host = "127.0.0.1";
+            ftp.Port = port;
+            ftp.UserName = "anonymous";
+            ftp.Password = "guest";
+            ftp.RemoteFolderPath = "/";
+            ftp.UrlOfTheRemoteFolderPath = "http://127.0.0.1/images/";
+            return editor;
+        }
+
+        /// <summary>Starts the control's background upload and waits for its completed event.</summary>
+        private static MultipleFtpFileTransferCompletedEventArg Upload(WinFormHtmlEditor editor)
+        {
+            MultipleFtpFileTransferCompletedEventArg done = null;
+            editor.FTPUploadCompleted += (s, e) => done = e;
+            editor.Content.FTPUploadLocalImagesAndUpdateHtmlWithAbsoluteUrlsAsync();
+            for (DateTime end = DateTime.Now.AddSeconds(30); done == null && DateTime.Now < end; Thread.Sleep(20))
+                Application.DoEvents();
+            Assert.NotNull(done);
+            return done;
+        }
+
+        [Fact]
+        public void Q17_LocalImagesAreUploadedAndTheirSrcBecomeTheirUrls()
+        {
+            string images = Path.Combine(Path.GetTempPath(), "images-" + Guid.NewGuid().ToString("N"));
+            using (FtpServer server = new FtpServer())
+            using (Form form = new Form())
+            {
+                WinFormHtmlEditor editor = EditorWithTwoLocalImages(form, images, server.Port);
+                System.Collections.Concurrent.ConcurrentQueue<string> status = new System.Collections.Concurrent.ConcurrentQueue<string>();
+                editor.StatusChanged += (s, e) => status.Enqueue(e.StatusMessage);
+
+                Assert.True(Upload(editor).Successful);
+
+                Assert.Equal(File.ReadAllBytes(Path.Combine(images, "a.png")), File.ReadAllBytes(Path.Combine(server.Folder, "a.png")));
+                Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(server.Folder, "b.png")));
+                string body = editor.Content.GetBodyHtml(false);
+                Assert.Contains("src=\"http://127.0.0.1/images/a.png\"", body);
+                Assert.Contains("src=\"http://127.0.0.1/images/b.png\"", body);
+                // progress: the file, the whole upload's percentage, the file's percentage
+                Assert.Contains("b.png 100 100", status);
+            }
+            Directory.Delete(images, true);
+        }
+
+        [Fact]
+        public void Q17_AnUploadToAClosedPortReportsItsErrorThroughTheControl()
+        {
+            string images = Path.Combine(Path.GetTempPath(), "images-" + Guid.NewGuid().ToString("N"));
+            using (Form form = new Form())
+            {
+                WinFormHtmlEditor editor = EditorWithTwoLocalImages(form, images, FtpServer.FreePort());
+                string error = null;
+                editor.ErrorOccurred += (s, e) => error = e.Message;
+
+                Assert.False(Upload(editor).Successful);
+
+                Assert.StartsWith("Error Occurred while FTP uploading local images", error);
+                Assert.Contains("src=\"a.png\"", editor.Content.GetBodyHtml(false));
+            }
+            Directory.Delete(images, true);
+        }
+
         [Fact]
         public void P17_UploadProjectLeavesTheBundledPhxOnTheServer()
         {
