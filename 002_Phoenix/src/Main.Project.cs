@@ -116,6 +116,21 @@ namespace Phoenix
 			switch (specs.ClassName) {
 				case "Disk":
 					return new SuperClass_CoCoDrivePak(specs);
+				case "HexEditor":
+					return new SuperClass_HexEditor(specs);
+				case "HexViewer":
+					return new SuperClass_HexViewer(specs);
+				case "BitmapFont":
+					return new SuperClass_BitmapFont(specs);
+				case "SourceCode":
+				case "Text":
+					return new SuperClass_SourceCode(specs);
+				case "LinuxSource":
+					SuperClass_SourceCode linux = new SuperClass_SourceCode(specs);
+					linux.editor.syntaxedit.Lines.LineTerminator = "\n";
+					return linux;
+				case "MacSource":
+					return new SuperClass_MacSource(specs);
 			}
 			return null;
 		}
