@@ -131,6 +131,13 @@ namespace Phoenix
 					return linux;
 				case "MacSource":
 					return new SuperClass_MacSource(specs);
+				case "HTML":
+					return new SuperClass_HTMLeditor(specs);
+				case "HTMLViewer":
+					// The HTML viewer is the HTML pane showing its page in the editor's preview.
+					SuperClass_HTMLeditor viewer = new SuperClass_HTMLeditor(specs);
+					viewer.editor.WinFormHtmlEditor1.EditorMode = QuadeTia.HtmlEditorControl.Domain.BOs.EditorModes.ReadOnly_Preview;
+					return viewer;
 			}
 			return null;
 		}

@@ -303,14 +303,17 @@ namespace Phoenix
 		// Issue "The HTML editor control WinFormHtmlEditor, and Phoenix's HTML pane".
 		private void tbNewHtmlEditor_Click(object sender, ItemClickEventArgs e)
 		{
+			OpenPickedFile("HTML", new System.Windows.Forms.SaveFileDialog { Title = "New HTML File", Filter = "HTML|*.htm;*.html|HTML|*.*" });
 		}
 
 		private void tbOpenHTMLEditor_Click(object sender, ItemClickEventArgs e)
 		{
+			OpenPickedFile("HTML", new System.Windows.Forms.OpenFileDialog { Title = "Open HTML File", Filter = "HTML|*.htm;*.html|HTML|*.*" });
 		}
 
 		private void tbOpenHTMLViewer_Click(object sender, ItemClickEventArgs e)
 		{
+			OpenPickedFile("HTMLViewer", new System.Windows.Forms.OpenFileDialog { Title = "View HTML File", Filter = "HTML|*.htm;*.html|HTML|*.*" });
 		}
 
 		// Issue "Remaining ribbon commands".

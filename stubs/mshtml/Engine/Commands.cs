@@ -395,7 +395,8 @@ namespace mshtml.Engine
             Editing.WithMarkers(doc, doc.SelectionStart, doc.SelectionStart, (s, e) =>
             {
                 var block = Editing.BlockFor(s, false);
-                align = block == null ? null : block.GetAttributeValue("align", null);
+                // A block's CSS text-align wins over its align attribute, as in a browser.
+                align = block == null ? null : Style.Parse(block.GetAttributeValue("style", null)).Where(p => p.Key == "text-align").Select(p => p.Value).LastOrDefault() ?? block.GetAttributeValue("align", null);
             });
             return align == null ? null : align.ToLowerInvariant();
         }

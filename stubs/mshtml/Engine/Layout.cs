@@ -130,7 +130,15 @@ namespace mshtml.Engine
                 return after[index - 1];
             }
 
-            return Before(index);
+            // Spaces that a line's start hides stay after what is put there, as they were after
+            // the text just deleted there.
+            var point = Before(index);
+            if (point.Node.NodeType == HtmlNodeType.Text && point.Offset > 0 && string.IsNullOrWhiteSpace(((HtmlTextNode)point.Node).Text.Substring(0, point.Offset)))
+            {
+                return new DomPoint(point.Node, 0);
+            }
+
+            return point;
         }
 
         /// <summary>The first and last offset of an element's text, or null when it is not laid out.</summary>

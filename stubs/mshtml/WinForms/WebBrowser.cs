@@ -400,6 +400,13 @@ namespace System.Windows.Forms
                 return owner.PreProcessMessage(ref msg) || base.PreProcessMessage(ref msg);
             }
 
+            /// <summary>Mono selects all of a text box's text when it first gets the focus; a page keeps its selection.</summary>
+            protected override void OnGotFocus(EventArgs e)
+            {
+                base.OnGotFocus(e);
+                owner.RefreshView();
+            }
+
             /// <summary>Mono gives a new text box its one-line height; the browser's layout fills it again.</summary>
             protected override void OnHandleCreated(EventArgs e)
             {
