@@ -18,20 +18,11 @@ namespace System.Windows.Forms
         internal HtmlElementEventArgs(char key)
         {
             KeyPressedCode = key;
-            AltKeyPressed = (Control.ModifierKeys & Keys.Alt) != 0;
-            CtrlKeyPressed = (Control.ModifierKeys & Keys.Control) != 0;
-            ShiftKeyPressed = (Control.ModifierKeys & Keys.Shift) != 0;
         }
 
         public MouseButtons MouseButtonsPressed { get; }
 
         public int KeyPressedCode { get; }
-
-        public bool AltKeyPressed { get; }
-
-        public bool CtrlKeyPressed { get; }
-
-        public bool ShiftKeyPressed { get; }
 
         /// <summary>Where the mouse is, in the browser's client area.</summary>
         public Point MousePosition { get; }

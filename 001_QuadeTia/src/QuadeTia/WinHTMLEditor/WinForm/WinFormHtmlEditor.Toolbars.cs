@@ -228,7 +228,7 @@ namespace QuadeTia.WinHTMLEditor.WinForm
         /// </summary>
         private void RefreshToolbarStates()
         {
-            if (!Visible || EditorMode != EditorModes.WYSIWYG_Design)
+            if (EditorMode != EditorModes.WYSIWYG_Design)
             {
                 return;
             }

@@ -26,7 +26,7 @@ namespace QuadeTia.WinHTMLEditor.WinForm
     /// It creates the services that do the work and hands them the browsers, the text box, the
     /// options, the flag store and its callbacks through one EditorLimitedMembers.
     /// </summary>
-    [Designer("QuadeTia.WinHTMLEditor.WinForm.DesignTime.HTMLEditorDesigner")]
+    [Designer("QuadeTia.WinHTMLEditor.WinForm.DesignTime.HTMLEditorDesigner, QuadeTia")]
     public partial class WinFormHtmlEditor : UserControl
     {
         private readonly IContainer components = new Container();
@@ -110,9 +110,17 @@ namespace QuadeTia.WinHTMLEditor.WinForm
             webBrowserEditor.SearchEvent += ToolbarItemOverrider.OnSearchButtonClicked;
             rawHtmlEditor.KeyPress += (sender, e) => e.Handled = !RaiseKeyPress(e.KeyChar);
 
-            // The toolbar follows the selection as it moves, whether the user or the code moved it.
+            // The toolbar follows the selection as it moves, and HtmlChanged the edits, whether
+            // the user or the code made them.
             _stateTimer = new Timer(components) { Interval = 200 };
-            _stateTimer.Tick += (sender, e) => RefreshToolbarStates();
+            _stateTimer.Tick += (sender, e) =>
+            {
+                if (Visible)
+                {
+                    RefreshToolbarStates();
+                    CheckAndFireHtmlChangedEvent();
+                }
+            };
             _stateTimer.Start();
         }
 
@@ -333,7 +341,7 @@ namespace QuadeTia.WinHTMLEditor.WinForm
         /// <summary>Raises HtmlChanged with the document as it is now and as it was at the last raise.</summary>
         public void FireHtmlChangedEvent()
         {
-            string oldHtml = _flags.ContainsKey(AppFlags.OldDocumentHtml) ? (string)_flags[AppFlags.OldDocumentHtml] : null;
+            string oldHtml = (string)GetFlag(AppFlags.OldDocumentHtml);
             string newHtml = DocumentHtml;
             _flags[AppFlags.OldDocumentHtml] = newHtml;
             HtmlChanged?.Invoke(this, new HtmlChangedEventArgs(newHtml, oldHtml));
