@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.IO;
@@ -2000,9 +2001,8 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
                 }
                 else
                 {
-                    // The matches are enumerated while each one is removed from the same
-                    // collection.
-                    var attrs = element.Attributes.AttributesWithName(attributeName);
+                    // The matches are copied first, so removing one does not skip the next.
+                    var attrs = element.Attributes.AttributesWithName(attributeName).ToList();
                     foreach (var attr in attrs)
                     {
                         attr.Remove();
