@@ -79,7 +79,7 @@ namespace HtmlMailExport
             {
                 return null;
             }
-            string _result = path.ToLower().Replace(@"./", "");
+            string _result = path.Replace(@"./", "");
             if (fileUrl.ToLower().StartsWith("file:///"))
             {
                 _result = Path.Combine(fileUrl, _result);
