@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
@@ -869,12 +870,12 @@ namespace QuadeTia.HtmlEditorControl.Algorithms
         /// <param name="htmlElementCollection"></param>
         public static void ConvertFontTagsToSpans(HtmlElementCollection htmlElementCollection)
         {
-            // The recursive call below can pass an empty collection. This stops it straight away.
             if (htmlElementCollection.Count == 0)
             {
                 return;
             }
-            foreach (HtmlElement element in htmlElementCollection)
+            // From the end, so nested FONTs are converted before the FONT around them is replaced.
+            foreach (HtmlElement element in htmlElementCollection.Cast<HtmlElement>().Reverse())
             {
                 if (element == null)
                 {
@@ -953,9 +954,8 @@ namespace QuadeTia.HtmlEditorControl.Algorithms
                     }
                 }
                 // The replacement is written over the FONT itself, so the content moves out of the
-                // old tag. The nested FONT search runs afterwards.
+                // old tag.
                 element.OuterHtml = replacement;
-                ConvertFontTagsToSpans(element.Children.GetElementsByName("FONT"));
             }
         }
 

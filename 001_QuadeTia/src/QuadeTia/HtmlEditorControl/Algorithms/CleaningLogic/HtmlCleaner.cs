@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
@@ -80,7 +81,8 @@ namespace QuadeTia.HtmlEditorControl.Algorithms.CleaningLogic
         private static void CleanUpFontStylesInSpans(ICollection spanElements)
         {
             if(spanElements.Count == 0 ) return;
-            foreach (HtmlElement aSpan in spanElements)
+            // From the end, so nested spans are cleaned before a span around them is replaced.
+            foreach (HtmlElement aSpan in spanElements.Cast<HtmlElement>().Reverse())
             {
                 //blank span;
                 if(String.IsNullOrEmpty(aSpan.InnerHtml) || string.IsNullOrEmpty(aSpan.InnerHtml.Trim()) || string.IsNullOrEmpty(aSpan.Style))
@@ -161,10 +163,6 @@ namespace QuadeTia.HtmlEditorControl.Algorithms.CleaningLogic
                     // to the live element after this line.
                     aSpan.OuterHtml = beginningWhiteSpace + theChild.OuterHtml + ending;
                 }
-
-                // GetElementsByName matches the name attribute, not the tag name.
-                HtmlElementCollection childSpans = aSpan.Children.GetElementsByName("SPAN");
-                CleanUpFontStylesInSpans(childSpans);
             }
         }
 
@@ -174,16 +172,14 @@ namespace QuadeTia.HtmlEditorControl.Algorithms.CleaningLogic
         private static void RemoveSpansWithNoText(ICollection spanElements)
         {
             if (spanElements.Count == 0) return;
-            foreach (HtmlElement aSpan in spanElements)
+            // From the end, so nested spans are cleaned before a span around them is replaced.
+            foreach (HtmlElement aSpan in spanElements.Cast<HtmlElement>().Reverse())
             {
                 if (!CssHelper.HasAttributes(aSpan))
                 {
                     // The content replaces the span itself, so any children stay in place.
                     aSpan.OuterHtml = aSpan.InnerHtml;
                 }
-
-                HtmlElementCollection childSpans = aSpan.Children.GetElementsByName("SPAN");
-                RemoveSpansWithNoText(childSpans);
             }
         }
 
@@ -194,7 +190,8 @@ namespace QuadeTia.HtmlEditorControl.Algorithms.CleaningLogic
         {
             if (spanElements.Count == 0) return;
 
-            foreach (HtmlElement aSpan in spanElements)
+            // From the end, so nested spans are cleaned before a span around them is replaced.
+            foreach (HtmlElement aSpan in spanElements.Cast<HtmlElement>().Reverse())
             {
                 //blank span;
                 if(string.IsNullOrEmpty(aSpan.InnerHtml))
@@ -208,10 +205,6 @@ namespace QuadeTia.HtmlEditorControl.Algorithms.CleaningLogic
                     // single non-breaking space.
                     aSpan.OuterHtml = "<span>&nbsp;</span>";
                 }
-
-
-                HtmlElementCollection childSpans = aSpan.Children.GetElementsByName("SPAN");
-                ConvertSpansWithNbSpaceToSpacesOnly(childSpans);
             }
         }
 
