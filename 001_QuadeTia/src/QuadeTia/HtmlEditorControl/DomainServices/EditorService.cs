@@ -853,7 +853,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
             {
                 case EditorModes.HTML_Edit:
                     var htmlSource = new TextBoxSearcher(_editorMembers.EditorTextBoxForRawHtml);
-                    found = htmlSource.FindNext(text, forward, matchWholeWord, matchCase, useCaretPosition);
+                    found = htmlSource.FindNext(text, forward, matchCase, matchWholeWord, useCaretPosition);
                     break;
                 case EditorModes.WYSIWYG_Design:
                 case EditorModes.ReadOnly_Preview:
@@ -893,7 +893,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
             {
                 case EditorModes.HTML_Edit:
                     var htmlSourceViewHandler = new TextBoxSearcher(_editorMembers.EditorTextBoxForRawHtml);
-                    replaced = htmlSourceViewHandler.ReplaceNext(searchString, replacement, matchWholeWord, matchCase);
+                    replaced = htmlSourceViewHandler.ReplaceNext(searchString, replacement, matchCase, matchWholeWord);
                     break;
                 case EditorModes.WYSIWYG_Design:
                 case EditorModes.ReadOnly_Preview:
@@ -933,7 +933,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
             {
                 case EditorModes.HTML_Edit:
                     var htmlSource = new TextBoxSearcher(_editorMembers.EditorTextBoxForRawHtml);
-                    return htmlSource.ReplaceAll(replaceWhat, replaceWith, matchWholeWord, matchCase);
+                    return htmlSource.ReplaceAll(replaceWhat, replaceWith, matchCase, matchWholeWord);
                 case EditorModes.WYSIWYG_Design:
                 case EditorModes.ReadOnly_Preview:
                     switch (editorMode)
