@@ -400,6 +400,16 @@ namespace System.Windows.Forms
                 return owner.PreProcessMessage(ref msg) || base.PreProcessMessage(ref msg);
             }
 
+            /// <summary>A page has no text box menu: a right click raises the document's ContextMenuShowing only.</summary>
+            protected override void WndProc(ref Message m)
+            {
+                const int WM_CONTEXTMENU = 0x7B;
+                if (m.Msg != WM_CONTEXTMENU)
+                {
+                    base.WndProc(ref m);
+                }
+            }
+
             /// <summary>Mono gives a new text box its one-line height; the browser's layout fills it again.</summary>
             protected override void OnHandleCreated(EventArgs e)
             {

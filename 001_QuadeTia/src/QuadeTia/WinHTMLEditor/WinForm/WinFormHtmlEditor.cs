@@ -99,6 +99,7 @@ namespace QuadeTia.WinHTMLEditor.WinForm
             _cleaner = new HtmlCleaner(_editorMembers);
 
             ToolbarItemOverrider = new ToolbarItemOverrideHelper(this);
+            webBrowserEditor.ContextMenuStrip = new Dialogs.TableContextMenu(this);
             WireToolbars();
             _tagNavigator = new TagNavigatorLogic(_editorMembers, ToolbarFooter);
 
