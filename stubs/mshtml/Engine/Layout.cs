@@ -1,7 +1,8 @@
 // Part of the mshtml stand-in's document engine (see Interfaces.cs): the text of the body as a
 // text range sees it, with the DOM point before and after each character. Blocks and <br> give
 // line breaks (Environment.NewLine, which the callers compare with), white space collapses as in
-// a browser, and entities are decoded. There is no layout in the rendering sense.
+// a browser, and entities are decoded; an image or frame is one object character (U+FFFC). There is
+// no layout in the rendering sense.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -26,6 +27,7 @@ namespace mshtml.Engine
     internal sealed class Layout
     {
         internal static readonly string NewLine = Environment.NewLine;
+        internal const string ObjectChar = "\uFFFC";
 
         private static readonly HashSet<string> Blocks = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
         {
@@ -100,6 +102,11 @@ namespace mshtml.Engine
         public static bool IsBlock(HtmlNode node)
         {
             return node != null && node.NodeType == HtmlNodeType.Element && Blocks.Contains(node.Name);
+        }
+
+        public static bool IsObject(HtmlNode node)
+        {
+            return node != null && node.NodeType == HtmlNodeType.Element && (node.Name == "img" || node.Name == "iframe");
         }
 
         public static bool IsMarker(HtmlNode node)
@@ -190,6 +197,15 @@ namespace mshtml.Engine
 
             if (Hidden.Contains(node.Name))
             {
+                return;
+            }
+
+            if (IsObject(node))
+            {
+                // An image or a frame is one character, as a browser shows one box for it.
+                FlushPending();
+                Emit(ObjectChar, new DomPoint(node.ParentNode, Index(node)), new DomPoint(node.ParentNode, Index(node) + 1), false);
+                spans[node] = new[] { sb.Length - 1, sb.Length };
                 return;
             }
 

@@ -74,6 +74,11 @@ namespace mshtml.Engine
                 {
                     node = layout.InsertionPoint(Start).Node;
                 }
+                else if (End == Start + 1 && Layout.IsObject(layout.NodeAt(Start)))
+                {
+                    // A range over just an image or frame selects that element.
+                    node = layout.NodeAt(Start);
+                }
                 else
                 {
                     node = layout.Before(Start).Node;

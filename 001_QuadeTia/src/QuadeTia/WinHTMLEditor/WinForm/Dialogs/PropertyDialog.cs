@@ -9,8 +9,8 @@ namespace QuadeTia.WinHTMLEditor.WinForm.Dialogs
     /// <summary>
     /// The plain layout the editor's dialogs share: one labelled field a row, named after the
     /// property it edits, and OK/Cancel. Each field is filled from its property whenever the dialog
-    /// is shown; on OK only the fields the user changed are written back (an emptied field as null),
-    /// so an element's "changed" flags mark just those.
+    /// is shown; on OK the fields the user changed are written back (an emptied field as null), so
+    /// an element's "changed" flags mark just those, or every field when WritesAllFields is set.
     /// </summary>
     public class PropertyDialog : Form
     {
@@ -75,6 +75,11 @@ namespace QuadeTia.WinHTMLEditor.WinForm.Dialogs
             _layout.Controls.Add(content);
             _layout.Controls.SetChildIndex(_buttons, _layout.Controls.Count - 1);
         }
+
+        /// <summary>
+        /// For an element that rebuilds its style from the properties written to it.
+        /// </summary>
+        protected bool WritesAllFields { get; set; }
 
         /// <summary>
         /// Runs when the dialog is shown, before its fields are filled.
@@ -147,7 +152,7 @@ namespace QuadeTia.WinHTMLEditor.WinForm.Dialogs
             _loaders.Add(() => check.Checked = loaded = get());
             _savers.Add(() =>
             {
-                if (check.Checked != loaded)
+                if (WritesAllFields || check.Checked != loaded)
                 {
                     set(check.Checked);
                 }
@@ -178,7 +183,7 @@ namespace QuadeTia.WinHTMLEditor.WinForm.Dialogs
             _loaders.Add(() => field.Text = loaded = get() ?? string.Empty);
             _savers.Add(() =>
             {
-                if (field.Text != loaded)
+                if (WritesAllFields || field.Text != loaded)
                 {
                     set(field.Text.Length == 0 ? null : field.Text);
                 }

@@ -20,6 +20,8 @@ namespace QuadeTia.WinHTMLEditor.WinForm.Dialogs
             : base("Table Properties", 2)
         {
             _cellDialog = cellDialog;
+            // The table's style is built anew from what is written to it, so every field is.
+            WritesAllFields = true;
 
             AddNumber("Rows", "Rows", () => Element.Rows, value => Element.Rows = value ?? 0);
             AddNumber("Columns", "Columns", () => Element.Columns, value => Element.Columns = value ?? 0);
@@ -43,7 +45,7 @@ namespace QuadeTia.WinHTMLEditor.WinForm.Dialogs
             AddText("ID", "ID", () => Element.ID, value => Element.ID = value);
             AddText("Name", "Name", () => Element.Name, value => Element.Name = value);
             AddText("CSSClassName", "CSS class", () => Element.CSSClassName, value => Element.CSSClassName = value);
-            AddText("CSSStyle", "Other style", () => Element.CSSStyle, value => Element.CSSStyle = value);
+            AddText("CSSStyle", "Other style", () => Element.CSSStyle, value => Element.CSSStyle = value ?? string.Empty);
             AddText("OnClickJavascript", "On click (script)", () => Element.OnClickJavascript, value => Element.OnClickJavascript = value);
 
             AddButton("Cells", "Cells...", (sender, e) => EditAllCells());
