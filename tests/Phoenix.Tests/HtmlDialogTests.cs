@@ -181,13 +181,14 @@ namespace Phoenix.Tests
             Assert.Equal(new[] { 2, 2, 2 }, CellsPerRow());
             string[] names = { "a1", "a2", "b1", "b2", "c1", "c2" };
             var cells = Table().rows.Cast<IHTMLTableRow>().SelectMany(r => r.cells.Cast<IHTMLElement>()).ToList();
-            for (int i = 0; i < cells.Count; i++) cells[i].innerText = names[i];
+            for (int i = 0; i < cells.Count; i++) cells[i].innerHTML = names[i];
+            cells[2].innerHTML = "<b>b1</b>";
 
-            // Table and cell properties from the table menu, on the cell with the caret.
+            // Table and cell properties from the table menu, on the cell with the caret (in bold text).
             Select("b1", true);
             OnDialog<TablePropertiesDialog>(d =>
             {
-                Assert.Equal("3", d.Controls.Find("Rows", true)[0].Text);
+                Assert.Equal("2", d.Controls.Find("Columns", true)[0].Text);
                 Set(d, "CellPadding", "4");
                 Set(d, "Caption", "Sales");
                 Press(d, "OK");
@@ -203,7 +204,7 @@ namespace Phoenix.Tests
             string html = editor.DocumentHtml;
             Assert.Matches("<table style=\"border-style: ?solid;? border-width: ?1;?\" cellpadding=\"4\">", html);
             Assert.Contains("<caption>Sales</caption>", html);
-            Assert.Matches("<td style=\"background-color: ?yellow;?\">b1</td>", html);
+            Assert.Matches("<td style=\"background-color: ?yellow;?\"><b>b1</b></td>", html);
 
             Select("b1", true);
             Click(TableMenu.Items["InsertRowBelow"]);

@@ -906,7 +906,7 @@ namespace QuadeTia.WinHTMLEditor.WinForm.ToolbarModule
          {
             // Walks up from a cell to its table and stops at body. If no table is found,
             // activeElement ends as body. The table check on OK then prevents any update.
-            if (activeElement is IHTMLTableCell) //If activeElement is contained in a table cell, then must parse up the HTML hierarchy to find the table.
+            if (TableCellHelper.GetParentCell(activeElement) != null) //If activeElement is contained in a table cell, then must parse up the HTML hierarchy to find the table.
             {
                while (!activeElement.tagName.Equals("table", StringComparison.OrdinalIgnoreCase))
                {
