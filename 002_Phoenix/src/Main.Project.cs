@@ -116,6 +116,28 @@ namespace Phoenix
 			switch (specs.ClassName) {
 				case "Disk":
 					return new SuperClass_CoCoDrivePak(specs);
+				case "HexEditor":
+					return new SuperClass_HexEditor(specs);
+				case "HexViewer":
+					return new SuperClass_HexViewer(specs);
+				case "BitmapFont":
+					return new SuperClass_BitmapFont(specs);
+				case "SourceCode":
+				case "Text":
+					return new SuperClass_SourceCode(specs);
+				case "LinuxSource":
+					SuperClass_SourceCode linux = new SuperClass_SourceCode(specs);
+					linux.editor.syntaxedit.Lines.LineTerminator = "\n";
+					return linux;
+				case "MacSource":
+					return new SuperClass_MacSource(specs);
+				case "HTML":
+					return new SuperClass_HTMLeditor(specs);
+				case "HTMLViewer":
+					// The HTML viewer is the HTML pane showing its page in the editor's preview.
+					SuperClass_HTMLeditor viewer = new SuperClass_HTMLeditor(specs);
+					viewer.editor.WinFormHtmlEditor1.EditorMode = QuadeTia.HtmlEditorControl.Domain.BOs.EditorModes.ReadOnly_Preview;
+					return viewer;
 			}
 			return null;
 		}

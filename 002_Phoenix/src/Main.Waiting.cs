@@ -9,101 +9,180 @@ namespace Phoenix
 	public partial class Main : DevExpress.XtraBars.Ribbon.RibbonForm
 	{
 		// Issue "Source and text editors; edit, find and print commands".
+		/// <summary>The edit and print commands go to the pane of the selected document tab.</summary>
+		private static void ToActiveEditor(System.Action<SubClass_MyBase> command)
+		{
+			SubClass_MyBase editor = Globals.GetActiveEditor();
+			if (editor != null) {
+				command(editor);
+			}
+		}
+
 		private void _Find(object sender, ItemClickEventArgs e)
 		{
+			ToActiveEditor(editor => editor.Find());
 		}
 
 		private void CutToolStripMenuItem_Click(object sender, ItemClickEventArgs e)
 		{
+			ToActiveEditor(editor => editor.CutSelection());
 		}
 
 		private void CopyToolStripMenuItem_Click(object sender, ItemClickEventArgs e)
 		{
+			ToActiveEditor(editor => editor.CopySelection());
 		}
 
 		private void PasteToolStripMenuItem_Click(object sender, ItemClickEventArgs e)
 		{
+			ToActiveEditor(editor => editor.PasteSelection());
 		}
 
 		private void DeleteToolStripMenuItem_Click(object sender, ItemClickEventArgs e)
 		{
+			ToActiveEditor(editor => editor.DeleteSelection());
 		}
 
 		private void UndoToolStripMenuItem_Click(object sender, ItemClickEventArgs e)
 		{
+			ToActiveEditor(editor => editor.Undo());
 		}
 
 		private void RedoToolStripMenuItem_Click(object sender, ItemClickEventArgs e)
 		{
+			ToActiveEditor(editor => editor.Redo());
 		}
 
 		private void SelectAllToolStripMenuItem_Click(object sender, ItemClickEventArgs e)
 		{
+			ToActiveEditor(editor => editor.SelectAll());
 		}
 
 		private void _PageSetup(object sender, ItemClickEventArgs e)
 		{
+			ToActiveEditor(editor => editor.PageSetupDialog());
 		}
 
 		private void _PrintPreview(object sender, ItemClickEventArgs e)
 		{
+			ToActiveEditor(editor => editor.PrintPreviewDialog());
 		}
 
 		private void _Print(object sender, ItemClickEventArgs e)
 		{
+			ToActiveEditor(editor => editor.PrintDialog());
 		}
 
 		private void tbNewSourceFile_Click(object sender, ItemClickEventArgs e)
 		{
+			AddDocument("SourceCode", "New Source File", "Source Code|*.src|Source Code|*.*", true);
 		}
 
 		private void tbNewMacSourceFile_Click(object sender, ItemClickEventArgs e)
 		{
+			AddDocument("MacSource", "New Mac Source File", "Source Code|*.src|Source Code|*.*", true);
 		}
 
 		private void tbNewLinuxSourceFile_Click(object sender, ItemClickEventArgs e)
 		{
+			AddDocument("LinuxSource", "New Linux Source File", "Source Code|*.src|Source Code|*.*", true);
 		}
 
 		private void tbNewTextFile_Click(object sender, ItemClickEventArgs e)
 		{
+			AddDocument("Text", "New Text File", "Text File|*.txt|Text File|*.*", true);
 		}
 
 		private void tbOpenSourceFile_Click(object sender, ItemClickEventArgs e)
 		{
+			AddDocument("SourceCode", "Open Source File", "Source Code|*.src|Source Code|*.*", false);
 		}
 
 		private void tbOpenTextFile_Click(object sender, ItemClickEventArgs e)
 		{
+			AddDocument("Text", "Open Text File", "Text File|*.txt|Text File|*.*", false);
+		}
+
+		/// <summary>
+		/// Adds a file to the project and opens it in the pane of its class: an existing file
+		/// picked in an open dialog, or a new one named in a save dialog and made empty.
+		/// </summary>
+		private void AddDocument(string classname, string title, string filter, bool create)
+		{
+			if (Globals.Project == null) {
+				return;
+			}
+			using (System.Windows.Forms.FileDialog dialog = create ? (System.Windows.Forms.FileDialog)new System.Windows.Forms.SaveFileDialog() : new System.Windows.Forms.OpenFileDialog()) {
+				dialog.Title = title;
+				dialog.Filter = filter;
+				dialog.InitialDirectory = Globals.Project.SolutionFolder;
+				if (dialog.ShowDialog() != System.Windows.Forms.DialogResult.OK) {
+					return;
+				}
+				if (create) {
+					System.IO.File.WriteAllText(dialog.FileName, "");
+				}
+				OpenEditor(new Class_FileSpecs { ClassName = classname, DocPath = dialog.FileName });
+			}
 		}
 
 		// Issue "Hex editor, hex viewer, bitmap font editor and virtual disk panes".
 		private void tbNewHexFile_Click(object sender, ItemClickEventArgs e)
 		{
+			OpenPickedFile("HexEditor", new System.Windows.Forms.SaveFileDialog { Title = "New Hex File", Filter = "Binary|*.bin|Binary|*.*" });
 		}
 
 		private void tbOpenHexFile_Click(object sender, ItemClickEventArgs e)
 		{
+			OpenPickedFile("HexEditor", new System.Windows.Forms.OpenFileDialog { Title = "Open Hex File", Filter = "Binary|*.bin|Binary|*.*" });
 		}
 
 		private void _tbOpenHexViewer(object sender, ItemClickEventArgs e)
 		{
+			OpenPickedFile("HexViewer", new System.Windows.Forms.OpenFileDialog { Title = "View Hex File", Filter = "Binary|*.bin|Binary|*.*" });
 		}
 
 		private void _newBitmapFont(object sender, ItemClickEventArgs e)
 		{
+			OpenPickedFile("BitmapFont", new System.Windows.Forms.SaveFileDialog { Title = "New Bitmap Font", Filter = "Bitmap Font|*.*" });
 		}
 
 		private void tbOpenBitmapFont_Click(object sender, ItemClickEventArgs e)
 		{
+			OpenPickedFile("BitmapFont", new System.Windows.Forms.OpenFileDialog { Title = "Open Bitmap Font", Filter = "Bitmap Font|*.*" });
 		}
 
 		private void _newDisk(object sender, ItemClickEventArgs e)
 		{
+			OpenPickedFile("Disk", new System.Windows.Forms.SaveFileDialog { Title = "New Virtual Disk", Filter = "Drive Pak|*.*" });
 		}
 
 		private void menuOpenDisk(object sender, ItemClickEventArgs e)
 		{
+			OpenPickedFile("Disk", new System.Windows.Forms.OpenFileDialog { Title = "Open Virtual Disk", Filter = "Drive Pak|*.*" });
+		}
+
+		/// <summary>
+		/// Picks a file, starting in the project's folder, and opens it in the pane of this class;
+		/// a file picked for a new document is made empty first. A file of the project keeps its
+		/// specs, another joins the project.
+		/// </summary>
+		private void OpenPickedFile(string classname, System.Windows.Forms.FileDialog dialog)
+		{
+			using (dialog) {
+				if (Globals.Project == null) {
+					return;
+				}
+				dialog.InitialDirectory = Globals.Project.SolutionFolder;
+				if (dialog.ShowDialog() != System.Windows.Forms.DialogResult.OK) {
+					return;
+				}
+				if (dialog is System.Windows.Forms.SaveFileDialog) {
+					System.IO.File.WriteAllBytes(dialog.FileName, new byte[0]);
+				}
+				Class_FileSpecs specs = Globals.Project.FileSpecs.Find(s => s.DocPath == dialog.FileName && s.ClassName == classname && s.EditorForm == null);
+				OpenEditor(specs ?? new Class_FileSpecs { ClassName = classname, DocPath = dialog.FileName });
+			}
 		}
 
 		// Issue "Tools: tool list, configure tools, toolbox gallery, launching, Go".
@@ -224,14 +303,17 @@ namespace Phoenix
 		// Issue "The HTML editor control WinFormHtmlEditor, and Phoenix's HTML pane".
 		private void tbNewHtmlEditor_Click(object sender, ItemClickEventArgs e)
 		{
+			OpenPickedFile("HTML", new System.Windows.Forms.SaveFileDialog { Title = "New HTML File", Filter = "HTML|*.htm;*.html|HTML|*.*" });
 		}
 
 		private void tbOpenHTMLEditor_Click(object sender, ItemClickEventArgs e)
 		{
+			OpenPickedFile("HTML", new System.Windows.Forms.OpenFileDialog { Title = "Open HTML File", Filter = "HTML|*.htm;*.html|HTML|*.*" });
 		}
 
 		private void tbOpenHTMLViewer_Click(object sender, ItemClickEventArgs e)
 		{
+			OpenPickedFile("HTMLViewer", new System.Windows.Forms.OpenFileDialog { Title = "View HTML File", Filter = "HTML|*.htm;*.html|HTML|*.*" });
 		}
 
 		// Issue "Remaining ribbon commands".

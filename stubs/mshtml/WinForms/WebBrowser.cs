@@ -410,6 +410,13 @@ namespace System.Windows.Forms
                 }
             }
 
+            /// <summary>Mono selects all of a text box's text when it first gets the focus; a page keeps its selection.</summary>
+            protected override void OnGotFocus(EventArgs e)
+            {
+                base.OnGotFocus(e);
+                owner.RefreshView();
+            }
+
             /// <summary>Mono gives a new text box its one-line height; the browser's layout fills it again.</summary>
             protected override void OnHandleCreated(EventArgs e)
             {
