@@ -21,25 +21,22 @@ using Xunit;
 namespace Phoenix.Tests
 {
     /// <summary>
-    /// The editor's dialogs, reached from the control's toolbar (and its table menu) in a shown form.
+    /// The editor's dialogs, reached from the toolbar (and the table menu) of Phoenix's HTML pane.
     /// Each modal dialog is filled and closed by a timer while the toolbar's handler waits in it.
     /// </summary>
     public class HtmlDialogTests : IDisposable
     {
         private const string Page = "<html><head><title>t</title></head><body>{0}</body></html>";
-        private readonly Form form = new Form { Width = 700, Height = 450 };
-        private readonly WinFormHtmlEditor editor = new WinFormHtmlEditor { Dock = DockStyle.Fill };
+        private readonly Main main = PhoenixRun.StartMain();
         private readonly List<Timer> timers = new List<Timer>();
         private readonly List<string> messages = new List<string>();
+        private WinFormHtmlEditor editor;
         private Exception failure;
 
         public HtmlDialogTests()
         {
-            form.Controls.Add(editor);
-            form.Show();
-            Application.DoEvents();
             // Message boxes the handlers show are closed, their captions kept.
-            Every(form2 => form2.GetType().Name == "MessageBoxForm", box =>
+            Every(form => form.GetType().Name == "MessageBoxForm", box =>
             {
                 messages.Add(box.Text);
                 box.Close();
@@ -49,7 +46,12 @@ namespace Phoenix.Tests
         public void Dispose()
         {
             timers.ForEach(t => t.Dispose());
-            form.Dispose();
+            PhoenixRun.Stop(main);
+        }
+
+        private void Open(string body)
+        {
+            editor = HtmlEditorRun.OpenBody(main, body);
         }
 
         private IHTMLDocument2 Doc
@@ -168,7 +170,7 @@ namespace Phoenix.Tests
         [Fact]
         public void Q8_TableInsertedItsPropertiesAndACellsChangedRowsAndColumnsInsertedAndDeletedCellsMergedGuidelinesNotSaved()
         {
-            editor.DocumentHtml = string.Format(Page, "<p>Figures</p>");
+            Open("<p>Figures</p>");
             Select("Figures", true);
 
             OnDialog<TablePropertiesDialog>(d =>
@@ -253,7 +255,7 @@ namespace Phoenix.Tests
         [Fact]
         public void Q9_HyperlinkInsertedEditedAndUnlinked()
         {
-            editor.DocumentHtml = string.Format(Page, "<p>Visit our site today</p>");
+            Open("<p>Visit our site today</p>");
             Select("our site");
             OnDialog<HyperLinkDialog>(d =>
             {
@@ -288,7 +290,7 @@ namespace Phoenix.Tests
         {
             string picture = Path.Combine(Path.GetTempPath(), "dialog-tests-" + Guid.NewGuid().ToString("N") + ".png");
             using (var bitmap = new Bitmap(4, 3)) bitmap.Save(picture, System.Drawing.Imaging.ImageFormat.Png);
-            editor.DocumentHtml = string.Format(Page, "<p>Logo here</p>");
+            Open("<p>Logo here</p>");
             Select("here", true);
 
             OnDialog<ImageDialog>(d =>
@@ -323,7 +325,7 @@ namespace Phoenix.Tests
         [Fact]
         public void Q11_YouTubeVideoInserted()
         {
-            editor.DocumentHtml = string.Format(Page, "<p>Watch</p>");
+            Open("<p>Watch</p>");
             Select("Watch", true);
             OnDialog<YouTubeVideoInsertDialog>(d =>
             {
@@ -338,7 +340,7 @@ namespace Phoenix.Tests
         [Fact]
         public void Q13_BodyStyleSetWithTheStyleBuilder()
         {
-            editor.DocumentHtml = string.Format(Page, "<p>Styled</p>");
+            Open("<p>Styled</p>");
             editor.BodyStyle = "margin: 4px";
             OnDialog<WinStyleBuilder>(d =>
             {
@@ -361,7 +363,7 @@ namespace Phoenix.Tests
         [Fact]
         public void Q14_SearchReplaceAndReplaceAllInDesignAndSourceModesWithCaseAndWholeWord()
         {
-            editor.DocumentHtml = string.Format(Page, "<p>Word word sword wordy word</p>");
+            Open("<p>Word word sword wordy word</p>");
             string found = null;
             int start = -1;
             OnDialog<SearchWindow>(d =>
@@ -417,7 +419,7 @@ namespace Phoenix.Tests
         [Fact]
         public void Q22_PrintPreviewOfTheDocumentProducesPages()
         {
-            editor.DocumentHtml = string.Format(Page, string.Concat(Enumerable.Range(1, 120).Select(i => "<p>Line " + i + "</p>")));
+            Open(string.Concat(Enumerable.Range(1, 120).Select(i => "<p>Line " + i + "</p>")));
             int pages = 0;
             OnDialog<PrintPreviewDialog>(d =>
             {
@@ -453,7 +455,7 @@ namespace Phoenix.Tests
         [Fact]
         public void Q27_AHostsDialogSetOnTheDialogServiceIsTheOneUsed()
         {
-            editor.DocumentHtml = string.Format(Page, "<p>Host</p>");
+            Open("<p>Host</p>");
             Select("Host", true);
             var host = new HostTableDialog();
             editor.Dialog.TableDialog = host;
