@@ -227,8 +227,11 @@ namespace Phoenix.Tests
             Assert.DoesNotContain("new", editor.DocumentHtml);
             Assert.DoesNotContain("c1", editor.DocumentHtml);
 
-            // Two cells selected with the mouse, then merged.
+            // Two cells selected with the mouse, then merged. The view raises MouseOver when the
+            // element under the mouse changes, wherever the real pointer last was.
+            Application.DoEvents();
             Mouse("OnMouseDown", "a1", MouseButtons.Left);
+            Mouse("OnMouseMove", "a1", MouseButtons.Left);
             Mouse("OnMouseMove", "a2", MouseButtons.Left);
             Mouse("OnMouseUp", "a2", MouseButtons.Left);
             Assert.True(editor.Content.TableAuthoringService.CanMergeCells());
