@@ -400,6 +400,16 @@ namespace System.Windows.Forms
                 return owner.PreProcessMessage(ref msg) || base.PreProcessMessage(ref msg);
             }
 
+            /// <summary>A page has no text box menu: a right click raises the document's ContextMenuShowing only.</summary>
+            protected override void WndProc(ref Message m)
+            {
+                const int WM_CONTEXTMENU = 0x7B;
+                if (m.Msg != WM_CONTEXTMENU)
+                {
+                    base.WndProc(ref m);
+                }
+            }
+
             /// <summary>Mono selects all of a text box's text when it first gets the focus; a page keeps its selection.</summary>
             protected override void OnGotFocus(EventArgs e)
             {
