@@ -334,6 +334,14 @@ namespace Phoenix
             rbLaunchCoCoPak.Caption = "Launch CoCo Pak";
             RibbonGallery_Skins.Caption = "Skins";
             RibbonGallery_Layouts.Caption = "Layouts";
+            GalleryItemGroup skins = new GalleryItemGroup { Caption = "Skins" };
+            foreach (string skin in DevExpress.LookAndFeel.UserLookAndFeel.SkinNames) {
+                skins.Items.Add(new GalleryItem { Caption = skin });
+            }
+            RibbonGallery_Skins.Gallery.Groups.Add(skins);
+            RibbonGallery_Skins.Gallery.ItemClick += RibbonGallery_Skins_ItemClick;
+            PanelLayoutGalleryLoad();
+            RibbonGallery_Layouts.Gallery.ItemClick += RibbonGallery_Layouts_ItemClick;
             //
             //Ribbon page and its groups
             //

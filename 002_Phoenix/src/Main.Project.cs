@@ -131,6 +131,8 @@ namespace Phoenix
 					return linux;
 				case "MacSource":
 					return new SuperClass_MacSource(specs);
+				case "Image":
+					return new SuperClass_ImageViewer(specs);
 			}
 			return null;
 		}

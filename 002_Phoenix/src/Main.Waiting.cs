@@ -314,24 +314,129 @@ namespace Phoenix
 		}
 
 		// Issue "Remaining ribbon commands".
+		/// <summary>Plays a sound file, picked starting in the project's folder, in the background.</summary>
 		private void tbOpenAudio_Click(object sender, ItemClickEventArgs e)
 		{
+			using (System.Windows.Forms.OpenFileDialog dialog = new System.Windows.Forms.OpenFileDialog { Title = "Open Audio", Filter = "Wave Audio|*.wav|Wave Audio|*.*" }) {
+				dialog.InitialDirectory = Globals.Project == null ? Globals.ProjectsFolder : Globals.Project.SolutionFolder;
+				if (dialog.ShowDialog() != System.Windows.Forms.DialogResult.OK) {
+					return;
+				}
+				try {
+					//waiting for the sound to end would hang where there is no sound card
+					Phoenix.My.MyProject.Computer.Audio.Play(dialog.FileName, Microsoft.VisualBasic.AudioPlayMode.Background);
+				} catch (System.Exception ex) {
+					modErrorHandler.WriteError("Can't play " + dialog.FileName + ": " + ex.Message);
+				}
+			}
 		}
 
 		private void tbOpenImage_Click(object sender, ItemClickEventArgs e)
 		{
+			OpenPickedFile("Image", new System.Windows.Forms.OpenFileDialog { Title = "Open Image", Filter = "Image|*.bmp;*.gif;*.jpg;*.jpeg;*.png;*.tif;*.tiff;*.ico|Image|*.*" });
 		}
 
+		/// <summary>This version of Phoenix holds no tile map editor, and says so.</summary>
 		private void tbNewTileMap_Click(object sender, ItemClickEventArgs e)
 		{
+			Microsoft.VisualBasic.Interaction.MsgBox("This version of Phoenix has no tile map editor.", Microsoft.VisualBasic.MsgBoxStyle.Information, "New Tile Map");
 		}
 
+		/// <summary>This version of Phoenix holds no sprite editor, and says so.</summary>
 		private void _SpriteEditor(object sender, ItemClickEventArgs e)
 		{
+			Microsoft.VisualBasic.Interaction.MsgBox("This version of Phoenix has no sprite editor.", Microsoft.VisualBasic.MsgBoxStyle.Information, "Sprite Editor");
 		}
 
+		/// <summary>The ribbon's right-click menu offers what the ribbon can change: where its quick access toolbar is, and minimizing it.</summary>
 		private void ribbon_ShowCustomizationMenu(object sender, DevExpress.XtraBars.Ribbon.RibbonCustomizationMenuEventArgs e)
 		{
+			DevExpress.XtraBars.Ribbon.RibbonControl ribbon = (DevExpress.XtraBars.Ribbon.RibbonControl)sender;
+			bool below = ribbon.ToolbarLocation == DevExpress.XtraBars.Ribbon.RibbonQuickAccessToolbarLocation.Below;
+			BarButtonItem toolbar = new BarButtonItem { Caption = below ? "Show Quick Access Toolbar Above the Ribbon" : "Show Quick Access Toolbar Below the Ribbon" };
+			toolbar.ItemClick += (s, a) => ribbon.ToolbarLocation = below ? DevExpress.XtraBars.Ribbon.RibbonQuickAccessToolbarLocation.Above : DevExpress.XtraBars.Ribbon.RibbonQuickAccessToolbarLocation.Below;
+			BarButtonItem minimize = new BarButtonItem { Caption = ribbon.Minimized ? "Expand the Ribbon" : "Minimize the Ribbon" };
+			minimize.ItemClick += (s, a) => ribbon.Minimized = !ribbon.Minimized;
+			e.CustomizationMenu.ItemLinks.AddRange(new BarItem[] { toolbar, minimize });
+		}
+
+		/// <summary>The skins gallery lists the skins that the look and feel can apply; a click applies one to Phoenix's windows.</summary>
+		private void RibbonGallery_Skins_ItemClick(object sender, DevExpress.XtraBars.Ribbon.GalleryItemClickEventArgs e)
+		{
+			DefaultLookAndFeel1.LookAndFeel.SkinName = e.Item.Caption;
+		}
+
+		/// <summary>The dock layouts: the sides of the project panel and of the properties panel (the post launch panel goes with it); the readout stays at the bottom.</summary>
+		private static readonly string[] PanelLayoutNames = { "Standard", "Mirrored", "Panels Left", "Panels Right" };
+		private static readonly System.Windows.Forms.DockStyle[][] PanelLayouts = {
+			new[] { System.Windows.Forms.DockStyle.Left, System.Windows.Forms.DockStyle.Right },
+			new[] { System.Windows.Forms.DockStyle.Right, System.Windows.Forms.DockStyle.Left },
+			new[] { System.Windows.Forms.DockStyle.Left, System.Windows.Forms.DockStyle.Left },
+			new[] { System.Windows.Forms.DockStyle.Right, System.Windows.Forms.DockStyle.Right }
+		};
+
+		/// <summary>Fills the layouts gallery: each layout with its thumbnail and its larger hover image, both drawn here.</summary>
+		private void PanelLayoutGalleryLoad()
+		{
+			DevExpress.XtraBars.Ribbon.GalleryItemGroup group = new DevExpress.XtraBars.Ribbon.GalleryItemGroup { Caption = "Layouts" };
+			for (int i = 0; i < PanelLayouts.Length; i++) {
+				PanelLayoutThumbnails.Images.Add(DrawPanelLayout(PanelLayouts[i], new System.Drawing.Size(32, 24)));
+				PanelLayoutHoverImages.Images.Add(DrawPanelLayout(PanelLayouts[i], new System.Drawing.Size(160, 120)));
+				group.Items.Add(new DevExpress.XtraBars.Ribbon.GalleryItem { Caption = PanelLayoutNames[i], Image = PanelLayoutThumbnails.Images[i], HoverImage = PanelLayoutHoverImages.Images[i] });
+			}
+			RibbonGallery_Layouts.Gallery.Groups.Add(group);
+		}
+
+		/// <summary>A picture of the window in a layout: the ribbon, the side panels, the readout and the white document area.</summary>
+		private static System.Drawing.Bitmap DrawPanelLayout(System.Windows.Forms.DockStyle[] layout, System.Drawing.Size size)
+		{
+			System.Drawing.Bitmap image = new System.Drawing.Bitmap(size.Width, size.Height);
+			using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(image)) {
+				System.Drawing.Rectangle rest = new System.Drawing.Rectangle(0, 0, size.Width - 1, size.Height - 1);
+				g.FillRectangle(System.Drawing.Brushes.White, rest);
+				rest = CutPanel(g, rest, System.Windows.Forms.DockStyle.Top, size.Height / 5, System.Drawing.Brushes.SteelBlue);
+				rest = CutPanel(g, rest, layout[0], size.Width / 4, System.Drawing.Brushes.Gray);
+				rest = CutPanel(g, rest, layout[1], size.Width / 4, System.Drawing.Brushes.DarkGray);
+				CutPanel(g, rest, System.Windows.Forms.DockStyle.Bottom, size.Height / 5, System.Drawing.Brushes.Silver);
+				g.DrawRectangle(System.Drawing.Pens.Black, 0, 0, size.Width - 1, size.Height - 1);
+			}
+			return image;
+		}
+
+		/// <summary>Paints a panel docked to a side of an area, as wide or high as given, and returns what is left of the area.</summary>
+		private static System.Drawing.Rectangle CutPanel(System.Drawing.Graphics g, System.Drawing.Rectangle area, System.Windows.Forms.DockStyle side, int extent, System.Drawing.Brush brush)
+		{
+			System.Drawing.Rectangle panel = area;
+			switch (side) {
+				case System.Windows.Forms.DockStyle.Top:
+					panel.Height = extent;
+					area = System.Drawing.Rectangle.FromLTRB(area.Left, area.Top + extent, area.Right, area.Bottom);
+					break;
+				case System.Windows.Forms.DockStyle.Bottom:
+					panel = System.Drawing.Rectangle.FromLTRB(area.Left, area.Bottom - extent, area.Right, area.Bottom);
+					area.Height -= extent;
+					break;
+				case System.Windows.Forms.DockStyle.Left:
+					panel.Width = extent;
+					area = System.Drawing.Rectangle.FromLTRB(area.Left + extent, area.Top, area.Right, area.Bottom);
+					break;
+				default:
+					panel = System.Drawing.Rectangle.FromLTRB(area.Right - extent, area.Top, area.Right, area.Bottom);
+					area.Width -= extent;
+					break;
+			}
+			g.FillRectangle(brush, panel);
+			g.DrawRectangle(System.Drawing.Pens.Black, panel);
+			return area;
+		}
+
+		/// <summary>The layouts gallery docks the panels as the chosen layout says.</summary>
+		private void RibbonGallery_Layouts_ItemClick(object sender, DevExpress.XtraBars.Ribbon.GalleryItemClickEventArgs e)
+		{
+			System.Windows.Forms.DockStyle[] layout = PanelLayouts[System.Array.IndexOf(PanelLayoutNames, e.Item.Caption)];
+			DockPanel_Shared2.Dock = layout[0];
+			Panel_Properties.Dock = layout[1];
+			Panel_PostLaunch.Dock = layout[1];
 		}
 
 		// Issue "FTP: the control's upload of local images, and Phoenix's project upload" wires

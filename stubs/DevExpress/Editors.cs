@@ -14,6 +14,7 @@ namespace DevExpress.XtraEditors
 {
     public class XtraForm : Form
     {
+        public XtraForm() { LookAndFeel.UserLookAndFeel.Default.Apply(this); }
     }
 
     public class SimpleButton : Button

@@ -24,6 +24,9 @@ namespace DevExpress.XtraBars.Ribbon
         public string Caption { get; set; }
         public Image Image { get; set; }
 
+        /// <summary>The larger image shown while the pointer is on the item in a ribbon gallery.</summary>
+        public Image HoverImage { get; set; }
+
         /// <summary>The group that holds the item, or null.</summary>
         public GalleryItemGroup GalleryGroup { get; internal set; }
 

@@ -13,7 +13,10 @@ namespace DevExpress.XtraBars.Ribbon
 {
     public class RibbonForm : Form
     {
+        public RibbonForm() { LookAndFeel.UserLookAndFeel.Default.Apply(this); }
     }
+
+    public enum RibbonQuickAccessToolbarLocation { Above, Below }
 
     public delegate void RibbonCustomizationMenuEventHandler(object sender, RibbonCustomizationMenuEventArgs e);
 
@@ -36,6 +39,8 @@ namespace DevExpress.XtraBars.Ribbon
         private readonly ToolStripDropDownButton appbutton = new ToolStripDropDownButton();
         private readonly TabControl tabs = new TabControl();
         private ApplicationMenu appmenu;
+        private PopupMenu customizationMenu;
+        private int expandedHeight;
 
         public event RibbonCustomizationMenuEventHandler ShowCustomizationMenu;
 
@@ -87,17 +92,50 @@ namespace DevExpress.XtraBars.Ribbon
             }
         }
 
+        /// <summary>A minimized ribbon shows its page tabs without the pages.</summary>
+        public bool Minimized
+        {
+            get { return expandedHeight > 0; }
+            set
+            {
+                if (value == Minimized) return;
+                if (value)
+                {
+                    expandedHeight = Height;
+                    Height = topstrip.Height + tabs.DisplayRectangle.Top;
+                }
+                else
+                {
+                    Height = expandedHeight;
+                    expandedHeight = 0;
+                }
+            }
+        }
+
+        /// <summary>Whether the quick access toolbar (with the application button) is above or below the pages.</summary>
+        public RibbonQuickAccessToolbarLocation ToolbarLocation
+        {
+            get { return topstrip.Dock == DockStyle.Bottom ? RibbonQuickAccessToolbarLocation.Below : RibbonQuickAccessToolbarLocation.Above; }
+            set { topstrip.Dock = value == RibbonQuickAccessToolbarLocation.Below ? DockStyle.Bottom : DockStyle.Top; }
+        }
+
         /// <summary>A right click raises ShowCustomizationMenu, then shows the menu it filled.</summary>
         protected override void OnMouseUp(MouseEventArgs e)
         {
             base.OnMouseUp(e);
             if (e.Button != MouseButtons.Right) return;
-            using (PopupMenu menu = new PopupMenu())
-            {
-                RibbonCustomizationMenuEventArgs args = new RibbonCustomizationMenuEventArgs(menu);
-                ShowCustomizationMenu?.Invoke(this, args);
-                if (args.ShowCustomizationMenu && menu.ItemLinks.Count > 0) menu.ShowPopup(Cursor.Position);
-            }
+            // The menu stays until the next right click, since it shows after this returns.
+            customizationMenu?.Dispose();
+            customizationMenu = new PopupMenu();
+            RibbonCustomizationMenuEventArgs args = new RibbonCustomizationMenuEventArgs(customizationMenu);
+            ShowCustomizationMenu?.Invoke(this, args);
+            if (args.ShowCustomizationMenu && customizationMenu.ItemLinks.Count > 0) customizationMenu.ShowPopup(Cursor.Position);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) customizationMenu?.Dispose();
+            base.Dispose(disposing);
         }
     }
 

@@ -132,7 +132,10 @@ namespace DevExpress.XtraBars
         }
     }
 
-    /// <summary>An item that drops down the items of its gallery; picking one raises the gallery's ItemClick.</summary>
+    /// <summary>
+    /// An item that drops down the items of its gallery, each with its image; while the pointer is on
+    /// an item, its hover image shows beside the list. Picking one raises the gallery's ItemClick.
+    /// </summary>
     public class RibbonGalleryBarItem : BarItem
     {
         public RibbonGalleryBarItem() { Gallery = new Ribbon.InRibbonGallery(); }
@@ -143,6 +146,9 @@ namespace DevExpress.XtraBars
         {
             ToolStripDropDownItem link = inMenu ? (ToolStripDropDownItem)new ToolStripMenuItem() : new ToolStripDropDownButton();
             link.DropDownItems.Add(new ToolStripMenuItem());
+            ToolStripLabel hover = new ToolStripLabel { DisplayStyle = ToolStripItemDisplayStyle.Image, ImageScaling = ToolStripItemImageScaling.None };
+            ToolStripDropDown preview = new ToolStripDropDown { AutoClose = false, AutoSize = false };
+            preview.Items.Add(hover);
             link.DropDownOpening += (s, e) =>
             {
                 link.DropDownItems.Clear();
@@ -150,9 +156,23 @@ namespace DevExpress.XtraBars
                     foreach (Ribbon.GalleryItem galleryitem in group.Items)
                     {
                         Ribbon.GalleryItem target = galleryitem;
-                        link.DropDownItems.Add(new ToolStripMenuItem(galleryitem.Caption, galleryitem.Image, (o, a) => Gallery.RaiseItemClick(target)));
+                        ToolStripMenuItem menuitem = new ToolStripMenuItem(galleryitem.Caption, galleryitem.Image, (o, a) => Gallery.RaiseItemClick(target));
+                        menuitem.ImageScaling = ToolStripItemImageScaling.None;
+                        if (target.HoverImage != null)
+                        {
+                            menuitem.MouseEnter += (o, a) =>
+                            {
+                                hover.Image = target.HoverImage;
+                                preview.Size = target.HoverImage.Size + new Size(8, 8);
+                                preview.Show(link.DropDown.PointToScreen(new Point(link.DropDown.Width, menuitem.Bounds.Top)));
+                            };
+                            menuitem.MouseLeave += (o, a) => preview.Close();
+                        }
+                        link.DropDownItems.Add(menuitem);
                     }
             };
+            link.DropDownClosed += (s, e) => preview.Close();
+            link.Disposed += (s, e) => preview.Dispose();
             return link;
         }
     }
