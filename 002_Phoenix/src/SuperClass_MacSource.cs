@@ -77,6 +77,7 @@ namespace Phoenix
 			
 
 			this.editor.TextModifiedEvent += TextChangedEventHandler;
+			this.editor.syntaxedit.GutterClick += sedit_gutter;
 			// The scheme is loaded into parser1 before parser1 is attached as the lexer, so the
 			// first highlight pass already uses the tool's scheme.
 			ChangeLexerScheme();
@@ -294,7 +295,8 @@ namespace Phoenix
 		{	
 			var pt = this.editor.syntaxedit.PointToClient(Control.MousePosition);
 			var info = new QWhale.Editor.HitTestInfo();
-			if (~Conversions.ToLong(Conversions.ToString(info.HitTest) + Conversions.ToString(256)) != 0L) {
+			this.editor.syntaxedit.GetHitTest(pt, info);
+			if (((int)info.HitTest & 256) != 0) {
 				this.editor.syntaxedit.Source.BookMarks.ToggleBookMark(this.editor.syntaxedit.Position, int.MaxValue);
 			}
 		}

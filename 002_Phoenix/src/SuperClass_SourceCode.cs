@@ -86,6 +86,7 @@ namespace Phoenix
 
 
             this.editor.TextModifiedEvent += TextChangedEventHandler;
+            this.editor.syntaxedit.GutterClick += sedit_gutter;
             // The tool's scheme is loaded into parser1 before parser1 becomes the lexer, so the
             // first colouring pass already uses it.
             ChangeLexerScheme();
@@ -345,7 +346,8 @@ namespace Phoenix
         {
             var pt = this.editor.syntaxedit.PointToClient(Control.MousePosition);
             var info = new QWhale.Editor.HitTestInfo();
-            if (~Conversions.ToLong(Conversions.ToString(info.HitTest) + Conversions.ToString(256)) != 0L)
+            this.editor.syntaxedit.GetHitTest(pt, info);
+            if (((int)info.HitTest & 256) != 0)
             {
                 this.editor.syntaxedit.Source.BookMarks.ToggleBookMark(this.editor.syntaxedit.Position, int.MaxValue);
             }

@@ -7,13 +7,14 @@ using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Ribbon;
+using QWhale.Editor;
 using Xunit;
 
 namespace Phoenix.Tests
 {
     /// <summary>
-    /// The remaining ribbon commands; the image, skins and layouts items are licensed, so their
-    /// handlers are called behind the gate.
+    /// The remaining ribbon commands (the image, skins and layouts items are licensed, so their
+    /// handlers are called behind the gate), and the source pane's gutter bookmarks.
     /// </summary>
     public class PhoenixRibbonTests : IDisposable
     {
@@ -40,6 +41,14 @@ namespace Phoenix.Tests
         {
             GalleryItem item = gallery.Gallery.Groups[0].Items.Cast<GalleryItem>().Single(i => i.Caption == caption);
             CallHandler(handler, new GalleryItemClickEventArgs(item));
+        }
+
+        /// <summary>A left click at a point of a control, with the pointer put there first.</summary>
+        private static void Click(Control control, Point point)
+        {
+            Cursor.Position = control.PointToScreen(point);
+            typeof(Control).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, point.X, point.Y, 0) });
         }
 
         [Fact]
@@ -91,6 +100,27 @@ namespace Phoenix.Tests
             Assert.Equal(main.ClientSize.Width, main.DockPanel_Shared2.Right);
             Assert.Equal(0, main.Panel_Properties.Left);
             Assert.True(main.DockPanel_Readout.Left >= main.Panel_Properties.Right);
+        }
+
+        [Fact]
+        public void P6_AGutterClickOnALineTogglesItsBookmarkAndAClickInTheTextDoesNot()
+        {
+            string path = Path.Combine(Globals.Project.SolutionFolder, Guid.NewGuid().ToString("N") + ".src");
+            File.WriteAllText(path, "one\ntwo\nthree");
+            PickFile(path);
+            main.BarButtonItem14.PerformClick();
+            SyntaxEdit text = ((Control_SourceCode)Globals.GetActiveEditor().Control).syntaxedit;
+            Control gutter = text.Parent.Controls.Cast<Control>().Single(c => c != text);
+            Func<int, Point> inGutter = line => new Point(gutter.Width / 2, gutter.PointToClient(text.PointToScreen(
+                new Point(0, text.GetPositionFromCharIndex(text.GetFirstCharIndexFromLine(line)).Y + 3))).Y);
+
+            Click(gutter, inGutter(1));
+            Assert.Equal(new[] { 1 }, text.Source.BookMarks.Keys);
+            Click(gutter, inGutter(2));
+            Click(gutter, inGutter(1));
+            Assert.Equal(new[] { 2 }, text.Source.BookMarks.Keys);
+            Click(text, new Point(20, inGutter(1).Y));
+            Assert.Equal(new[] { 2 }, text.Source.BookMarks.Keys);
         }
     }
 }
