@@ -141,6 +141,8 @@ namespace Phoenix
 					SuperClass_HTMLeditor viewer = new SuperClass_HTMLeditor(specs);
 					viewer.editor.WinFormHtmlEditor1.EditorMode = QuadeTia.HtmlEditorControl.Domain.BOs.EditorModes.ReadOnly_Preview;
 					return viewer;
+				case "Image":
+					return new SuperClass_ImageViewer(specs);
 			}
 			return null;
 		}
