@@ -26,7 +26,7 @@ namespace QuadeTia.WinHTMLEditor.WinForm
     /// It creates the services that do the work and hands them the browsers, the text box, the
     /// options, the flag store and its callbacks through one EditorLimitedMembers.
     /// </summary>
-    [Designer("QuadeTia.WinHTMLEditor.WinForm.DesignTime.HTMLEditorDesigner, QuadeTia")]
+    [Designer(typeof(DesignTime.HTMLEditorDesigner))]
     public partial class WinFormHtmlEditor : UserControl
     {
         private readonly IContainer components = new Container();

@@ -73,60 +73,69 @@ namespace QuadeTia.HtmlEditorControl.FrameworkExtensions.Controls
             ComboBox.SuspendLayout();
             foreach (var fontFamily in installedFonts)
             {
-                var defaultStyle = FontStyle.Regular;
-
-                // These script families are previewed in italic.
-                if (fontFamily.Name == "Monotype Corsiva" ||
-                    fontFamily.Name == "Brush Script MT" ||
-                    fontFamily.Name == "Harlow Solid Italic" ||
-                    fontFamily.Name == "Palace Script MT" ||
-                    fontFamily.Name == "Vivaldi")
+                Font previewFont = CreatePreviewFont(fontFamily);
+                if (previewFont != null)
                 {
-                    defaultStyle = defaultStyle | FontStyle.Italic;
+                    Items.Add(new FontComboBoxItem(previewFont));
                 }
-                Font previewFont = null;
-                // The Font constructor throws for a style the family lacks. The chain tries
-                // regular, bold, italic, then bold italic, and a family that accepts none of them
-                // is left out of the list.
+            }
+            ComboBox.ResumeLayout();
+            _populated = true;
+        }
+
+        /// <summary>
+        /// The family at 12 pt for a preview (here and in FontListBox), or null when it takes none of
+        /// the styles tried.
+        /// </summary>
+        internal static Font CreatePreviewFont(FontFamily fontFamily)
+        {
+            var defaultStyle = FontStyle.Regular;
+
+            // These script families are previewed in italic.
+            if (fontFamily.Name == "Monotype Corsiva" ||
+                fontFamily.Name == "Brush Script MT" ||
+                fontFamily.Name == "Harlow Solid Italic" ||
+                fontFamily.Name == "Palace Script MT" ||
+                fontFamily.Name == "Vivaldi")
+            {
+                defaultStyle = defaultStyle | FontStyle.Italic;
+            }
+            Font previewFont = null;
+            // The Font constructor throws for a style the family lacks. The chain tries
+            // regular, bold, italic, then bold italic, and a family that accepts none of them
+            // is left out of the list.
+            try
+            {
+                previewFont = new Font(fontFamily.Name, 12, defaultStyle, GraphicsUnit.Point);
+            }
+            catch
+            {
                 try
                 {
-                    previewFont = new Font(fontFamily.Name, 12, defaultStyle, GraphicsUnit.Point);
+                    var boldStyle = defaultStyle | FontStyle.Bold;
+                    previewFont = new Font(fontFamily.Name, 12, boldStyle, GraphicsUnit.Point);
                 }
                 catch
                 {
                     try
                     {
-                        var boldStyle = defaultStyle | FontStyle.Bold;
-                        previewFont = new Font(fontFamily.Name, 12, boldStyle, GraphicsUnit.Point);
+                        var italicStyle = defaultStyle | FontStyle.Italic;
+                        previewFont = new Font(fontFamily.Name, 12, italicStyle, GraphicsUnit.Point);
                     }
                     catch
                     {
                         try
                         {
-                            var italicStyle = defaultStyle | FontStyle.Italic;
-                            previewFont = new Font(fontFamily.Name, 12, italicStyle, GraphicsUnit.Point);
+                            var boldAndItalicStyle = defaultStyle | FontStyle.Bold | FontStyle.Italic;
+                            previewFont = new Font(fontFamily.Name, 12, boldAndItalicStyle, GraphicsUnit.Point);
                         }
-                        catch
+                        catch 
                         {
-                            try
-                            {
-                                var boldAndItalicStyle = defaultStyle | FontStyle.Bold | FontStyle.Italic;
-                                previewFont = new Font(fontFamily.Name, 12, boldAndItalicStyle, GraphicsUnit.Point);
-                            }
-                            catch 
-                            {
-                            }
                         }
                     }
                 }
-                if (previewFont != null)
-                {
-                    Items.Add(new FontComboBoxItem(previewFont));
-                }
-
             }
-            ComboBox.ResumeLayout();
-            _populated = true;
+            return previewFont;
         }
 
         void ComboBox_DrawItem(object sender, DrawItemEventArgs e)
