@@ -31,13 +31,10 @@ namespace Phoenix.Tests
             WinFormHtmlEditor editor = Open("<p class=\"k\">A <span name=\"__SPELL_CHECK_1\">wrold</span> here</p>"
                 + "<table border=\"0\"><tr><td>cell</td></tr></table>"
                 + "<p><font color=\"red\">a <font face=\"Arial\">b</font></font> c</p>");
-            // The zero-border guideline is drawn by a background worker, which drops a call made
-            // while it is busy (with the pane's starting page).
-            Assert.True(Pump(() =>
-            {
-                editor.Content.TableAuthoringService.ShowGuidelinesForTablesWithZeroBorder();
-                return editor.GetMshtmlDoc2().body.outerHTML.Contains("data-zero_border_table");
-            }));
+            // The zero-border guideline is drawn by a background worker, which runs again for a
+            // call made while it is busy (with the pane's starting page).
+            editor.Content.TableAuthoringService.ShowGuidelinesForTablesWithZeroBorder();
+            Assert.True(Pump(() => editor.GetMshtmlDoc2().body.outerHTML.Contains("data-zero_border_table")));
 
             string html = editor.DocumentHtml;
             Assert.DoesNotContain("__SPELL_CHECK_", html);
@@ -101,9 +98,11 @@ namespace Phoenix.Tests
         [Fact]
         public void Q20_MailHoldsTheHtmlWithLocalImagesAndAPlainTextView()
         {
-            string dir = Path.GetDirectoryName(ProjectFile("x"));
+            // Not in the project's folder, where later file dialogs start: Mono's file dialog,
+            // closed while it makes the thumbnails of the images it shows, deadlocks.
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "mail-tests-" + Guid.NewGuid().ToString("N"))).FullName;
             byte[] png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==");
-            string logo = ProjectFile("Logo.png");
+            string logo = Path.Combine(dir, "Logo.png");
             File.WriteAllBytes(logo, png);
             File.WriteAllBytes(Path.Combine(dir, "photo.png"), png);
             WinFormHtmlEditor editor = Open("<p>Hello <img src=\"" + Path.GetFileName(logo) + "\"> and <img src=\"" + Path.Combine(dir, "photo.png") + "\"></p>");

@@ -28,6 +28,7 @@ namespace QuadeTia.HtmlEditorControl.FrameworkExtensions.ZeroBorderTableUtils
 		private readonly System.Windows.Forms.HtmlDocument editorDocument;
 
 		private string _borderCssStyle;
+		private bool _decorateAgain;
 
 		/// <summary>
 		/// Constructor
@@ -74,11 +75,15 @@ namespace QuadeTia.HtmlEditorControl.FrameworkExtensions.ZeroBorderTableUtils
 			}
 			this._borderCssStyle = cssStyle;
 
-			// A call made while decoration is running is dropped, though the new style is already
-			// stored and is read by tables not yet reached.
+			// A call made while decoration is running makes it run once more when it ends, so
+			// tables added meanwhile are decorated too.
 			if (!_backgroundDecorateTablesWorker.IsBusy)
 			{
 				_backgroundDecorateTablesWorker.RunWorkerAsync();
+			}
+			else
+			{
+				_decorateAgain = true;
 			}
 		}
 
@@ -402,6 +407,11 @@ namespace QuadeTia.HtmlEditorControl.FrameworkExtensions.ZeroBorderTableUtils
 		private void _backgroundDecorateTablesWorker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
 		{
 			_zeroBorderBusyEvent.Set();
+			if (_decorateAgain)
+			{
+				_decorateAgain = false;
+				_backgroundDecorateTablesWorker.RunWorkerAsync();
+			}
 		}
 
 		private void _backgroundUndecorateTablesWorker_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
