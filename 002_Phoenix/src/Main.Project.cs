@@ -155,7 +155,12 @@ namespace Phoenix
 		internal SubClass_MyBase OpenEditor(Class_FileSpecs specs)
 		{
 			SubClass_MyBase editor = NewEditor(specs);
-			if (editor == null || (!string.IsNullOrEmpty(specs.DocPath) && !editor.Load(specs.DocPath))) {
+			if (editor == null) {
+				return null;
+			}
+			if (!string.IsNullOrEmpty(specs.DocPath) && !editor.Load(specs.DocPath)) {
+				//the pane isn't shown, so its control goes now
+				editor.Control.Dispose();
 				return null;
 			}
 			if (!Globals.Project.FileSpecs.Contains(specs)) {

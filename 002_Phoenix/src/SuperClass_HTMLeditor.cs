@@ -64,7 +64,8 @@ namespace Phoenix
 			editor = new Control_HtmlEditor();
 			editor.Dock = System.Windows.Forms.DockStyle.Fill;
 
-			// Starting page for a new document; Load replaces it completely.
+			// Starting page for a new document, whose file is still empty; Load of any other file
+			// replaces it completely.
 			editor.WinFormHtmlEditor1.DocumentHtml = "<HTML><HEAD><TITLE>Hello</TITLE><META content=\"text/html; charset=utf-8\" http-equiv=Content-Type><LINK rel=stylesheet type=text/css href=\"\"><META name=GENERATOR content=\"MSHTML 9.00.8112.16457\"></HEAD><BODY><P>Hello, world.</P></BODY></HTML>";
 			editor.WinFormHtmlEditor1.Visible = true;
 			editor.WinFormHtmlEditor1.Show();
@@ -127,7 +128,9 @@ namespace Phoenix
 				var reader = new StreamReader(_fs);
 				string html;
 				html = reader.ReadToEnd();
-				editor.WinFormHtmlEditor1.DocumentHtml = html;
+				if (html.Length > 0) {
+					editor.WinFormHtmlEditor1.DocumentHtml = html;
+				}
 
 				_fs.Close();
 				_fs.Dispose();

@@ -48,6 +48,7 @@ namespace Phoenix.Tests
             OnFileDialog(created);
             CallHandler(main, "tbNewHtmlEditor_Click");
             Assert.Equal(created, Globals.GetActiveEditor().DocPath);
+            Assert.Equal("Hello, world.", ((SuperClass_HTMLeditor)Globals.GetActiveEditor()).editor.WinFormHtmlEditor1.Content.GetBodyText());
             OnFileDialog(pane.DocPath);
             CallHandler(main, "tbOpenHTMLViewer_Click");
             WinFormHtmlEditor viewer = ((SuperClass_HTMLeditor)Globals.GetActiveEditor()).editor.WinFormHtmlEditor1;
@@ -349,6 +350,12 @@ namespace Phoenix.Tests
             views.WYSIWYGDesign.PerformClick();
             Assert.Equal("Hello large world", editor.Content.GetBodyText());
             Assert.Equal("<p>Hello <b>large</b> world</p>", Body(editor));
+
+            // A caret outside the body, straight on to the preview: no marker stays in the page.
+            views.HTMLSourceEdit.PerformClick();
+            source.Select(source.Text.Length, 0);
+            views.HtmlPreview.PerformClick();
+            Assert.DoesNotContain("Marker", editor.DocumentHtml);
         }
 
         [Fact]

@@ -26,6 +26,9 @@ namespace System.Windows.Forms
         private bool refreshing;
         private bool refreshQueued;
         private HtmlElement elementUnderMouse;
+        // The view may only be touched on this thread. Before it has a handle, InvokeRequired is
+        // false on any thread, so a change made by another thread then is left for OnHandleCreated.
+        private readonly System.Threading.Thread viewThread = System.Threading.Thread.CurrentThread;
 
         public WebBrowser()
         {
@@ -188,7 +191,7 @@ namespace System.Windows.Forms
             {
                 view.BeginInvoke(action);
             }
-            else
+            else if (OnViewThread())
             {
                 action();
             }
@@ -198,13 +201,21 @@ namespace System.Windows.Forms
         {
             if (!view.InvokeRequired)
             {
-                RefreshView();
+                if (OnViewThread())
+                {
+                    RefreshView();
+                }
             }
             else if (!refreshQueued)
             {
                 refreshQueued = true;
                 view.BeginInvoke(new Action(RefreshView));
             }
+        }
+
+        private bool OnViewThread()
+        {
+            return view.IsHandleCreated || System.Threading.Thread.CurrentThread == viewThread;
         }
 
         private void RefreshView()

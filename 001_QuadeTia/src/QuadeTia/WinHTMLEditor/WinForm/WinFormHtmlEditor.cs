@@ -265,6 +265,13 @@ namespace QuadeTia.WinHTMLEditor.WinForm
                         Content.SetDocumentHtml(html);
                     }
                     synchronizer.SelectMarkedBrowserText();
+                    // Markers put outside the body (before the html tag, after it or in the title)
+                    // aren't found there; they are taken out of the page all the same.
+                    string left = Content.GetDocumentHtml();
+                    if (synchronizer.RemoveMarkers(left) != left)
+                    {
+                        Content.SetDocumentHtml(synchronizer.RemoveMarkers(left));
+                    }
                 }
                 else if (EditorMode == EditorModes.ReadOnly_Preview)
                 {
