@@ -75,55 +75,32 @@ namespace Phoenix
 
 		private void tbNewSourceFile_Click(object sender, ItemClickEventArgs e)
 		{
-			AddDocument("SourceCode", "New Source File", "Source Code|*.src|Source Code|*.*", true);
+			OpenPickedFile("SourceCode", new System.Windows.Forms.SaveFileDialog { Title = "New Source File", Filter = "Source Code|*.src|Source Code|*.*" });
 		}
 
 		private void tbNewMacSourceFile_Click(object sender, ItemClickEventArgs e)
 		{
-			AddDocument("MacSource", "New Mac Source File", "Source Code|*.src|Source Code|*.*", true);
+			OpenPickedFile("MacSource", new System.Windows.Forms.SaveFileDialog { Title = "New Mac Source File", Filter = "Source Code|*.src|Source Code|*.*" });
 		}
 
 		private void tbNewLinuxSourceFile_Click(object sender, ItemClickEventArgs e)
 		{
-			AddDocument("LinuxSource", "New Linux Source File", "Source Code|*.src|Source Code|*.*", true);
+			OpenPickedFile("LinuxSource", new System.Windows.Forms.SaveFileDialog { Title = "New Linux Source File", Filter = "Source Code|*.src|Source Code|*.*" });
 		}
 
 		private void tbNewTextFile_Click(object sender, ItemClickEventArgs e)
 		{
-			AddDocument("Text", "New Text File", "Text File|*.txt|Text File|*.*", true);
+			OpenPickedFile("Text", new System.Windows.Forms.SaveFileDialog { Title = "New Text File", Filter = "Text File|*.txt|Text File|*.*" });
 		}
 
 		private void tbOpenSourceFile_Click(object sender, ItemClickEventArgs e)
 		{
-			AddDocument("SourceCode", "Open Source File", "Source Code|*.src|Source Code|*.*", false);
+			OpenPickedFile("SourceCode", new System.Windows.Forms.OpenFileDialog { Title = "Open Source File", Filter = "Source Code|*.src|Source Code|*.*" });
 		}
 
 		private void tbOpenTextFile_Click(object sender, ItemClickEventArgs e)
 		{
-			AddDocument("Text", "Open Text File", "Text File|*.txt|Text File|*.*", false);
-		}
-
-		/// <summary>
-		/// Adds a file to the project and opens it in the pane of its class: an existing file
-		/// picked in an open dialog, or a new one named in a save dialog and made empty.
-		/// </summary>
-		private void AddDocument(string classname, string title, string filter, bool create)
-		{
-			if (Globals.Project == null) {
-				return;
-			}
-			using (System.Windows.Forms.FileDialog dialog = create ? (System.Windows.Forms.FileDialog)new System.Windows.Forms.SaveFileDialog() : new System.Windows.Forms.OpenFileDialog()) {
-				dialog.Title = title;
-				dialog.Filter = filter;
-				dialog.InitialDirectory = Globals.Project.SolutionFolder;
-				if (dialog.ShowDialog() != System.Windows.Forms.DialogResult.OK) {
-					return;
-				}
-				if (create) {
-					System.IO.File.WriteAllText(dialog.FileName, "");
-				}
-				OpenEditor(new Class_FileSpecs { ClassName = classname, DocPath = dialog.FileName });
-			}
+			OpenPickedFile("Text", new System.Windows.Forms.OpenFileDialog { Title = "Open Text File", Filter = "Text File|*.txt|Text File|*.*" });
 		}
 
 		// Issue "Hex editor, hex viewer, bitmap font editor and virtual disk panes".

@@ -268,9 +268,10 @@ namespace QuadeTia.WinHTMLEditor.WinForm
                     // Markers put outside the body (before the html tag, after it or in the title)
                     // aren't found there; they are taken out of the page all the same.
                     string left = Content.GetDocumentHtml();
-                    if (synchronizer.RemoveMarkers(left) != left)
+                    string clean = synchronizer.RemoveMarkers(left);
+                    if (clean != left)
                     {
-                        Content.SetDocumentHtml(synchronizer.RemoveMarkers(left));
+                        Content.SetDocumentHtml(clean);
                     }
                 }
                 else if (EditorMode == EditorModes.ReadOnly_Preview)
