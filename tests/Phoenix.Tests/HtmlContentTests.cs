@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using QuadeTia.HtmlEditorControl.Domain.BOs;
 using QuadeTia.HtmlEditorControl.Domain.Services;
 using QuadeTia.WinHTMLEditor.WinForm;
 using Xunit;
@@ -90,9 +91,12 @@ namespace Phoenix.Tests
         [Fact]
         public void Q19_HeadingListAndTableGiveFormattedPlainText()
         {
-            IContentService content = Open("<h1>Title</h1><ul><li>one</li><li>two</li></ul>"
-                + "<table><tr><td>a</td><td>b</td></tr></table><p>end</p>").Content;
-            Assert.Equal("Title\none\ntwo\na\nb\nend", content.GetFormattedPlainText());
+            WinFormHtmlEditor editor = Open("<h1>Title</h1><ul><li>one</li><li>two</li></ul>"
+                + "<table><tr><td>a</td><td>b</td></tr></table><p>end</p><p>if a&lt;b and c&gt;d, Tom &amp;amp; Jerry</p>");
+            string text = "Title\none\ntwo\na\nb\nend\nif a<b and c>d, Tom &amp; Jerry";
+            Assert.Equal(text, editor.Content.GetFormattedPlainText());
+            editor.EditorMode = EditorModes.ReadOnly_Preview;
+            Assert.Equal(text, editor.Content.GetFormattedPlainText());
         }
 
         [Fact]

@@ -189,9 +189,8 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
                                        ? _editorMembers.EditorWebBrowser.Document.Body.InnerText
                                        : string.Empty;
                
-                        // The body's InnerText is already plain text at this point, yet it is
-                        // still passed through the HTML-to-text converter.
-                        return HtmlToTextConverter.ConvertToPlainText(temp);
+                        // The body's InnerText is already plain text, so it is returned as it is.
+                        return temp;
                     }
                     catch
                     {
@@ -212,7 +211,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
                                        ? _editorMembers.PreviewWebBrowser.Document.Body.InnerText
                                        : string.Empty;
                         
-                        return HtmlToTextConverter.ConvertToPlainText(temp);
+                        return temp;
                     }
                     catch
                     {
