@@ -72,18 +72,20 @@ namespace Phoenix.Tests
     {
         /// <summary>
         /// The HTML editor in a window, its document holding two local images of a temp folder
-        /// (the base URL), its FTP settings pointing at 127.0.0.1 on this port.
+        /// (the base URL), one by a relative src, one by a full path with capitals, its FTP
+        /// settings pointing at 127.0.0.1 on this port.
         /// </summary>
         private static WinFormHtmlEditor EditorWithTwoLocalImages(Form form, string images, int port)
         {
             Directory.CreateDirectory(images);
             File.WriteAllBytes(Path.Combine(images, "a.png"), Enumerable.Range(0, 5000).Select(i => (byte)i).ToArray());
-            File.WriteAllBytes(Path.Combine(images, "b.png"), new byte[] { 1, 2, 3 });
+            Directory.CreateDirectory(Path.Combine(images, "Other"));
+            File.WriteAllBytes(Path.Combine(images, "Other", "Beta.png"), new byte[] { 1, 2, 3 });
             WinFormHtmlEditor editor = new WinFormHtmlEditor { Dock = DockStyle.Fill };
             form.Controls.Add(editor);
             form.Show();
             editor.BaseUrl = images;
-            editor.DocumentHtml = "<html><body><p><img src=\"a.png\"> and <img src=\"b.png\"></p></body></html>";
+            editor.DocumentHtml = "<html><body><p><img src=\"a.png\"> and <img src=\"" + Path.Combine(images, "Other", "Beta.png") + "\"></p></body></html>";
             FTPSettings ftp = editor.Options.FTPSettingsForRemoteResources;
             ftp.Host = "127.0.0.1";
             ftp.Port = port;
@@ -109,7 +111,7 @@ namespace Phoenix.Tests
         [Fact]
         public void Q17_LocalImagesAreUploadedAndTheirSrcBecomeTheirUrls()
         {
-            string images = Path.Combine(Path.GetTempPath(), "images-" + Guid.NewGuid().ToString("N"));
+            string images = Path.Combine(Path.GetTempPath(), "Images-" + Guid.NewGuid().ToString("N"));
             using (FtpServer server = new FtpServer())
             using (Form form = new Form())
             {
@@ -120,12 +122,12 @@ namespace Phoenix.Tests
                 Assert.True(Upload(editor).Successful);
 
                 Assert.Equal(File.ReadAllBytes(Path.Combine(images, "a.png")), File.ReadAllBytes(Path.Combine(server.Folder, "a.png")));
-                Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(server.Folder, "b.png")));
+                Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(server.Folder, "Beta.png")));
                 string body = editor.Content.GetBodyHtml(false);
                 Assert.Contains("src=\"http://127.0.0.1/images/a.png\"", body);
-                Assert.Contains("src=\"http://127.0.0.1/images/b.png\"", body);
+                Assert.Contains("src=\"http://127.0.0.1/images/Beta.png\"", body);
                 // progress: the file, the whole upload's percentage, the file's percentage
-                Assert.Contains("b.png 100 100", status);
+                Assert.Contains("Beta.png 100 100", status);
             }
             Directory.Delete(images, true);
         }

@@ -152,10 +152,9 @@ namespace QuadeTia.HtmlEditorControl.Algorithms
             {
                 foreach (HtmlNode imageNode in htmlNodeCollection)
                 {
-                    // The whole src is lower-cased before the path is built, so the key, the file
-                    // lookup and the uploaded file name are all lower-case. An img without a src
-                    // attribute makes this line throw, which fails the whole upload.
-                    string text = imageNode.Attributes["src"].Value.ToLower().Replace("./", "");
+                    // An img without a src attribute makes this line throw, which fails the whole
+                    // upload.
+                    string text = imageNode.Attributes["src"].Value.Replace("./", "");
                     if (basePath.ToLower().StartsWith("file:///"))
                     {
                         text = Path.Combine(basePath, text);
