@@ -28,7 +28,7 @@ namespace Phoenix
 			NewProjectName = new TextEdit();
 			NewProjectAuthor = new TextEdit();
 			NewProjectCompany = new TextEdit();
-			NewProjectDeadlineDate = new DateTimePicker();
+			NewProjectDeadlineDate = new DeadlinePicker();
 			OK_Button = new SimpleButton();
 			Cancel_Button = new SimpleButton();
 			SuspendLayout();
@@ -60,6 +60,17 @@ namespace Phoenix
 			StartPosition = FormStartPosition.CenterParent;
 			Text = "Create Project";
 			ResumeLayout(false);
+		}
+
+		/// <summary>
+		/// Mono's DateTimePicker gives "" as its Text once its window is gone, as it is after the
+		/// dialog closes; CreateSolution reads the Text then, so this one gives the date picked.
+		/// </summary>
+		private class DeadlinePicker : DateTimePicker
+		{
+			public override string Text {
+				get { return IsHandleCreated ? base.Text : Value.ToLongDateString(); }
+			}
 		}
 	}
 }

@@ -25,6 +25,7 @@ namespace Phoenix.Tests
             Assert.Equal(phx, Globals.Project.SolutionContainerPath);
             Assert.Equal("Ann Author", Globals.Project.ProjectMeta.Author);
             Assert.Equal("App", Globals.Project.ProjectMeta.Type);
+            Assert.Equal(DateTime.Today.AddDays(90), Globals.Project.ProjectMeta.Deadline);
             Assert.NotNull(PhoenixRun.ProjectNode(main, phx));
         }
 
