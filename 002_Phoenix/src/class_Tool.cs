@@ -59,9 +59,23 @@ namespace Phoenix
 
         public class_Tool Clone()
         {
-            // This is a shallow copy. The clone and the original share the same StringCollection
-            // instances, so editing a list on one changes it on the other.
-            return (class_Tool)MemberwiseClone();
+            // The lists that can be edited are copied too, so editing a list on the clone leaves
+            // the original as it was.
+            class_Tool clone = (class_Tool)MemberwiseClone();
+            clone._EnvironmentVars = CopyOf(_EnvironmentVars);
+            clone._Functions = CopyOf(_Functions);
+            clone._ObjectNames = CopyOf(_ObjectNames);
+            return clone;
+        }
+
+        private static StringCollection CopyOf(StringCollection list)
+        {
+            if (list == null)
+                return null;
+            StringCollection copy = new StringCollection();
+            foreach (string item in list)
+                copy.Add(item);
+            return copy;
         }
 
         public override string ToString()

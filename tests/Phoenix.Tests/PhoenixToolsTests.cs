@@ -66,6 +66,16 @@ namespace Phoenix.Tests
 
             Assert.NotNull(Globals.Tools.FindByName("lister"));
             Assert.Contains("lister", GalleryCaptions());
+
+            // Cancel leaves the tools' lists as they were.
+            PhoenixRun.OnDialog(form =>
+            {
+                Dialog_Tools dialog = (Dialog_Tools)form;
+                ((class_Tool)dialog.ToolGrid.SelectedObject).Functions.Add("1::Verbose::-v::True");
+                dialog.Cancel_Button.PerformClick();
+            });
+            main.bmi_SetupToolbox.PerformClick();
+            Assert.DoesNotContain(Globals.Tools.ToolBox, t => t.Functions.Contains("1::Verbose::-v::True"));
         }
 
         [Fact]
