@@ -103,6 +103,13 @@ namespace Phoenix.Tests
             Assert.Equal("-v", Globals.SpecsForEditor(pane).Switches);
             main.tidybar_SaveAll.PerformClick();
             Assert.Equal("-v", ((class_Project)Globals.LoadSerializedObject(phx)).FileSpecs[0].Switches);
+
+            // A new DocFont leaves the source editor filling its pane.
+            File.WriteAllText(Path.Combine(Globals.Project.SolutionFolder, "a.src"), "one");
+            SubClass_MyBase source = main.OpenEditor(new Class_FileSpecs { ClassName = "SourceCode", DocPath = Path.Combine(Globals.Project.SolutionFolder, "a.src") });
+            TypeDescriptor.GetProperties(source)["DocFont"].SetValue(source, new System.Drawing.Font(System.Drawing.FontFamily.GenericMonospace, 14f));
+            Control editor = ((Control_SourceCode)source.Control).syntaxedit;
+            Assert.Equal(editor.Parent.ClientSize.Height, editor.Height);
         }
 
         [Fact]
