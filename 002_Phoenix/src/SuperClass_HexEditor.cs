@@ -167,16 +167,12 @@ namespace Phoenix
 			try {
 				// The length is cast to int, so the copy assumes a file of under 2 GB.
 				n = (int)editor.ByteProvider.Length;
-				// A provider with no bytes is not written out, so the file on disk keeps its old
-				// contents.
-				if (n > 0) {
-					{
-						byte[] a = new byte[n];
-						for (int i = 0; i <= n - 1; i++) {
-							a[i] = editor.ByteProvider.ReadByte(i);
-						}
-						System.IO.File.WriteAllBytes(DocPath, a);
+				{
+					byte[] a = new byte[n];
+					for (int i = 0; i <= n - 1; i++) {
+						a[i] = editor.ByteProvider.ReadByte(i);
 					}
+					System.IO.File.WriteAllBytes(DocPath, a);
 				}
 				editor.ByteProvider.ApplyChanges();
 			} catch (System.Exception ex) {

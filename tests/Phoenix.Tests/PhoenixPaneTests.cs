@@ -71,6 +71,11 @@ namespace Phoenix.Tests
 
             Assert.Equal(new byte[] { 1, 0xfe, 3, 1, 0xfe, 3 }, File.ReadAllBytes(path));
             Assert.False(pane.DocChanged);
+
+            pane.SelectAll();
+            pane.DeleteSelection();
+            main.tidybar_Save.PerformClick();
+            Assert.Empty(File.ReadAllBytes(path));
         }
 
         [Fact]
