@@ -144,6 +144,18 @@ namespace Phoenix.Tests
             editor.Selection.SelectText(2, 0);
             editor.BtnHighlightColor.PerformClick();
             Assert.Equal(body, Body(editor));
+
+            // Only the word is wrapped: spaces on both sides stay where they were, a following <sup> keeps out.
+            foreach (Action apply in new Action[] { () => editor.Formatting.ChangeFontSize("18pt"), () => editor.Formatting.ChangeFontName(font),
+                () => editor.Formatting.ChangeForeColor(Color.Red), () => editor.Formatting.ChangeHighlightColor(Color.Yellow) })
+            {
+                editor.Content.SetBodyHtml("<p>Tomatoes need sun every day.</p><p>sun<sup>1</sup></p>");
+                editor.Selection.SelectText(18, 5);
+                apply();
+                editor.Selection.SelectText(29, 3);
+                apply();
+                Assert.Matches("^<p>Tomatoes need sun <span [^>]*>every</span> day.</p><p><span [^>]*>sun</span><sup>1</sup></p>$", Body(editor));
+            }
         }
 
         [Fact]

@@ -33,6 +33,7 @@ namespace mshtml.Engine
         {
             public int Start;
             public int End;
+            public DomPoint Caret;
         }
 
         /// <summary>Runs an edit between the markers of [start, end] and returns where the markers are afterwards.</summary>
@@ -87,7 +88,7 @@ namespace mshtml.Engine
             finally
             {
                 RemoveMarker(startMarker);
-                RemoveMarker(endMarker);
+                span.Caret = RemoveMarker(endMarker);
                 doc.Invalidate();
             }
 
@@ -103,7 +104,7 @@ namespace mshtml.Engine
         internal static int Replace(Document doc, int start, int end, string html)
         {
             int oldLength = doc.CurrentLayout.Length;
-            int caret = Edit(doc, start, end, (s, e) =>
+            var span = Edit(doc, start, end, (s, e) =>
             {
                 DeleteBetween(s, e);
                 if (string.IsNullOrEmpty(html))
@@ -128,7 +129,13 @@ namespace mshtml.Engine
                     node.ParentNode.RemoveChild(node);
                     e.ParentNode.InsertBefore(node, e);
                 }
-            }).End;
+            });
+            int caret = span.End;
+            if (string.IsNullOrEmpty(html) && span.Caret.Node != null)
+            {
+                doc.CurrentLayout.KeepCaret(caret, span.Caret);
+            }
+
             doc.ShiftRanges(start, end, doc.CurrentLayout.Length - oldLength, caret);
             return caret;
         }
@@ -579,23 +586,26 @@ namespace mshtml.Engine
             return marker;
         }
 
-        /// <summary>Takes a marker out and joins the text that it split.</summary>
-        private static void RemoveMarker(HtmlNode marker)
+        /// <summary>Takes a marker out, joins the text that it split and returns the place it held.</summary>
+        private static DomPoint RemoveMarker(HtmlNode marker)
         {
             var parent = marker.ParentNode;
             if (parent == null)
             {
-                return;
+                return default(DomPoint);
             }
 
             var previous = marker.PreviousSibling as HtmlTextNode;
             var next = marker.NextSibling as HtmlTextNode;
+            var place = previous != null ? new DomPoint(previous, previous.Text.Length) : new DomPoint(parent, Layout.Index(marker));
             parent.RemoveChild(marker);
             if (previous != null && next != null)
             {
                 previous.Text += next.Text;
                 parent.RemoveChild(next);
             }
+
+            return place;
         }
     }
 }

@@ -49,6 +49,8 @@ namespace mshtml.Engine
         private readonly Dictionary<HtmlNode, int[]> spans = new Dictionary<HtmlNode, int[]>();
         private readonly Dictionary<HtmlNode, int> marks = new Dictionary<HtmlNode, int>();
         private readonly DomPoint end;
+        private int caretOffset = -1;
+        private DomPoint caretPoint;
 
         // Build state.
         private readonly StringBuilder sb = new StringBuilder();
@@ -129,9 +131,17 @@ namespace mshtml.Engine
             return index >= 0 ? after[index] : (before.Count > 0 ? before[0] : end);
         }
 
-        /// <summary>Where typing at this offset goes: after the character before it when that is text.</summary>
+        /// <summary>
+        /// Where typing at this offset goes: where a delete left the caret (see KeepCaret), else after
+        /// the character before it when that is text.
+        /// </summary>
         public DomPoint InsertionPoint(int index)
         {
+            if (index == caretOffset)
+            {
+                return caretPoint;
+            }
+
             if (index > 0 && index <= isBreak.Count && !isBreak[index - 1])
             {
                 return after[index - 1];
@@ -146,6 +156,17 @@ namespace mshtml.Engine
             }
 
             return point;
+        }
+
+        /// <summary>
+        /// Keeps the place in the DOM where a delete left the caret at this offset, as the engine's caret
+        /// keeps its place: between two spaces that now collapse into one, or before an element that
+        /// now begins the line. A change of the DOM makes a new layout, without it.
+        /// </summary>
+        internal void KeepCaret(int offset, DomPoint point)
+        {
+            caretOffset = offset;
+            caretPoint = point;
         }
 
         /// <summary>The first and last offset of an element's text, or null when it is not laid out.</summary>
