@@ -174,6 +174,15 @@ namespace Phoenix.Tests
             editor.CmbTitleInsert.SelectedIndex = 0;
             Assert.Equal("<p>Title text</p><p>More</p>", Body(editor));
             Assert.Equal(-1, editor.StateQuery.GetActiveHeaderTitleNumber());
+
+            // A caret in a paragraph's last word, or in a one-word heading.
+            editor.Content.SetBodyHtml("<p>Big Tomatoes</p><p>More</p>");
+            editor.Selection.SelectText(6, 0);
+            editor.CmbTitleInsert.SelectedIndex = 2;
+            Assert.Equal("<p>Big </p><h2>Tomatoes</h2><p>More</p>", Body(editor));
+            editor.Selection.SelectText(6, 0);
+            editor.CmbTitleInsert.SelectedIndex = 0;
+            Assert.Equal("<p>Big </p><p>Tomatoes</p><p>More</p>", Body(editor));
         }
 
         [Fact]

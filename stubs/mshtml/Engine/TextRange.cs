@@ -387,8 +387,9 @@ namespace mshtml.Engine
 
         private static int NextWordStart(string text, int offset)
         {
+            // A word step stops at a line break (a paragraph's end) too, as the engine's does.
             int next = offset + 1;
-            while (next < text.Length && !IsWordStart(text, next))
+            while (next < text.Length && !IsWordStart(text, next) && string.CompareOrdinal(text, next, Layout.NewLine, 0, Layout.NewLine.Length) != 0)
             {
                 next++;
             }
