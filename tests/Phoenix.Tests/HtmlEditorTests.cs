@@ -330,6 +330,8 @@ namespace Phoenix.Tests
             Assert.Contains("<p>Opened</p>", File.ReadAllText(saved));
             editor.Content.SaveEditorContentAsXml(xml);
             Assert.Equal("Opened", XDocument.Load(xml).Descendants("p").Single().Value);
+            Assert.Equal("Other", XDocument.Load(xml).Descendants("title").Single().Value);
+            Assert.Equal("Other", XDocument.Parse(editor.Content.GetDocumentXml()).Descendants("title").Single().Value);
 
             editor.BtnNew.PerformClick();
             Assert.Equal("", editor.Content.GetBodyText());

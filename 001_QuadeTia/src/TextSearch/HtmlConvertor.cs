@@ -413,7 +413,7 @@ namespace App.TextEncoding {
 
                     // Full documents return the whole document, while wrapped fragments fall
                     // through and return the body content. Both are trimmed.
-                    string result = doc.DocumentNode.OuterHtml;
+                    string result = PlainTitle(doc, doc.DocumentNode.OuterHtml);
                     return result == null ? string.Empty : result.Trim();
                 }
 
@@ -428,6 +428,16 @@ namespace App.TextEncoding {
             } catch {
                 return string.Empty;
             }
+        }
+
+        /// <summary>
+        /// The document written as XML, with its title as plain text: HtmlAgilityPack keeps a title's
+        /// text as it keeps a script's, and writes it as XML in a CDATA section between "//" lines.
+        /// </summary>
+        internal static string PlainTitle(HtmlDocument doc, string written)
+        {
+            var title = doc.OptionOutputAsXml ? doc.DocumentNode.SelectSingleNode("//title") : null;
+            return title == null || written == null ? written : written.Replace(title.OuterHtml, "<title>" + HtmlDocument.HtmlEncode(title.InnerText) + "</title>");
         }
 
         /// <summary>

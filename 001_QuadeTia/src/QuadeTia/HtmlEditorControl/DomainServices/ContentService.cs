@@ -1765,7 +1765,9 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
             hdoc.OptionOutputAsXml = true;
             hdoc.OptionCheckSyntax = true;
             hdoc.OptionWriteEmptyNodes = true;
-            hdoc.Save(fileName);
+            var xml = new StringWriter();
+            hdoc.Save(xml);
+            File.WriteAllText(fileName, HtmlDocumentFactory.PlainTitle(hdoc, xml.ToString()), hdoc.Encoding);
         }
 
         public void ClearContent()
