@@ -144,6 +144,18 @@ namespace Phoenix.Tests
             editor.Selection.SelectText(2, 0);
             editor.BtnHighlightColor.PerformClick();
             Assert.Equal(body, Body(editor));
+
+            // Only the word is wrapped: spaces on both sides stay where they were, a following <sup> keeps out.
+            foreach (Action apply in new Action[] { () => editor.Formatting.ChangeFontSize("18pt"), () => editor.Formatting.ChangeFontName(font),
+                () => editor.Formatting.ChangeForeColor(Color.Red), () => editor.Formatting.ChangeHighlightColor(Color.Yellow) })
+            {
+                editor.Content.SetBodyHtml("<p>Tomatoes need sun every day.</p><p>sun<sup>1</sup></p>");
+                editor.Selection.SelectText(18, 5);
+                apply();
+                editor.Selection.SelectText(29, 3);
+                apply();
+                Assert.Matches("^<p>Tomatoes need sun <span [^>]*>every</span> day.</p><p><span [^>]*>sun</span><sup>1</sup></p>$", Body(editor));
+            }
         }
 
         [Fact]
@@ -162,6 +174,15 @@ namespace Phoenix.Tests
             editor.CmbTitleInsert.SelectedIndex = 0;
             Assert.Equal("<p>Title text</p><p>More</p>", Body(editor));
             Assert.Equal(-1, editor.StateQuery.GetActiveHeaderTitleNumber());
+
+            // A caret in a paragraph's last word, or in a one-word heading.
+            editor.Content.SetBodyHtml("<p>Big Tomatoes</p><p>More</p>");
+            editor.Selection.SelectText(6, 0);
+            editor.CmbTitleInsert.SelectedIndex = 2;
+            Assert.Equal("<p>Big </p><h2>Tomatoes</h2><p>More</p>", Body(editor));
+            editor.Selection.SelectText(6, 0);
+            editor.CmbTitleInsert.SelectedIndex = 0;
+            Assert.Equal("<p>Big </p><p>Tomatoes</p><p>More</p>", Body(editor));
         }
 
         [Fact]
@@ -309,6 +330,8 @@ namespace Phoenix.Tests
             Assert.Contains("<p>Opened</p>", File.ReadAllText(saved));
             editor.Content.SaveEditorContentAsXml(xml);
             Assert.Equal("Opened", XDocument.Load(xml).Descendants("p").Single().Value);
+            Assert.Equal("Other", XDocument.Load(xml).Descendants("title").Single().Value);
+            Assert.Equal("Other", XDocument.Parse(editor.Content.GetDocumentXml()).Descendants("title").Single().Value);
 
             editor.BtnNew.PerformClick();
             Assert.Equal("", editor.Content.GetBodyText());
