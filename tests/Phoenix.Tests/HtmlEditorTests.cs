@@ -356,6 +356,14 @@ namespace Phoenix.Tests
             source.Select(source.Text.Length, 0);
             views.HtmlPreview.PerformClick();
             Assert.DoesNotContain("Marker", editor.DocumentHtml);
+
+            // Undo after a switch never brings the markers back.
+            views.WYSIWYGDesign.PerformClick();
+            editor.Selection.SelectText(6, 5);
+            views.HTMLSourceEdit.PerformClick();
+            views.WYSIWYGDesign.PerformClick();
+            editor.BtnFormatUndo.PerformClick();
+            Assert.DoesNotContain("Marker", editor.DocumentHtml);
         }
 
         [Fact]

@@ -23,6 +23,7 @@ namespace mshtml.Engine
         private Layout layout;
         private System.Text.StringBuilder writeBuffer;
         private bool stepOpen;
+        private bool loadStep;
         private string charsetValue = "utf-8";
         private bool designModeOn;
         internal int SelStart;
@@ -103,20 +104,22 @@ namespace mshtml.Engine
                 Parse(html);
                 undoStates.Clear();
                 redoStates.Clear();
-                stepOpen = false;
+                // What a script changes on the page just loaded (a view switch takes its selection
+                // markers out) belongs to the loading: undo starts from the page it leaves.
+                stepOpen = loadStep = true;
                 SelStart = SelEnd = 0;
                 OnContentChanged();
             }
         }
 
-        /// <summary>The user selected text in the view; moving the selection ends an undo step.</summary>
+        /// <summary>The user selected text in the view; moving the selection, or the first action after a load, ends an undo step.</summary>
         public void SelectByUser(int start, int end)
         {
             lock (SyncRoot)
             {
                 int from = Math.Max(0, Math.Min(start, end));
                 int to = Math.Max(start, end);
-                if (from != SelStart || to != SelEnd)
+                if (loadStep || from != SelStart || to != SelEnd)
                 {
                     EndStep();
                     SelStart = from;
@@ -406,7 +409,7 @@ namespace mshtml.Engine
 
         internal void EndStep()
         {
-            stepOpen = false;
+            stepOpen = loadStep = false;
         }
 
         internal bool CanUndo
