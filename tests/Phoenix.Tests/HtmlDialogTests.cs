@@ -320,6 +320,14 @@ namespace Phoenix.Tests
             Assert.Single(Regex.Matches(editor.DocumentHtml, "<img"));
             Assert.Matches("<img [^>]*title=\"Our logo\"[^>]*width=\"40\"", editor.DocumentHtml);
 
+            // A border colour that is no colour is refused as a bad number is.
+            range = ((IHTMLBodyElement)Doc.body).createTextRange();
+            Assert.True(range.findText("\uFFFC", 999999, 0));
+            range.select();
+            OnDialog<ImageDialog>(d => { Set(d, "BorderColor", "zzz"); Press(d, "OK"); });
+            Click(editor.BtnImage);
+            Assert.DoesNotContain("border-color", editor.DocumentHtml);
+
             editor.Content.EmbedLocalImagesAsBase64();
             Assert.Contains("src=\"data:image/png;base64," + Convert.ToBase64String(File.ReadAllBytes(picture)) + "\"", editor.DocumentHtml);
             File.Delete(picture);
