@@ -200,13 +200,17 @@ namespace Phoenix.Tests
             OnDialog<TableCellPropertiesDialog>(d =>
             {
                 Set(d, "BgColor", "yellow");
+                Set(d, "ID", "b1cell");
+                Set(d, "Name", "b1name");
+                Set(d, "Title", "Tip");
+                Set(d, "OnClickJavascript", "go()");
                 Press(d, "OK");
             });
             Click(TableMenu.Items["CellProperties"]);
             string html = editor.DocumentHtml;
             Assert.Matches("<table style=\"border-style: ?solid;? border-width: ?1;?\" cellpadding=\"4\">", html);
             Assert.Contains("<caption>Sales</caption>", html);
-            Assert.Matches("<td style=\"background-color: ?yellow;?\"><b>b1</b></td>", html);
+            Assert.Matches("<td style=\"background-color: ?yellow;?\" id=\"b1cell\" name=\"b1name\" title=\"Tip\" onclick=\"go\\(\\)\"><b>b1</b></td>", html);
 
             Select("b1", true);
             Click(TableMenu.Items["InsertRowBelow"]);

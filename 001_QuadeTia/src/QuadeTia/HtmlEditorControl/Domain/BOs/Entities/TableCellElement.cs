@@ -680,8 +680,8 @@ namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
         }
 
         /// <summary>
-        /// The same style text replaces the cell's whole cssText. noWrap and the class change only
-        /// when the user changed them.
+        /// The same style text replaces the cell's whole cssText. noWrap, the class, the id, the
+        /// name, the title and the onclick change only when the user changed them.
         /// </summary>
         private void DoUpdateElement(IHTMLElement theHtmlElement,string styleProperties)
         {
@@ -698,6 +698,43 @@ namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
             if (CssClassNameChanged)
             {
                 theHtmlElement.className = CSSClassName;
+            }
+            if (IdChanged)
+            {
+                theHtmlElement.id = ID;
+            }
+            if (NameChanged)
+            {
+                if (!String.IsNullOrEmpty(Name))
+                {
+                    theHtmlElement.setAttribute("name", Name);
+                }
+                else
+                {
+                    theHtmlElement.removeAttribute("name");
+                }
+            }
+            if (TitleChanged)
+            {
+                if (Title != null)
+                {
+                    theHtmlElement.title = Title;
+                }
+                else
+                {
+                    theHtmlElement.removeAttribute("title");
+                }
+            }
+            if (OnClickJavascriptChanged)
+            {
+                if (OnClickJavascript != null)
+                {
+                    theHtmlElement.onclick = OnClickJavascript;
+                }
+                else
+                {
+                    theHtmlElement.removeAttribute("onclick");
+                }
             }
         }
 
