@@ -332,8 +332,15 @@ namespace Phoenix.Tests
             Click(editor.BtnImage);
             Assert.DoesNotContain("border-color", editor.DocumentHtml);
 
+            string embedded = "src=\"data:image/png;base64," + Convert.ToBase64String(File.ReadAllBytes(picture)) + "\"";
             editor.Content.EmbedLocalImagesAsBase64();
-            Assert.Contains("src=\"data:image/png;base64," + Convert.ToBase64String(File.ReadAllBytes(picture)) + "\"", editor.DocumentHtml);
+            Assert.Contains(embedded, editor.DocumentHtml);
+
+            // A file:/// address is the file's own path, saved and embedded as that path is.
+            editor.DocumentHtml = string.Format(Page, "<img src=\"file://" + picture + "\">");
+            Assert.Contains("src=\"" + picture + "\"", editor.DocumentHtml);
+            editor.Content.EmbedLocalImagesAsBase64();
+            Assert.Contains(embedded, editor.DocumentHtml);
             File.Delete(picture);
         }
 

@@ -519,8 +519,9 @@ namespace CssHtmlUtils
 
 		public static string FileUriToPath(string str)
 		{
-			var newvalue = str.Replace("file:///", string.Empty);
-			newvalue = newvalue.Replace("/", "\\");
+			// file:///C:/a.gif is C:\a.gif; file:///tmp/a.gif is /tmp/a.gif where paths start at "/".
+			var newvalue = str.Replace("file:///", Path.DirectorySeparatorChar == '/' ? "/" : string.Empty);
+			newvalue = newvalue.Replace('/', Path.DirectorySeparatorChar);
 			newvalue = System.Web.HttpUtility.UrlDecode(newvalue);
 			return newvalue;
 		}
