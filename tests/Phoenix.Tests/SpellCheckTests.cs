@@ -42,20 +42,23 @@ namespace Phoenix.Tests
                 .Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
         }
 
-        private void CheckInline()
+        /// <summary>Starts the inline check (or what else starts it) and waits for its last pass: one asked for while another runs follows it.</summary>
+        private void CheckInline(Action start = null)
         {
             bool completed = false;
             SpellCheckCompleted handler = (s, e) => completed = true;
             editor.SpellCheckerService.SpellCheckCompleted += handler;
-            editor.SpellCheckerService.CheckInline();
+            var worker = (System.ComponentModel.BackgroundWorker)typeof(SpellCheckerBase)
+                .GetField("_backgroundSpellCheckWorker", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Field(editor.SpellCheckerService, "inlineSpellChecker"));
+            (start ?? editor.SpellCheckerService.CheckInline)();
             Stopwatch watch = Stopwatch.StartNew();
-            while (!completed && watch.ElapsedMilliseconds < 20000)
+            while ((!completed || worker.IsBusy) && watch.ElapsedMilliseconds < 20000)
             {
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(10);
             }
             editor.SpellCheckerService.SpellCheckCompleted -= handler;
-            Assert.True(completed);
+            Assert.True(completed && !worker.IsBusy);
         }
 
         private static IEnumerable<Control> AllControls(Control parent)
@@ -101,6 +104,12 @@ namespace Phoenix.Tests
             Assert.Equal(new[] { "mispelled" }, MarkedWords());
             Assert.Contains("This sentence has a mispelled word", editor.DocumentHtml);
             Assert.DoesNotContain("__SPELL_CHECK_", editor.DocumentHtml);
+
+            // With the option on, the words typed are checked at each space.
+            editor.SpellCheckOptions.FireInlineSpellCheckingOnKeyStroke = true;
+            editor.Selection.SelectText(editor.Content.GetBodyText().Length, 0);
+            CheckInline(() => HtmlEditorRun.Type(view, " Somthing wrod "));
+            Assert.Equal(new[] { "mispelled", "Somthing", "wrod" }, MarkedWords());
         }
 
         [Fact]

@@ -455,11 +455,13 @@ namespace QuadeTia.WinHTMLEditor.WinForm
         private void OnDocumentKeyPress(object sender, HtmlElementEventArgs e)
         {
             e.ReturnValue = RaiseKeyPress((char)e.KeyPressedCode);
-            // The inline spell check looks at the word just ended by one of its keys.
+            // On one of its keys the inline spell check takes the mark off the word at the caret and
+            // checks the page again, which marks the word just ended when it is wrong.
             if (e.ReturnValue && SpellCheckOptions.FireInlineSpellCheckingOnKeyStroke
                 && Array.IndexOf(SpellCheckOptions.InlineSpellCheckerFiringKeyCodes.Split(','), e.KeyPressedCode.ToString()) >= 0)
             {
                 SpellCheckerService.ContinueCheck();
+                SpellCheckerService.CheckInline();
             }
         }
 
