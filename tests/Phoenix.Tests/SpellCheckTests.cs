@@ -105,10 +105,15 @@ namespace Phoenix.Tests
             Assert.Contains("This sentence has a mispelled word", editor.DocumentHtml);
             Assert.DoesNotContain("__SPELL_CHECK_", editor.DocumentHtml);
 
-            // With the option on, the words typed are checked at each space.
+            // With the option on, the words typed are checked at each space or Enter.
             editor.SpellCheckOptions.FireInlineSpellCheckingOnKeyStroke = true;
             editor.Selection.SelectText(editor.Content.GetBodyText().Length, 0);
-            CheckInline(() => HtmlEditorRun.Type(view, " Somthing wrod "));
+            CheckInline(() => HtmlEditorRun.Type(view, " Somthing "));
+            CheckInline(() =>
+            {
+                HtmlEditorRun.Type(view, "wrod");
+                typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, new object[] { new KeyEventArgs(Keys.Enter) });
+            });
             Assert.Equal(new[] { "mispelled", "Somthing", "wrod" }, MarkedWords());
         }
 

@@ -303,8 +303,9 @@ namespace System.Windows.Forms
                 {
                     engine.TypeDelete();
                 }
-                else
+                else if (document.RaiseKeyPress('\r'))
                 {
+                    // Enter is a key press of the document too (its handlers may cancel it).
                     engine.TypeEnter();
                 }
             }
