@@ -200,13 +200,17 @@ namespace Phoenix.Tests
             OnDialog<TableCellPropertiesDialog>(d =>
             {
                 Set(d, "BgColor", "yellow");
+                Set(d, "ID", "b1cell");
+                Set(d, "Name", "b1name");
+                Set(d, "Title", "Tip");
+                Set(d, "OnClickJavascript", "go()");
                 Press(d, "OK");
             });
             Click(TableMenu.Items["CellProperties"]);
             string html = editor.DocumentHtml;
             Assert.Matches("<table style=\"border-style: ?solid;? border-width: ?1;?\" cellpadding=\"4\">", html);
             Assert.Contains("<caption>Sales</caption>", html);
-            Assert.Matches("<td style=\"background-color: ?yellow;?\"><b>b1</b></td>", html);
+            Assert.Matches("<td style=\"background-color: ?yellow;?\" id=\"b1cell\" name=\"b1name\" title=\"Tip\" onclick=\"go\\(\\)\"><b>b1</b></td>", html);
 
             Select("b1", true);
             Click(TableMenu.Items["InsertRowBelow"]);
@@ -320,8 +324,23 @@ namespace Phoenix.Tests
             Assert.Single(Regex.Matches(editor.DocumentHtml, "<img"));
             Assert.Matches("<img [^>]*title=\"Our logo\"[^>]*width=\"40\"", editor.DocumentHtml);
 
+            // A border colour that is no colour is refused as a bad number is.
+            range = ((IHTMLBodyElement)Doc.body).createTextRange();
+            Assert.True(range.findText("\uFFFC", 999999, 0));
+            range.select();
+            OnDialog<ImageDialog>(d => { Set(d, "BorderColor", "zzz"); Press(d, "OK"); });
+            Click(editor.BtnImage);
+            Assert.DoesNotContain("border-color", editor.DocumentHtml);
+
+            string embedded = "src=\"data:image/png;base64," + Convert.ToBase64String(File.ReadAllBytes(picture)) + "\"";
             editor.Content.EmbedLocalImagesAsBase64();
-            Assert.Contains("src=\"data:image/png;base64," + Convert.ToBase64String(File.ReadAllBytes(picture)) + "\"", editor.DocumentHtml);
+            Assert.Contains(embedded, editor.DocumentHtml);
+
+            // A file:/// address is the file's own path, saved and embedded as that path is.
+            editor.DocumentHtml = string.Format(Page, "<img src=\"file://" + picture + "\">");
+            Assert.Contains("src=\"" + picture + "\"", editor.DocumentHtml);
+            editor.Content.EmbedLocalImagesAsBase64();
+            Assert.Contains(embedded, editor.DocumentHtml);
             File.Delete(picture);
         }
 
