@@ -324,12 +324,19 @@ namespace Phoenix.Tests
             Assert.Single(Regex.Matches(editor.DocumentHtml, "<img"));
             Assert.Matches("<img [^>]*title=\"Our logo\"[^>]*width=\"40\"", editor.DocumentHtml);
 
-            // A border colour that is no colour is refused as a bad number is.
+            // A border colour that is no colour is refused with a message, and the dialog stays open.
             range = ((IHTMLBodyElement)Doc.body).createTextRange();
             Assert.True(range.findText("\uFFFC", 999999, 0));
             range.select();
-            OnDialog<ImageDialog>(d => { Set(d, "BorderColor", "zzz"); Press(d, "OK"); });
+            OnDialog<ImageDialog>(d =>
+            {
+                Set(d, "BorderColor", "zzz");
+                Press(d, "OK");
+                Assert.True(d.Visible);
+                Press(d, "Cancel");
+            });
             Click(editor.BtnImage);
+            Assert.Equal(new[] { "Image" }, messages);
             Assert.DoesNotContain("border-color", editor.DocumentHtml);
 
             string embedded = "src=\"data:image/png;base64," + Convert.ToBase64String(File.ReadAllBytes(picture)) + "\"";

@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -28,7 +27,7 @@ namespace QuadeTia.WinHTMLEditor.WinForm.Dialogs
             AddChoice("BorderStyle", "Border style", TablePropertiesDialog.BorderStyles, () => Element.BorderStyle, value => Element.BorderStyle = value);
             AddText("BorderColor", "Border colour",
                     () => Element.BorderColor.HasValue ? ColorTranslator.ToHtml(Element.BorderColor.Value) : null,
-                    value => Element.BorderColor = ToColor(value));
+                    value => Element.BorderColor = value == null ? (Color?)null : ColorTranslator.FromHtml(value));
             AddText("ID", "ID", () => Element.ID, value => Element.ID = value);
             AddText("Name", "Name", () => Element.Name, value => Element.Name = value);
             AddText("CSSClassName", "CSS class", () => Element.CSSClassName, value => Element.CSSClassName = value);
@@ -45,21 +44,6 @@ namespace QuadeTia.WinHTMLEditor.WinForm.Dialogs
         protected override void OnFilling()
         {
             _browse.Enabled = !IsLocalResourceSelectionDisabled;
-        }
-
-        /// <summary>
-        /// A colour that may be left empty (null), as is a value that is no colour.
-        /// </summary>
-        private static Color? ToColor(string text)
-        {
-            try
-            {
-                return text == null ? (Color?)null : ColorTranslator.FromHtml(text.Trim());
-            }
-            catch (Exception)
-            {
-                return null;
-            }
         }
 
         private void BrowseFile()

@@ -96,13 +96,22 @@ namespace QuadeTia.WinHTMLEditor.WinForm.Dialogs
         }
 
         /// <summary>
-        /// Writes the changed fields back and closes with OK.
+        /// Writes the changed fields back and closes with OK. A value that its property refuses (a
+        /// colour that is no colour) is told to the user, and the dialog stays open.
         /// </summary>
         protected void Accept()
         {
-            foreach (var save in _savers)
+            try
             {
-                save();
+                foreach (var save in _savers)
+                {
+                    save();
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                return;
             }
             OnAccepted();
             DialogResult = DialogResult.OK;
