@@ -53,10 +53,15 @@ namespace QWhale.Editor
 
         public void ExecutePrintPreviewDialog()
         {
+            // Mono's preview renders into the document's controller when that has a status dialog
+            // (as its print dialog leaves), and leaves its own there: the document's is put back after.
+            PrintController controller = document.PrintController;
+            document.PrintController = null;
             using (var dialog = new PrintPreviewDialog { Document = document })
             {
                 dialog.ShowDialog();
             }
+            document.PrintController = controller;
         }
 
         public void ExecutePageSetupDialog()
@@ -80,9 +85,17 @@ namespace QWhale.Editor
             {
                 // A tab stop every four characters.
                 format.SetTabStops(0, new[] { e.Graphics.MeasureString("0000", font).Width });
+                e.Graphics.SetClip(margins);
+                // Mono's printer (not its preview) places and sizes text 100/72 times too large, as if the
+                // page's hundredths of an inch were points (a layout rectangle then clips it all away):
+                // the text is drawn at a point, scaled back.
+                if (!document.PrintController.IsPreview)
+                {
+                    e.Graphics.ScaleTransform(0.72f, 0.72f);
+                }
                 while (next < lines.Length && (y == margins.Top || y + height <= margins.Bottom))
                 {
-                    e.Graphics.DrawString(lines[next++], font, brush, new RectangleF(margins.Left, y, margins.Width, height), format);
+                    e.Graphics.DrawString(lines[next++], font, brush, margins.Left, y, format);
                     y += height;
                 }
             }

@@ -154,24 +154,50 @@ namespace Phoenix.Tests
         public void P14_PrintingTheActivePanePrintsItsTextOnPages()
         {
             File.WriteAllText(Path.Combine(Globals.Project.SolutionFolder, "p14.src"), string.Join("\n", Enumerable.Range(1, 300).Select(i => "line " + i)));
-            SubClass_MyBase pane = AddFile(main.BarButtonItem14, "p14.src");
-            PrintDocument document = Text(pane).Printing.PrintDialog.Document;
-            PreviewPrintController preview = new PreviewPrintController();
-            document.PrintController = preview;
+            PrintDocument document = Text(AddFile(main.BarButtonItem14, "p14.src")).Printing.PrintDialog.Document;
 
-            PhoenixRun.OnDialog(form => ((Button)form.AcceptButton).PerformClick());
-            main.BarButtonItem13.PerformClick();
-
-            Assert.InRange(preview.GetPreviewPageInfo().Length, 3, 10);
+            // Each preview shows the pages, the first or a later one, before a print or after it.
+            Assert.InRange(PreviewPages(), 3, 10);
+            Assert.InRange(PreviewPages(), 3, 10);
+            Assert.False(document.PrintController.IsPreview);
+            Assert.Equal(Enumerable.Range(1, 300).Select(i => "line " + i), PhoenixRun.PrintedLines(PrintToFile(document)));
+            Assert.InRange(PreviewPages(), 3, 10);
 
             Form shown = null;
             PhoenixRun.OnDialog(form => { shown = form; form.Close(); });
-            main.BarButtonItem12.PerformClick();
-            Assert.Same(document, ((PrintPreviewDialog)shown).Document);
-            shown = null;
-            PhoenixRun.OnDialog(form => { shown = form; form.Close(); });
             main.BarButtonItem11.PerformClick();
             Assert.NotNull(shown);
+        }
+
+        private int PreviewPages()
+        {
+            int pages = 0;
+            PhoenixRun.OnDialog(form => { pages = PhoenixRun.PreviewPages((PrintPreviewDialog)form); form.Close(); });
+            main.BarButtonItem12.PerformClick();
+            return pages;
+        }
+
+        /// <summary>Prints from the ribbon, Print to file ticked in its dialog (and cleared after); the file written.</summary>
+        private string PrintToFile(PrintDocument document)
+        {
+            string file = Path.Combine(Globals.Project.SolutionFolder, Guid.NewGuid().ToString("N") + ".ps");
+            // The file is asked for as printing begins.
+            PrintEventHandler answer = null;
+            answer = (sender, e) => { document.BeginPrint -= answer; OnFileDialog(file); };
+            document.BeginPrint += answer;
+            PhoenixRun.OnDialog(form =>
+            {
+                Descendants(form).OfType<CheckBox>().Single(box => box.Text.Replace("&", "") == "Print to file").Checked = true;
+                ((Button)form.AcceptButton).PerformClick();
+            });
+            main.BarButtonItem13.PerformClick();
+            document.PrinterSettings.PrintToFile = false;
+            return file;
+        }
+
+        private static IEnumerable<Control> Descendants(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Descendants(child)));
         }
     }
 }

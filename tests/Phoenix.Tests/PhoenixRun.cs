@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Phoenix;
 
@@ -55,6 +57,22 @@ namespace Phoenix.Tests
                     }
             };
             timer.Start();
+        }
+
+        /// <summary>The pages a shown print preview holds (its StartPage stops at the last; none counts as one).</summary>
+        internal static int PreviewPages(PrintPreviewDialog dialog)
+        {
+            dialog.PrintPreviewControl.Refresh();
+            dialog.PrintPreviewControl.StartPage = int.MaxValue;
+            return dialog.PrintPreviewControl.StartPage + 1;
+        }
+
+        /// <summary>The lines of text a PostScript file shows (each Tj or TJ, its kerning left out).</summary>
+        internal static string[] PrintedLines(string file)
+        {
+            return Regex.Matches(File.ReadAllText(file), @"\[?((?:\([^)]*\)\s*-?[\d.]*\s*)+)\]?T[jJ]\b").Cast<Match>()
+                .Select(m => string.Concat(Regex.Matches(m.Groups[1].Value, @"\(([^)]*)\)").Cast<Match>().Select(t => t.Groups[1].Value)))
+                .ToArray();
         }
 
         /// <summary>Makes a project as a user does: New Project, then its dialog. Returns the .phx path.</summary>
