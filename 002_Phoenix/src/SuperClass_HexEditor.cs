@@ -286,9 +286,6 @@ namespace Phoenix
 			System.Drawing.Rectangle r = new System.Drawing.Rectangle(new System.Drawing.Point(0, 0), new System.Drawing.Size(1000, 1000));
 			editor.DrawToBitmap(bmp, r);
 			gg.DrawImage(bmp, r);
-
-			// This Graphics object belongs to the print system for this page.
-			gg.Dispose();
 		}
 
 		public override void PrintDialog()
@@ -301,8 +298,13 @@ namespace Phoenix
 
 		public override void PrintPreviewDialog()
 		{
+			// Mono's preview renders into the document's controller when that has a status dialog
+			// (as its print dialog leaves), and leaves its own there: the document's is put back after.
+			System.Drawing.Printing.PrintController controller = PrintDocument1.PrintController;
+			PrintDocument1.PrintController = null;
 			PrintPreviewDialog1.Document = PrintDocument1;
 			PrintPreviewDialog1.ShowDialog();
+			PrintDocument1.PrintController = controller;
 		}
 	}
 }

@@ -167,6 +167,18 @@ namespace Phoenix.Tests
             PhoenixRun.OnDialog(form => { shown = form; form.Close(); });
             main.BarButtonItem11.PerformClick();
             Assert.NotNull(shown);
+
+            // The hex pane prints a picture of its bytes, after a preview too.
+            File.WriteAllBytes(Path.Combine(Globals.Project.SolutionFolder, "p14.bin"), Enumerable.Range(0, 256).Select(i => (byte)i).ToArray());
+            var hex = (SuperClass_HexEditor)AddFile(main.BarButtonItem16, "p14.bin");
+            PreviewPages();
+            Assert.False(hex.PrintDocument1.PrintController.IsPreview);
+            Assert.Contains("%%Page: 1", File.ReadAllText(PrintToFile(hex.PrintDocument1)));
+            var preview = new PreviewPrintController();
+            hex.PrintDocument1.PrintController = preview;
+            hex.PrintDocument1.Print();
+            var page = (System.Drawing.Bitmap)preview.GetPreviewPageInfo().Single().Image;
+            Assert.InRange(Enumerable.Range(0, 400 * 100).Count(i => page.GetPixel(i % 400, i / 400).GetBrightness() < 0.5), 500, 20000);
         }
 
         private int PreviewPages()
