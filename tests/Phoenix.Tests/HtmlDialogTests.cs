@@ -423,20 +423,25 @@ namespace Phoenix.Tests
         public void Q22_PrintPreviewOfTheDocumentProducesPages()
         {
             Open(string.Concat(Enumerable.Range(1, 120).Select(i => "<p>Line " + i + "</p>")));
-            int pages = 0;
-            OnDialog<PrintPreviewDialog>(d =>
+            PrintDocument document = null;
+            var pages = new List<int>();
+            for (int i = 0; i < 2; i++)
             {
-                var controller = new PreviewPrintController();
-                d.Document.PrintController = controller;
-                d.Document.Print();
-                pages = controller.GetPreviewPageInfo().Length;
-                d.Close();
-            });
-            editor.Editor.ShowPrintPreviewDialog();
-            Application.DoEvents();
+                OnDialog<PrintPreviewDialog>(d => { document = d.Document; pages.Add(PhoenixRun.PreviewPages(d)); d.Close(); });
+                editor.Editor.ShowPrintPreviewDialog();
+                Application.DoEvents();
+            }
             Assert.Null(failure);
             Assert.Empty(messages);
-            Assert.True(pages >= 2, pages + " pages");
+            Assert.All(pages, n => Assert.True(n >= 2, n + " pages"));
+
+            // Printed after the previews (to a file), the pages hold every line.
+            Assert.False(document.PrintController.IsPreview);
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".ps");
+            document.PrinterSettings.PrintToFile = true;
+            document.PrinterSettings.PrintFileName = file;
+            editor.Editor.Print(false);
+            Assert.Equal(Enumerable.Range(1, 120).Select(i => "Line " + i), PhoenixRun.PrintedLines(file));
         }
 
         private sealed class HostTableDialog : ITableDialog

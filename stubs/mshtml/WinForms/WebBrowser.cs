@@ -119,10 +119,16 @@ namespace System.Windows.Forms
         {
             WithPrinter(() =>
             {
-                using (var dialog = new PrintPreviewDialog { Document = PrintDocumentOfText() })
+                // Mono's preview renders into the document's controller when that has a status
+                // dialog (as its print dialog leaves), and leaves its own there: it is put back after.
+                PrintDocument document = PrintDocumentOfText();
+                PrintController controller = document.PrintController;
+                document.PrintController = null;
+                using (var dialog = new PrintPreviewDialog { Document = document })
                 {
                     dialog.ShowDialog(FindForm());
                 }
+                document.PrintController = controller;
             });
         }
 
@@ -382,11 +388,18 @@ namespace System.Windows.Forms
             printDocument.PrintPage += (sender, e) =>
             {
                 string text = engine.Text;
-                using (var format = new StringFormat(StringFormatFlags.LineLimit))
+                using (var format = new StringFormat(StringFormatFlags.LineLimit | StringFormatFlags.NoClip))
                 {
                     int characters;
                     int lines;
                     e.Graphics.MeasureString(text.Substring(printed), view.Font, e.MarginBounds.Size, format, out characters, out lines);
+                    // Mono's printer (not its preview) places and sizes text 100/72 times too large, as
+                    // if the page's hundredths of an inch were points (clipping it at the true place): it
+                    // is scaled back, unclipped.
+                    if (!printDocument.PrintController.IsPreview)
+                    {
+                        e.Graphics.ScaleTransform(0.72f, 0.72f);
+                    }
                     e.Graphics.DrawString(text.Substring(printed), view.Font, Brushes.Black, e.MarginBounds, format);
                     printed += Math.Max(characters, 1);
                 }
