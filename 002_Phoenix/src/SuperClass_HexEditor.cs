@@ -167,13 +167,11 @@ namespace Phoenix
 			try {
 				// The length is cast to int, so the copy assumes a file of under 2 GB.
 				n = (int)editor.ByteProvider.Length;
-				{
-					byte[] a = new byte[n];
-					for (int i = 0; i <= n - 1; i++) {
-						a[i] = editor.ByteProvider.ReadByte(i);
-					}
-					System.IO.File.WriteAllBytes(DocPath, a);
+				byte[] a = new byte[n];
+				for (int i = 0; i <= n - 1; i++) {
+					a[i] = editor.ByteProvider.ReadByte(i);
 				}
+				System.IO.File.WriteAllBytes(DocPath, a);
 				editor.ByteProvider.ApplyChanges();
 			} catch (System.Exception ex) {
 				Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(ex);
