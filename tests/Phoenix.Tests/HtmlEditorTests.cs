@@ -380,11 +380,17 @@ namespace Phoenix.Tests
             views.HtmlPreview.PerformClick();
             Assert.DoesNotContain("Marker", editor.DocumentHtml);
 
-            // Undo after a switch never brings the markers back.
+            // Undo after a switch never brings the markers back; a table put in from the toolbar
+            // right after it is an undo step of its own.
             views.WYSIWYGDesign.PerformClick();
             editor.Selection.SelectText(6, 5);
             views.HTMLSourceEdit.PerformClick();
             views.WYSIWYGDesign.PerformClick();
+            PhoenixRun.OnDialog(form => ((Button)form.AcceptButton).PerformClick());
+            editor.BtnTable.PerformClick();
+            Assert.Contains("<table", Body(editor));
+            editor.BtnFormatUndo.PerformClick();
+            Assert.DoesNotContain("<table", Body(editor));
             editor.BtnFormatUndo.PerformClick();
             Assert.DoesNotContain("Marker", editor.DocumentHtml);
         }

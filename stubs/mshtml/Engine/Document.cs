@@ -24,6 +24,7 @@ namespace mshtml.Engine
         private System.Text.StringBuilder writeBuffer;
         private bool stepOpen;
         private bool loadStep;
+        private int loads;
         private string charsetValue = "utf-8";
         private bool designModeOn;
         internal int SelStart;
@@ -105,8 +106,16 @@ namespace mshtml.Engine
                 undoStates.Clear();
                 redoStates.Clear();
                 // What a script changes on the page just loaded (a view switch takes its selection
-                // markers out) belongs to the loading: undo starts from the page it leaves.
+                // markers out) belongs to the loading: undo starts from the page it leaves. The
+                // loading ends when its thread goes back to its messages, or at the user's first action.
                 stepOpen = loadStep = true;
+                int load = ++loads;
+                var context = System.Threading.SynchronizationContext.Current;
+                if (context != null)
+                {
+                    context.Post(state => EndLoad(load), null);
+                }
+
                 SelStart = SelEnd = 0;
                 OnContentChanged();
             }
@@ -410,6 +419,17 @@ namespace mshtml.Engine
         internal void EndStep()
         {
             stepOpen = loadStep = false;
+        }
+
+        private void EndLoad(int load)
+        {
+            lock (SyncRoot)
+            {
+                if (load == loads && loadStep)
+                {
+                    EndStep();
+                }
+            }
         }
 
         internal bool CanUndo
