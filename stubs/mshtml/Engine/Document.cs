@@ -24,7 +24,6 @@ namespace mshtml.Engine
         private System.Text.StringBuilder writeBuffer;
         private bool stepOpen;
         private bool loadStep;
-        private int loads;
         private string charsetValue = "utf-8";
         private bool designModeOn;
         internal int SelStart;
@@ -109,11 +108,10 @@ namespace mshtml.Engine
                 // markers out) belongs to the loading: undo starts from the page it leaves. The
                 // loading ends when its thread goes back to its messages, or at the user's first action.
                 stepOpen = loadStep = true;
-                int load = ++loads;
                 var context = System.Threading.SynchronizationContext.Current;
                 if (context != null)
                 {
-                    context.Post(state => EndLoad(load), null);
+                    context.Post(state => EndLoad(), null);
                 }
 
                 SelStart = SelEnd = 0;
@@ -421,11 +419,11 @@ namespace mshtml.Engine
             stepOpen = loadStep = false;
         }
 
-        private void EndLoad(int load)
+        private void EndLoad()
         {
             lock (SyncRoot)
             {
-                if (load == loads && loadStep)
+                if (loadStep)
                 {
                     EndStep();
                 }
