@@ -49,6 +49,12 @@ namespace App.DesignTime
                 }
                 // Each remaining character is HTML-encoded on its own so markup characters show as
                 // text.
+                if (char.IsSurrogatePair(html, i))
+                {
+                    modifiedHtml.Append(HttpUtility.HtmlEncode(html.Substring(i, 2)));
+                    i++;
+                    continue;
+                }
                 modifiedHtml.Append(HttpUtility.HtmlEncode(html[i].ToString(CultureInfo.InvariantCulture)));
             }
 
