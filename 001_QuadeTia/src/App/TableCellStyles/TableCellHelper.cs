@@ -535,9 +535,9 @@ namespace App.TableCellStyles
         {
             if (standardElement != null)
             {
-                // Setting outerText to an empty string replaces the element itself, not just its
-                // content.
-                standardElement.outerText = "";
+                // Setting innerText to an empty string clears the content and keeps the element
+                // itself.
+                standardElement.innerText = "";
             }
         }
 
