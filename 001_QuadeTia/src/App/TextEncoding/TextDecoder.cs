@@ -64,7 +64,7 @@ namespace App.TextEncoding
                                             i += 2;
                                             utf8 = true;
                                         }
-                                        else if (bytesHtml[i] >= 0xE0 && bytesHtml[i] <= 0xF0 && bytesHtml[i + 1] >= 0x80 &&
+                                        else if (bytesHtml[i] >= 0xE0 && bytesHtml[i] <= 0xEF && bytesHtml[i + 1] >= 0x80 &&
                                             bytesHtml[i + 1] < 0xC0 &&
                                             bytesHtml[i + 2] >= 0x80 && bytesHtml[i + 2] < 0xC0) {
                                             i += 3;
