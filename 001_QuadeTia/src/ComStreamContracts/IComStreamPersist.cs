@@ -32,7 +32,7 @@ namespace ComStreamContracts
 		[MethodImpl(MethodImplOptions.PreserveSig)]
 		int Save([In] IStream stream, [In][MarshalAs(UnmanagedType.Bool)] bool clearDirty);
 
-        void GetSizeMax([Out] long size);
+        void GetSizeMax([Out] out long size);
 
 		[return: MarshalAs(UnmanagedType.I4)]
 		[MethodImpl(MethodImplOptions.PreserveSig)]
