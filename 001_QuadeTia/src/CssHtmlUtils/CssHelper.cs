@@ -160,19 +160,20 @@ namespace CssHtmlUtils
                 return stylesCollection;
             }
 
-            // Keys are lower-cased; a duplicate property makes Add throw, and a part without ':'
-            // makes Substring throw on -1.
+            // Keys are lower-cased; a later duplicate property replaces the earlier one, and a part
+            // without ':' is skipped.
             string[] style = cssStyleAttribute.Trim().Split(';');
             foreach (string keyvalue in style)
             {
                 if (!string.IsNullOrEmpty(keyvalue))
                 {
                     int delim = keyvalue.IndexOf(":", StringComparison.Ordinal);
+                    if (delim == -1) continue;
                     string key = keyvalue.Substring(0, delim).Trim();
                     // A rule with nothing after the colon, e.g. "color:", gives an empty value.
                     string value = keyvalue.Length >= delim + 2 ? keyvalue.Substring(delim + 1).Trim() : string.Empty;
 
-                    stylesCollection.Add(key.ToLower(), value);
+                    stylesCollection[key.ToLower()] = value;
                 }
             }            return stylesCollection;
         }
@@ -393,10 +394,9 @@ namespace CssHtmlUtils
 			{
 				return string.Empty;
 			}
-			// start skips "<" and the tag name; end is the first '>' anywhere in the text, not
-			// necessarily after start.
+			// start skips "<" and the tag name; end is the first '>' after start.
 			start += tag.Length + 1;
-			int end = htmlText.IndexOf(">", StringComparison.Ordinal);
+			int end = htmlText.IndexOf(">", start, StringComparison.Ordinal);
 			if (end == -1)
 			{
 				return string.Empty;
@@ -417,7 +417,7 @@ namespace CssHtmlUtils
 			{
 				// The attribute name is inserted into the pattern as given; the value is either
 				// double-quoted text or the next run of non-space characters.
-				var regexPattern = attribute + @"\s*=\s*(?:""(?<1>[^""]*)""|(?<1>\S+))";
+				var regexPattern = @"(?<![-\w])" + attribute + @"\s*=\s*(?:""(?<1>[^""]*)""|(?<1>\S+))";
 				var match = Regex.Match(htmlText, regexPattern, RegexOptions.Compiled | RegexOptions.IgnoreCase);
 				if (match.Success)
 				{
