@@ -220,6 +220,7 @@ namespace EditorDefaults
                 if (attribute.Name == lowerName)
                 {
                     ((IList<HtmlAttribute>)this).RemoveAt(i);
+                    i--;
                 }
             }
         }
