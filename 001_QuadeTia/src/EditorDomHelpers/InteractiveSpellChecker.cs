@@ -111,7 +111,7 @@ namespace EditorDomHelpers
             actionEvent.Reset();
 
             // An already visible dialog is reused; only a hidden one is shown modally here.
-            if (spellCheckerDialog.Visible) return;
+            if (spellCheckerDialog == null || spellCheckerDialog.Visible) return;
 
             // Any result other than OK counts as a break, for example closing the dialog.
             isCheckBroken = spellCheckerDialog.ShowDialog() != DialogResult.OK;
