@@ -255,10 +255,9 @@ namespace ListEditing {
 					return;
 				}
 
-				// Every selected item is assumed to sit directly before the caret element in
-				// source order, so the first one is at sourceIndex - selectedCount + 1. For
-				// example, a caret item at index 40 with three selected items gives 38, 39 and 40.
-				int firstSelectedIndex = sourceIndex - selectedCount + 1;
+				// The selected items are the selectedCount sibling items that end at the caret
+				// element, so the first one is found by counting back among the siblings.
+				int firstSelectedIndex = GetFirstSelectedIndex(EditorDomHelpers.MshtmlHelper.GetSelectedElement(document).parentElement.children as mshtml.IHTMLElementCollection, sourceIndex, selectedCount);
 				// The sibling items are divided into three groups: before, selected and after.
 				// Each group is kept as trimmed outerHTML so it can be put back together as a
 				// string.
@@ -316,6 +315,19 @@ namespace ListEditing {
 			}
 			catch {
 			}
+		}
+
+		private static int GetFirstSelectedIndex(mshtml.IHTMLElementCollection items, int lastIndex, int selectedCount) {
+			var indexes = new System.Collections.Generic.List<int>();
+			if (items != null) {
+				foreach (mshtml.IHTMLElement item in items) {
+					if (item.sourceIndex <= lastIndex) {
+						indexes.Add(item.sourceIndex);
+					}
+				}
+			}
+
+			return (selectedCount > 0 && indexes.Count >= selectedCount) ? indexes[indexes.Count - selectedCount] : lastIndex - selectedCount + 1;
 		}
 
 		private void ListToParagraph(mshtml.IHTMLElement listElement) {
@@ -514,7 +526,7 @@ namespace ListEditing {
 						if (precedingElement.innerHTML.EndsWith("<BR>", System.StringComparison.OrdinalIgnoreCase)) {
 							precedingElement.innerHTML = precedingElement.innerHTML.Remove(precedingElement.innerHTML.LastIndexOf("<BR>", System.StringComparison.OrdinalIgnoreCase));
 						}
-						if (precedingElement.innerHTML.Trim().Equals("&nbsp;")) {
+						if (!string.IsNullOrEmpty(precedingElement.innerHTML) && precedingElement.innerHTML.Trim().Equals("&nbsp;")) {
 							precedingElement.outerHTML = string.Empty;
 						}
 					}
