@@ -353,7 +353,8 @@ namespace QuadeTia.HtmlEditorControl.Algorithms.CleaningLogic
 
                     // Example: with base "C:\site" and value "C:\site\img\a.png", the result is
                     // "img\a.png". An "about:blank" base is never treated as a prefix.
-                    if (!string.IsNullOrEmpty(baseUrlValue) && !string.Equals(baseUrlValue,"about:blank",StringComparison.OrdinalIgnoreCase) && val.StartsWith(baseUrlValue, StringComparison.OrdinalIgnoreCase))
+                    if (!string.IsNullOrEmpty(baseUrlValue) && !string.Equals(baseUrlValue,"about:blank",StringComparison.OrdinalIgnoreCase) && val.StartsWith(baseUrlValue, StringComparison.OrdinalIgnoreCase)
+                        && (val.Length == baseUrlValue.Length || val[baseUrlValue.Length] == '\\' || val[baseUrlValue.Length] == '/'))
                     {
                         //get rid of it
                         val = val.Substring(baseUrlValue.Length);
