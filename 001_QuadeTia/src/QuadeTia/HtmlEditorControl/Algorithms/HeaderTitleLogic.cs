@@ -18,7 +18,7 @@ namespace QuadeTia.HtmlEditorControl.Algorithms
     {
         #region Constants
 
-        const string tagPattern = @"<\s*/?\s*{0}(\s+[^>])*>";
+        const string tagPattern = @"<\s*/?\s*{0}(\s[^>]*)?>";
         const string htmlHeader = @"<H{0}>{1}</H{0}>";
         const string emptyContent = "&#8288;";
         const string headerSelectionAttribute = "selectionPending";
@@ -113,7 +113,11 @@ namespace QuadeTia.HtmlEditorControl.Algorithms
             {
                 // This is an explicit request to remove a header (on some text).
                 var requestSourceSelection = SelectionHelper.GetSelectionInfo(this.mshtmlDocument2, true);
-                if (requestSourceSelection == null || requestSourceSelection.Length == 0)
+                if (requestSourceSelection == null)
+                {
+                    return;
+                }
+                if (requestSourceSelection.Length == 0)
                 {
                     this.removeUpHeaderElementAnchor(requestSourceSelection);
                     return;
