@@ -587,6 +587,7 @@ namespace QuadeTia.HtmlEditorControl.Algorithms.TableLogic
                     return;
                 IHTMLTableCell selectedCell = TableCellHelper.GetParentCell(selectedElement);
                 IHTMLTable table = TableCellHelper.GetParentTable(selectedElement);
+                this.remove_table_selection();
                 if (table != null && table.rows.length > 0)
                 {
                     HTMLTableCell htmlTableCell;
@@ -625,12 +626,11 @@ namespace QuadeTia.HtmlEditorControl.Algorithms.TableLogic
                     }
                     foreach (HTMLTableCell htmlTableCell1 in htmlTableCellList)
                     {
-                        // Wide cells lose one column of span. Cells one column wide are emptied
-                        // with ClearElementText rather than removed.
+                        // Wide cells lose one column of span. Cells one column wide are removed.
                         if (htmlTableCell1.colSpan > 1)
                             htmlTableCell1.colSpan--;
                         else
-                            TableCellHelper.ClearElementText((IHTMLElement)htmlTableCell1);
+                            ((IHTMLDOMNode)htmlTableCell1).removeNode(true);
                     }
                     IHTMLTableRow htmlTableRow1 = table.rows.item(0, Missing.Value) as IHTMLTableRow;
                     // If the first row has no cells left, the whole table element is removed from
@@ -663,6 +663,7 @@ namespace QuadeTia.HtmlEditorControl.Algorithms.TableLogic
                     return;
                 IHTMLTableRow selectedRow = TableCellHelper.GetParentRow(selectedElement);
                 IHTMLTable table = TableCellHelper.GetParentTable(selectedElement);
+                this.remove_table_selection();
                 if (table != null && table.rows.length > 0)
                 {
                     if (selectedRow == null)
@@ -771,7 +772,7 @@ namespace QuadeTia.HtmlEditorControl.Algorithms.TableLogic
             if (cells == null || cells.Count <= 0)
                 return;
             // The first cell of the section receives the content of every cell, joined by single
-            // spaces and trimmed. The other cells are emptied. Its span becomes the bounding box
+            // spaces and trimmed. The other cells are removed. Its span becomes the bounding box
             // of all covered slots. For example, slots from (1,0) to (3,2) give colSpan 3 and
             // rowSpan 3.
             List<GridPoint> positionList = matrixSelectedCells.GetPositionsForCells(cells);
@@ -784,7 +785,7 @@ namespace QuadeTia.HtmlEditorControl.Algorithms.TableLogic
             {
                 str += string.Format("{0} ", htmlTableCell.innerHTML);
                 if (htmlTableCell != cells[0])
-                    TableCellHelper.ClearElementText((IHTMLElement)htmlTableCell);
+                    ((IHTMLDOMNode)htmlTableCell).removeNode(true);
             }
             cells[0].innerHTML = str.Trim();
             cells[0].colSpan = num1 + 1;
