@@ -290,6 +290,17 @@ namespace Phoenix.Tests
             Click(editor.BtnHyperlink);
             Assert.DoesNotContain("<a", editor.DocumentHtml);
             Assert.Contains("Visit our site today", editor.DocumentHtml);
+
+            // A title with quotes stays one attribute.
+            Select("today");
+            OnDialog<HyperLinkDialog>(d =>
+            {
+                Set(d, "HrefUrl", "http://example.com/");
+                Set(d, "Title", "Say \"hi\"");
+                Press(d, "OK");
+            });
+            Click(editor.BtnHyperlink);
+            Assert.Contains("<a href=\"http://example.com/\" title=\"Say &quot;hi&quot;\">today</a>", editor.DocumentHtml);
         }
 
         [Fact]

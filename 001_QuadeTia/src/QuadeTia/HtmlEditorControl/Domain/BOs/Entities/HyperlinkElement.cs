@@ -361,44 +361,43 @@ namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
                 var hrefTempVal = HrefUrl.StartsWith("www.", true, CultureInfo.InvariantCulture)
                               ? string.Format("http://{0}", HrefUrl)
                               : HrefUrl;
-                // Values go in as they are, without escaping, so a value containing a double quote
-                // produces broken markup.
-                properties.Add(string.Format("href=\"{0}\"", hrefTempVal));
+                // Values are HTML-encoded so that quotes and angle brackets stay inside the attribute.
+                properties.Add(string.Format("href=\"{0}\"", HttpUtility.HtmlEncode(hrefTempVal)));
             }
 
             if (!string.IsNullOrEmpty(Title))
             {
-                properties.Add(string.Format("title=\"{0}\"", Title));
+                properties.Add(string.Format("title=\"{0}\"", HttpUtility.HtmlEncode(Title)));
             }
 
             if (!string.IsNullOrEmpty(CSSClassName))
             {
-                properties.Add(string.Format("class=\"{0}\"", CSSClassName));
+                properties.Add(string.Format("class=\"{0}\"", HttpUtility.HtmlEncode(CSSClassName)));
             }
 
             if (!string.IsNullOrEmpty(CSSStyle))
             {
-                properties.Add(string.Format("style=\"{0}\"", CSSStyle));
+                properties.Add(string.Format("style=\"{0}\"", HttpUtility.HtmlEncode(CSSStyle)));
             }
 
             if (!string.IsNullOrEmpty(OnClickJavascript))
             {
-                properties.Add(string.Format("onclick=\"{0}\"", OnClickJavascript));
+                properties.Add(string.Format("onclick=\"{0}\"", HttpUtility.HtmlEncode(OnClickJavascript)));
             }
 
             if (!string.IsNullOrEmpty(ID))
             {
-                properties.Add(string.Format("id=\"{0}\"", ID));
+                properties.Add(string.Format("id=\"{0}\"", HttpUtility.HtmlEncode(ID)));
             }
 
             if (!string.IsNullOrEmpty(Name))
             {
-                properties.Add(string.Format("name=\"{0}\"", Name));
+                properties.Add(string.Format("name=\"{0}\"", HttpUtility.HtmlEncode(Name)));
             }
 
             if (!string.IsNullOrEmpty(Target))
             {
-                properties.Add(string.Format("target=\"{0}\"", Target));
+                properties.Add(string.Format("target=\"{0}\"", HttpUtility.HtmlEncode(Target)));
             }
 
             string atts = string.Join(" ", properties.ToArray());
