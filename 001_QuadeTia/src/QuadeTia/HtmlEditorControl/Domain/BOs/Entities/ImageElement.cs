@@ -6,6 +6,7 @@ namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
     using System.Collections.Generic;
     using System.Globalization;
     using System.Text;
+    using System.Web;
     using System.IO;
     using System.Windows.Forms;
     using System.Xml.Serialization;
@@ -517,52 +518,52 @@ namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
         /// <returns>The HTML markup of the image.</returns>
         public string ToHtmlString()
         {
-            // Attribute values are inserted as they stand, without escaping quotes.
+            // Attribute values are HTML-encoded before being inserted into the tag.
             List<string> allTheAttributes = new List<string>();
             if (!string.IsNullOrEmpty(this.SrcUrl))
             {
-                allTheAttributes.Add(string.Format("src=\"{0}\"", this.SrcUrl));
+                allTheAttributes.Add(string.Format("src=\"{0}\"", HttpUtility.HtmlEncode(this.SrcUrl)));
             }
             if (!string.IsNullOrEmpty(this.Title))
             {
-                allTheAttributes.Add(string.Format("title=\"{0}\"", this.Title));
+                allTheAttributes.Add(string.Format("title=\"{0}\"", HttpUtility.HtmlEncode(this.Title)));
             }
             if (!string.IsNullOrEmpty(this.Align))
             {
-                allTheAttributes.Add(string.Format("align=\"{0}\"", this.Align));
+                allTheAttributes.Add(string.Format("align=\"{0}\"", HttpUtility.HtmlEncode(this.Align)));
             }
 
             // Alt is always emitted, as alt="" when unset, matching UpdateTheActiveHtmlElement.
-            allTheAttributes.Add(string.Format("alt=\"{0}\"", this.AlternativeText ?? string.Empty));
+            allTheAttributes.Add(string.Format("alt=\"{0}\"", HttpUtility.HtmlEncode(this.AlternativeText ?? string.Empty)));
 
             if (!string.IsNullOrEmpty(this.CSSClassName))
             {
-                allTheAttributes.Add(string.Format("class=\"{0}\"", this.CSSClassName));
+                allTheAttributes.Add(string.Format("class=\"{0}\"", HttpUtility.HtmlEncode(this.CSSClassName)));
             }
             if (!string.IsNullOrEmpty(this.OnClickJavascript))
             {
-                allTheAttributes.Add(string.Format("onclick=\"{0}\"", this.OnClickJavascript));
+                allTheAttributes.Add(string.Format("onclick=\"{0}\"", HttpUtility.HtmlEncode(this.OnClickJavascript)));
             }
             if (!string.IsNullOrEmpty(this.Height))
             {
-                allTheAttributes.Add(string.Format("height=\"{0}\"", this.Height));
+                allTheAttributes.Add(string.Format("height=\"{0}\"", HttpUtility.HtmlEncode(this.Height)));
                 // This changes CSSStyle itself as a side effect, so the height attribute is the
                 // only source of height in the output and on later calls.
                 CSSStyle = CssHelper.RemoveStyleProperty(CSSStyle, "height");
             }
             if (!string.IsNullOrEmpty(this.Width))
             {
-                allTheAttributes.Add(string.Format("width=\"{0}\"", this.Width));
+                allTheAttributes.Add(string.Format("width=\"{0}\"", HttpUtility.HtmlEncode(this.Width)));
                 CSSStyle = CssHelper.RemoveStyleProperty(CSSStyle, "width");
             }
 
             if (!string.IsNullOrEmpty(this.ID))
             {
-                allTheAttributes.Add(string.Format("id=\"{0}\"", this.ID));
+                allTheAttributes.Add(string.Format("id=\"{0}\"", HttpUtility.HtmlEncode(this.ID)));
             }
             if (!string.IsNullOrEmpty(this.Name))
             {
-                allTheAttributes.Add(string.Format("name=\"{0}\"", this.Name));
+                allTheAttributes.Add(string.Format("name=\"{0}\"", HttpUtility.HtmlEncode(this.Name)));
             }
 
             if (this.Border.HasValue)
@@ -585,7 +586,7 @@ namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
             // Style is added last because the steps above may have changed CSSStyle.
             if (!string.IsNullOrEmpty(CSSStyle))
             {
-                allTheAttributes.Add(string.Format("style=\"{0}\"", CSSStyle));
+                allTheAttributes.Add(string.Format("style=\"{0}\"", HttpUtility.HtmlEncode(CSSStyle)));
             }
 
             string strAllTheAttributes = string.Join(" ", allTheAttributes.ToArray());
