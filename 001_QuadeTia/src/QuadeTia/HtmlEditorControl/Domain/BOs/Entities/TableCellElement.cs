@@ -748,7 +748,7 @@ namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
             var theOldOverrideSetting = OverrideSettingsToAllCells;
             OverrideSettingsToAllCells = false;
             UpdateTheActiveHtmlElement();
-            var theHtmlString = TheActiveHTMLElement.innerHTML;
+            var theHtmlString = TheActiveHTMLElement.outerHTML;
             OverrideSettingsToAllCells = theOldOverrideSetting;
             TheActiveHTMLElement.innerHTML = theInnerHTmlBeforeApplying;
             return theHtmlString;
