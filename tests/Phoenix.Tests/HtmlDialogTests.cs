@@ -257,6 +257,17 @@ namespace Phoenix.Tests
             Assert.Contains(editor.Options.ZeroBorderTableGuidelineCSS.Split(':')[1].Trim(), Doc.body.innerHTML);
             Assert.DoesNotContain("zero_border", editor.DocumentHtml.ToLowerInvariant());
             Assert.DoesNotContain("dotted", editor.DocumentHtml);
+
+            // Table properties keep the table's own style that the dialog does not set.
+            Open("<table border=\"1\" style=\"color: red\"><tr><td>x1</td></tr></table>");
+            Select("x1", true);
+            OnDialog<TablePropertiesDialog>(d =>
+            {
+                Set(d, "CellPadding", "2");
+                Press(d, "OK");
+            });
+            Click(TableMenu.Items["TableProperties"]);
+            Assert.Matches("<table [^>]*style=\"color: ?red;?\"", editor.DocumentHtml);
         }
 
         [Fact]

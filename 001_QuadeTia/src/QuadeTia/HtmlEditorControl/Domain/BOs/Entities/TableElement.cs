@@ -822,6 +822,10 @@ namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
 
                     ZeroBorderTableService.RestoreDomZeroBorderTable(this.TheActiveHTMLElement);
                 }
+                else if (theIHtmlElement.style != null && !string.IsNullOrEmpty(theIHtmlElement.style.cssText))
+                {
+                    this.CSSStyle = theIHtmlElement.style.cssText;
+                }
 
                 var titleAttribute = theIHtmlElement.getAttribute("title", 0);
                 if (titleAttribute != null && titleAttribute.ToString() != string.Empty)
