@@ -132,7 +132,15 @@ namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
                         }
                         catch { }
 
-                        string u = "http://www.youtube.com/embed/" + m;
+                        var protocol = "http";
+                        try
+                        {
+                            protocol = new Uri(URL).Scheme;
+                        }
+                        catch (Exception)
+                        { }
+
+                        string u = protocol + "://www.youtube.com/embed/" + m;
                         TheActiveHTMLElement.setAttribute("src", u, 0);
 
                         // The style size goes first, so the size ends up only in the width and
@@ -187,7 +195,7 @@ namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
         public string OnClickJavascript { get; set; }
         public string Title { get; set; }
         /// <summary>
-        /// Builds self-closing iframe markup; the src is always rebuilt on the embed path from the
+        /// Builds iframe markup with a closing tag; the src is always rebuilt on the embed path from the
         /// extracted id. Attribute values are inserted as they are, without escaping.
         /// </summary>
         public string ToHtmlString()
@@ -273,7 +281,7 @@ namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
 
             var sb = new StringBuilder("<iframe");
 
-            sb.Append(" ").Append(elementAttribtues).Append(" />");
+            sb.Append(" ").Append(elementAttribtues).Append("></iframe>");
 
 
             return sb.ToString();
