@@ -257,6 +257,13 @@ namespace Phoenix.Tests
             Assert.Contains(editor.Options.ZeroBorderTableGuidelineCSS.Split(':')[1].Trim(), Doc.body.innerHTML);
             Assert.DoesNotContain("zero_border", editor.DocumentHtml.ToLowerInvariant());
             Assert.DoesNotContain("dotted", editor.DocumentHtml);
+            // Nor once the properties of such a table, which has no style of its own, are cancelled.
+            Open("<table><tr><td>z1</td></tr></table>");
+            WaitFor(() => Doc.body.innerHTML.IndexOf("data-ZERO_BORDER_TABLE", StringComparison.OrdinalIgnoreCase) >= 0);
+            Select("z1", true);
+            OnDialog<TablePropertiesDialog>(d => Press(d, "Cancel"));
+            Click(TableMenu.Items["TableProperties"]);
+            Assert.DoesNotContain("dotted", editor.DocumentHtml);
 
             // Table properties keep the table's own style that the dialog does not set.
             Open("<table border=\"1\" style=\"color: red\"><tr><td>x1</td></tr></table>");

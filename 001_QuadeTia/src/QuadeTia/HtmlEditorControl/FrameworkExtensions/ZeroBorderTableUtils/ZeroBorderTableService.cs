@@ -41,8 +41,8 @@ namespace QuadeTia.HtmlEditorControl.FrameworkExtensions.ZeroBorderTableUtils
 				throw new ArgumentNullException("editor");
 			}
 
-			// The editor control itself is the lock object, so both workers serialise their
-			// document walks on it.
+			// Both workers hand their document walks to the editor control's thread, which owns the
+			// document.
 			_editorSyncRoot = editor;
 
 			editorDocument = editor.Document;
@@ -331,9 +331,8 @@ namespace QuadeTia.HtmlEditorControl.FrameworkExtensions.ZeroBorderTableUtils
 			ihtmlelement.removeAttribute("data-OriginalStyle", 0);
 			{
 				// The original style is read before its attribute is removed; with no saved style
-				// the decorated cssText stays in place.
-				if (null != originalCssStyleAttribute)
-					ihtmlelement.style.cssText = originalCssStyleAttribute.ToString();
+				// the decorated cssText is cleared.
+				ihtmlelement.style.cssText = null != originalCssStyleAttribute ? originalCssStyleAttribute.ToString() : string.Empty;
 			}
 		}
 
@@ -382,7 +381,7 @@ namespace QuadeTia.HtmlEditorControl.FrameworkExtensions.ZeroBorderTableUtils
 			// Blocks until any running decorate or undecorate pass has completed.
 			_zeroBorderBusyEvent.WaitOne();
 
-			lock (this._editorSyncRoot)
+			((Control)this._editorSyncRoot).Invoke((MethodInvoker)delegate
 			{
 				var tableElements = this.editorDocument.GetElementsByTagName("TABLE");
 				for (var i = 0; i < tableElements.Count; ++i)
@@ -401,7 +400,7 @@ namespace QuadeTia.HtmlEditorControl.FrameworkExtensions.ZeroBorderTableUtils
 
 					this.DecorateZeroBorderTable(table, type);
 				}
-			}
+			});
 		}
 
 		private void _backgroundDecorateTablesWorker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
@@ -418,7 +417,7 @@ namespace QuadeTia.HtmlEditorControl.FrameworkExtensions.ZeroBorderTableUtils
 		{
 			_zeroBorderBusyEvent.WaitOne();
 
-			lock (this._editorSyncRoot)
+			((Control)this._editorSyncRoot).Invoke((MethodInvoker)delegate
 			{
 				var tableElements = this.editorDocument.GetElementsByTagName("TABLE");
 				foreach (HtmlElement element in tableElements)
@@ -428,7 +427,7 @@ namespace QuadeTia.HtmlEditorControl.FrameworkExtensions.ZeroBorderTableUtils
 						UndecorateZeroBorderTableCore(element);
 					}
 				}
-			}
+			});
 		}
 
 		private void _backgroundUndecorateTablesWorker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
