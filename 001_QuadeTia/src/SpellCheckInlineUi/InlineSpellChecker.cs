@@ -757,15 +757,15 @@ namespace SpellCheckInlineUi
             this.deleteToolStripMenuItem.Text = "&" + (node.ErrorKind == SpellingErrorKind.DuplicateWord ? this.Options.DeleteDuplicateText : this.Options.DeleteText);
 
             // Suggestions are walked from last to first and each is inserted at index 0, so they
-            // appear in their original order above the fixed items. The break stops once
-            // MaxSuggestionsForInlineChecking items are in. For example, with 5 suggestions and a
-            // limit of 3, indexes 4, 3 and 2 are added and the menu shows suggestions 2, 3 and 4.
+            // appear in their original order above the fixed items. Indexes at or beyond
+            // MaxSuggestionsForInlineChecking are skipped. For example, with 5 suggestions and a
+            // limit of 3, indexes 2, 1 and 0 are added and the menu shows suggestions 0, 1 and 2.
             for (int index = node.Suggestions.Length - 1; index >= 0; index--)
             {
                 // With a null limit this comparison is false, so every suggestion is added.
-                if (node.Suggestions.Length - index > this.Options.MaxSuggestionsForInlineChecking)
+                if (index >= this.Options.MaxSuggestionsForInlineChecking)
                 {
-                    break;
+                    continue;
                 }
 
                 var suggestion = node.Suggestions[index];
