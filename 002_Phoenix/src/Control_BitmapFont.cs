@@ -509,8 +509,8 @@ namespace Phoenix
 			
 			int toLoop;
 			int toLoop1;
-			// Only 16 rows are inverted, which assumes 16 bytes per glyph.
-			for (toLoop = charpos, toLoop1 = checked(charpos + 15), l = toLoop; l <= toLoop1; l++) {
+			// Every byte of the selected glyph is inverted, using Fontbytes bytes per glyph.
+			for (toLoop = charpos, toLoop1 = checked(charpos + Fontbytes - 1), l = toLoop; l <= toLoop1; l++) {
 				Fontdata[l] = checked((byte)(255 - Fontdata[l]));
 			}
 			ShowChar(charnum);

@@ -138,6 +138,17 @@ namespace Phoenix.Tests
             Assert.Equal(6m, reopened.FontWidthSpinner.Value);
             Assert.True(((CheckBox)reopened.CharEditControl.Controls["byte10_1"]).Checked);
             Assert.Single(Globals.Project.FileSpecs, s => s.DocPath == path);
+
+            // A 4D font of 8 bytes a glyph (one glyph, code 255): inverting it inverts its 8 bytes.
+            string fourD = ProjectFile("glyphs.4dfont");
+            File.WriteAllBytes(fourD, new byte[] { 1, 255, 8, 8, 0, 1, 2, 3, 4, 5, 6, 7, 8 });
+            PickFile(fourD);
+            MouseClick(reopened.SimpleButton1);
+            byte[] before = (byte[])reopened.Fontdata.Clone();
+            reopened.SpinEdit1.Value = 255;
+            MouseClick(reopened.SimpleButton2);
+            Assert.Equal(new byte[] { 254, 253, 252, 251, 250, 249, 248, 247 }, reopened.Fontdata.Skip(2040));
+            Assert.Equal(before.Take(2040), reopened.Fontdata.Take(2040));
         }
 
         [Fact]
