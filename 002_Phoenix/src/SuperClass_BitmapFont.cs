@@ -145,8 +145,8 @@ namespace Phoenix
 		}
 
 		/// <summary>
-		/// Returns false only when the user cancels. Choosing Yes saves but ignores whether the
-		/// save worked, and the editor control is disposed whenever closing proceeds.
+		/// Returns false when the user cancels or when the save chosen with Yes fails. The editor
+		/// control is disposed whenever closing proceeds.
 		/// </summary>
 		public override bool CloseProperly()
 		{
@@ -158,7 +158,7 @@ namespace Phoenix
 				if (Answer == Microsoft.VisualBasic.MsgBoxResult.Cancel) {
 					bResult = false;
 				} else if (Answer == Microsoft.VisualBasic.MsgBoxResult.Yes) {
-					Save();
+					bResult = Save();
 				}
 			}
 			if (bResult) {
