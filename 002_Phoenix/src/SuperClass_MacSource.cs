@@ -302,8 +302,8 @@ namespace Phoenix
 		}
 
 		/// <summary>
-		/// Cancel keeps the document open. Yes saves, and the close goes ahead whether or not the
-		/// save succeeds. Any other answer discards the changes. The editor control is disposed
+		/// Cancel keeps the document open. Yes saves, and the close goes ahead only when the save
+		/// succeeds. Any other answer discards the changes. The editor control is disposed
 		/// only when the close proceeds.
 		/// </summary>
 		public override bool CloseProperly()
@@ -316,7 +316,7 @@ namespace Phoenix
 				if (result == MsgBoxResult.Cancel) {
 					canclose = false;
 				} else if (result == MsgBoxResult.Yes) {
-					this.Save();
+					canclose = this.Save();
 				}
 
 			}

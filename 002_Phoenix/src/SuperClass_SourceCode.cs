@@ -354,8 +354,8 @@ namespace Phoenix
         }
 
         /// <summary>
-        /// Returns false only on Cancel. Yes saves and closes whatever the save returns; No closes
-        /// and drops the changes. Disposal errors are ignored.
+        /// Returns false on Cancel, or on Yes when the save fails; No closes and drops the changes.
+        /// Disposal errors are ignored.
         /// </summary>
         public override bool CloseProperly()
         {
@@ -373,7 +373,7 @@ namespace Phoenix
                 }
                 else if (result == MsgBoxResult.Yes)
                 {
-                    this.Save();
+                    canclose = this.Save();
                 }
 
             }

@@ -102,6 +102,11 @@ namespace Phoenix.Tests
             main.tidybar_Save.PerformClick();
 
             Assert.True(pane.DocChanged);
+            // Closing, Yes to saving: the save fails again, so the pane stays open.
+            PhoenixRun.OnDialog(ask => { PhoenixRun.OnDialog(error => error.Close()); ask.DialogResult = DialogResult.Yes; });
+            Globals.SpecsForEditor(pane).EditorForm.Close();
+            Assert.False(Globals.SpecsForEditor(pane).EditorForm.IsDisposed);
+            Assert.True(pane.DocChanged);
         }
 
         [Fact]
