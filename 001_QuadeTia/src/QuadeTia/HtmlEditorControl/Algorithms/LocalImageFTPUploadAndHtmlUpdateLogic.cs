@@ -152,8 +152,11 @@ namespace QuadeTia.HtmlEditorControl.Algorithms
             {
                 foreach (HtmlNode imageNode in htmlNodeCollection)
                 {
-                    // An img without a src attribute makes this line throw, which fails the whole
-                    // upload.
+                    // An img without a src attribute is left untouched, like one not on disk.
+                    if (imageNode.Attributes["src"] == null)
+                    {
+                        continue;
+                    }
                     string text = imageNode.Attributes["src"].Value.Replace("./", "");
                     if (basePath.ToLower().StartsWith("file:///"))
                     {
