@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using mshtml;
 using System.Text.RegularExpressions;
+using System.Web;
 using CssHtmlUtils;
 
 namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
@@ -196,7 +197,7 @@ namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
         public string Title { get; set; }
         /// <summary>
         /// Builds iframe markup with a closing tag; the src is always rebuilt on the embed path from the
-        /// extracted id. Attribute values are inserted as they are, without escaping.
+        /// extracted id. Attribute values are HTML-encoded.
         /// </summary>
         public string ToHtmlString()
         {
@@ -232,18 +233,18 @@ namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
 
             if (!string.IsNullOrEmpty(Title))
             {
-                allValidAttributes.Add(string.Format("title=\"{0}\"", Title));
+                allValidAttributes.Add(string.Format("title=\"{0}\"", HttpUtility.HtmlEncode(Title)));
             }
 
             if (!string.IsNullOrEmpty(CSSClassName))
             {
-                allValidAttributes.Add(string.Format("class=\"{0}\"", CSSClassName));
+                allValidAttributes.Add(string.Format("class=\"{0}\"", HttpUtility.HtmlEncode(CSSClassName)));
             }
 
 
             if (!string.IsNullOrEmpty(Height))
             {
-                allValidAttributes.Add(string.Format("height=\"{0}\"", Height));
+                allValidAttributes.Add(string.Format("height=\"{0}\"", HttpUtility.HtmlEncode(Height)));
                 // Rendering has a side effect: CSSStyle itself loses height, and width below,
                 // whenever those sizes are set.
                 CSSStyle = CssHelper.RemoveStyleProperty(CSSStyle, "height");
@@ -252,7 +253,7 @@ namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
 
             if (!string.IsNullOrEmpty(Width))
             {
-                allValidAttributes.Add(string.Format("width=\"{0}\"", Width));
+                allValidAttributes.Add(string.Format("width=\"{0}\"", HttpUtility.HtmlEncode(Width)));
                 CSSStyle = CssHelper.RemoveStyleProperty(CSSStyle, "width");
 
             }
@@ -260,17 +261,17 @@ namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
 
             if (!string.IsNullOrEmpty(ID))
             {
-                allValidAttributes.Add(string.Format("id=\"{0}\"", ID));
+                allValidAttributes.Add(string.Format("id=\"{0}\"", HttpUtility.HtmlEncode(ID)));
             }
 
             if (!string.IsNullOrEmpty(Name))
             {
-                allValidAttributes.Add(string.Format("name=\"{0}\"", Name));
+                allValidAttributes.Add(string.Format("name=\"{0}\"", HttpUtility.HtmlEncode(Name)));
             }
 
             if (!string.IsNullOrEmpty(CSSStyle))
             {
-                allValidAttributes.Add(string.Format("style=\"{0}\"", CSSStyle));
+                allValidAttributes.Add(string.Format("style=\"{0}\"", HttpUtility.HtmlEncode(CSSStyle)));
             }
 
             // Always added, whatever the properties hold.
