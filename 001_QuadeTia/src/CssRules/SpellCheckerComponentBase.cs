@@ -24,7 +24,7 @@ namespace CssRules
         /// True for a word mark of the inline spell checker: a SPAN whose name begins with
         /// "__SPELL_CHECK_" (see SpellCheckerBase.IsSpellCheckElement for the MSHTML side).
         /// </summary>
-        public static bool smethod_0(HtmlNode node)
+        public static bool IsSpellCheckNode(HtmlNode node)
         {
             return node != null && string.Equals(node.Name, "span", StringComparison.OrdinalIgnoreCase)
                 && node.GetAttributeValue("name", string.Empty).StartsWith(StyleConstants.SpellCheckMarkerPrefix);

@@ -386,7 +386,7 @@ namespace App.TextEncoding {
                         for (int i = 0; i < inlineSpanNodes.Count; i++)
                         {
                             var o = inlineSpanNodes[i];
-                            if (CssRules.SpellCheckerComponentBase.smethod_0(o))
+                            if (CssRules.SpellCheckerComponentBase.IsSpellCheckNode(o))
                             {
                                 // The span is unwrapped: its children stay in place and its own
                                 // tag goes away.
