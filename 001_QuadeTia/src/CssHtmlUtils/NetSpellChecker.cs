@@ -20,17 +20,17 @@ namespace CssHtmlUtils
 
         public bool Spell(string word)
         {
-            return method_0(word);
+            return TestWord(word);
         }
 
         public IEnumerable<string> Suggest(string word, int? max = null)
         {
-            return method_1(word, max);
+            return GetSuggestions(word, max);
         }
 
         public void AddToUserDictionary(string word)
         {
-            Dictionary.method_3(word);
+            Dictionary.Add(word);
         }
         
         public void LoadDictionaryStream(Stream stream, string userDictionaryPath)

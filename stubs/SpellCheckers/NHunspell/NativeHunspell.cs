@@ -1,5 +1,5 @@
 // Stand-in for NHunspell's Hunspell class (a wrapper of the native Hunspell library), which the
-// editor embedded as NativeHunspell under renamed members and which can't be had here. Only the
+// editor embedded as NativeHunspell and which can't be had here. Only the
 // members that QuadeTia's HunspellChecker and SpellCheckerCore call; the work is handed on to the
 // managed WeCantSpell.Hunspell, so no native library is loaded and NativeDllPath is only kept.
 using System;
@@ -24,13 +24,13 @@ namespace TextSearch
         public static string NativeDllPath { get; set; }
 
         /// <summary>Loads the affix and dictionary files.</summary>
-        public void method_5(string affixFile, string dictionaryFile)
+        public void Load(string affixFile, string dictionaryFile)
         {
             Load(WordList.CreateFromFiles(dictionaryFile, affixFile));
         }
 
         /// <summary>Loads the affix and dictionary from their bytes.</summary>
-        public void method_7(byte[] affixData, byte[] dictionaryData)
+        public void Load(byte[] affixData, byte[] dictionaryData)
         {
             using (var affix = new MemoryStream(affixData))
             using (var dic = new MemoryStream(dictionaryData))
@@ -38,7 +38,7 @@ namespace TextSearch
         }
 
         /// <summary>Adds a word to the loaded dictionary.</summary>
-        public bool method_0(string word)
+        public bool Add(string word)
         {
             if (string.IsNullOrEmpty(word)) return false;
             words.Add(word);
@@ -46,13 +46,13 @@ namespace TextSearch
         }
 
         /// <summary>Spell: true when the word is right.</summary>
-        public bool method_10(string word)
+        public bool Spell(string word)
         {
             return words.Check(word);
         }
 
         /// <summary>Suggest: the words near the given one.</summary>
-        public List<string> method_12(string word)
+        public List<string> Suggest(string word)
         {
             return words.Suggest(word).ToList();
         }

@@ -1,5 +1,5 @@
 // Stand-in for the NetSpell spell checker (its Spelling component and WordDictionary), which the
-// editor embedded under renamed members and which can't be had here. Only the members that
+// editor embedded and which can't be had here. Only the members that
 // QuadeTia's NetSpellChecker calls; the checking and suggesting are handed on to
 // WeCantSpell.Hunspell. The dictionary is read as a Hunspell word list (.dic).
 using System;
@@ -22,13 +22,13 @@ namespace QuadeTia.HtmlEditorControl.FrameworkExtensions.SpellCheckers.NetSpell
         }
 
         /// <summary>Tests a word: true when the dictionary or the user dictionary holds it.</summary>
-        public bool method_0(string word)
+        public bool TestWord(string word)
         {
             return dictionary.Words.Check(word);
         }
 
         /// <summary>Suggestions for a word, at most max of them (null: all).</summary>
-        public IEnumerable<string> method_1(string word, int? max)
+        public IEnumerable<string> GetSuggestions(string word, int? max)
         {
             var suggestions = dictionary.Words.Suggest(word);
             return max == null ? suggestions.ToList() : suggestions.Take(max.Value).ToList();
@@ -79,7 +79,7 @@ namespace QuadeTia.HtmlEditorControl.FrameworkExtensions.SpellCheckers.NetSpell
         }
 
         /// <summary>Adds a word to the user dictionary file (one word a line) and to the loaded list.</summary>
-        public void method_3(string word)
+        public void Add(string word)
         {
             if (!string.IsNullOrEmpty(UserDictionaryFilePath))
                 File.AppendAllText(UserDictionaryFilePath, word + Environment.NewLine);

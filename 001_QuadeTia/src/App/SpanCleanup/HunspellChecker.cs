@@ -15,18 +15,18 @@ namespace App.SpanCleanup
         {
             string realDictionaryPath = ResolveDictionaryFile(dictionaryPath);
             string realAffixPath = ResolveAffixFile(affixPath);
-            method_5(realAffixPath, realDictionaryPath);
+            Load(realAffixPath, realDictionaryPath);
             LoadUserDictionary(userDictionaryPath);
         }
 
         bool ISpellCheckerEngine.Spell(string word)
         {
-            return method_10(word);
+            return Spell(word);
         }
 
         public IEnumerable<string> Suggest(string word, int? max = null)
         {
-            List<string> res = method_12(word);
+            List<string> res = base.Suggest(word);
             // Trims the suggestion list to max when it is longer; null means all suggestions.
             if (max != null && (res.Count > max) && max != null) 
                 return res.GetRange(0, max.Value);
@@ -66,12 +66,12 @@ namespace App.SpanCleanup
             }
 
             // Adds the word to the loaded dictionary too, so it counts as correct in this session.
-            method_0(word);
+            Add(word);
         }
 
         public void InitializeFromBytes(byte[] affixData, byte[] dictionaryData, string userDictionaryFile)
         {
-            method_7(affixData, dictionaryData);
+            Load(affixData, dictionaryData);
             LoadUserDictionary(userDictionaryFile);
         }
 
@@ -108,7 +108,7 @@ namespace App.SpanCleanup
             if (!string.IsNullOrEmpty(userDictionaryPath) && File.Exists(userDictionaryPath))
             {
                 foreach (string line in File.ReadAllLines(userDictionaryPath))
-                    method_0(line.Trim());
+                    Add(line.Trim());
             }
         }
     }
