@@ -1,7 +1,7 @@
-// Stand-in for the edtFTP client (FTPClient) that the control embedded under renamed members:
-// connect (vmethod_0), upload a file (vmethod_8) with BytesTransferred notifications, quit
-// (vmethod_3). It hands the work on to the FluentFTP package. Compiled into QuadeTia from source,
-// because its event uses QuadeTia's internal App.Components.NotifyEventHandler.
+// Stand-in for the edtFTP client (FTPClient) that the control embedded: Connect, Put (upload a
+// file) with BytesTransferred notifications, Quit. It hands the work on to the FluentFTP package.
+// Compiled into QuadeTia from source, because its event uses QuadeTia's internal
+// App.Components.NotifyEventHandler.
 using System;
 using System.IO;
 using App.Components;
@@ -45,7 +45,7 @@ namespace QuadeTia.HtmlEditorControl.FrameworkExtensions.edtFTP.ftp
         public event NotifyEventHandler BytesTransferred;
 
         /// <summary>Connects and logs in, then changes to ServerDirectory.</summary>
-        public void vmethod_0()
+        public void Connect()
         {
             client = new FluentFTP.FtpClient(ServerAddress, UserName, Password, ServerPort);
             client.Config.DataConnectionType = ConnectMode == FTPConnectMode.ACTIVE ? FluentFTP.FtpDataConnectionType.PORT : FluentFTP.FtpDataConnectionType.PASV;
@@ -62,7 +62,7 @@ namespace QuadeTia.HtmlEditorControl.FrameworkExtensions.edtFTP.ftp
         }
 
         /// <summary>Quits the session; immediate drops the connection without QUIT.</summary>
-        public void vmethod_3(bool immediate)
+        public void Quit(bool immediate)
         {
             if (!immediate && client.IsConnected)
             {
@@ -72,7 +72,7 @@ namespace QuadeTia.HtmlEditorControl.FrameworkExtensions.edtFTP.ftp
         }
 
         /// <summary>Sends a local file to a remote path (relative to the working folder), replacing it.</summary>
-        public void vmethod_8(string localPath, string remoteFile)
+        public void Put(string localPath, string remoteFile)
         {
             client.Config.UploadDataType = TransferType == FTPTransferType.ASCII ? FluentFTP.FtpDataType.ASCII : FluentFTP.FtpDataType.Binary;
             long notified = 0;

@@ -192,7 +192,7 @@ namespace CssRules
             ftpClient.BytesTransferred += OnBytesTransferred;
             if (!ftpClient.IsConnected)
             {
-                ftpClient.vmethod_0();
+                ftpClient.Connect();
             }
             ftpClient.TransferType = ((!("".Contains("text") || "".Contains("xml"))) ? FTPTransferType.BINARY : FTPTransferType.ASCII);
             // The speed baseline is reset just before sending, so the first rate is not measured
@@ -205,21 +205,21 @@ namespace CssRules
             {
                 if (ftpClient.IsConnected)
                 {
-                    ftpClient.vmethod_3(false);
+                    ftpClient.Quit(false);
                 }
                 throw new Exception($"Local path {localPath} does not exist");
             }
-            ftpClient.vmethod_8(localPath, remoteFtpPath);
+            ftpClient.Put(localPath, remoteFtpPath);
             if (ftpClient.IsConnected)
             {
-                ftpClient.vmethod_3(false);
+                ftpClient.Quit(false);
             }
             // Unsubscribing keeps the discarded client from holding a reference back to this
             // instance.
             ftpClient.BytesTransferred -= OnBytesTransferred;
             if (ftpClient.IsConnected)
             {
-                ftpClient.vmethod_3(false);
+                ftpClient.Quit(false);
             }
         }
 
