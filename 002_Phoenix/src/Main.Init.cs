@@ -35,7 +35,7 @@ namespace Phoenix
 
         private IContainer components;
 
-        // Controls that Main.2.Designer.cs and Main.cs use and no property declares.
+        // Controls that Main.SolutionAndToolbox.cs and Main.cs use and no property declares.
         internal DevExpress.XtraBars.Ribbon.GalleryControl GalleryControl_Toolbox;
         internal DevExpress.XtraBars.RibbonGalleryBarItem RibbonGallery_Layouts;
         internal DevExpress.XtraBars.PopupMenu popup_ProjectRightClicked;
