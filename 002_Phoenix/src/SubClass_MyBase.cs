@@ -60,21 +60,20 @@ namespace Phoenix
 			// Stage and DocChanged are reset above before specs.Stage is applied, so the value
 			// from specs wins. DocPath, DocFont, BackgroundColor and LineTerminator are not taken
 			// from specs here.
-			var m_with1 = this;
-			m_with1.Stage = specs.Stage;
-			m_with1.ClassName = specs.ClassName;
-			m_with1.Action = specs.Action;
-			m_with1.Builder = specs.Builder;
-			m_with1.Functions = specs.Functions;
-			m_with1.Switches = specs.Switches;
-			m_with1.Object = specs.Object;
-			m_with1.ObjectAction = specs.ObjectAction;
-			m_with1.ObjectBuilder = specs.ObjectBuilder;
-			m_with1.ObjectFunctions = specs.ObjectFunctions;
-			m_with1.ObjectSwitches = specs.ObjectSwitches;
-			m_with1.ObjectObject = specs.ObjectObject;
-			m_with1.TargetImage = specs.TargetImage;
-			m_with1.TargetImageFunctions = specs.TargetImageFunctions;
+			Stage = specs.Stage;
+			ClassName = specs.ClassName;
+			Action = specs.Action;
+			Builder = specs.Builder;
+			Functions = specs.Functions;
+			Switches = specs.Switches;
+			Object = specs.Object;
+			ObjectAction = specs.ObjectAction;
+			ObjectBuilder = specs.ObjectBuilder;
+			ObjectFunctions = specs.ObjectFunctions;
+			ObjectSwitches = specs.ObjectSwitches;
+			ObjectObject = specs.ObjectObject;
+			TargetImage = specs.TargetImage;
+			TargetImageFunctions = specs.TargetImageFunctions;
 		}
 
 		/// <summary>

@@ -46,12 +46,11 @@ namespace Phoenix
 		{
 			editor = new Control_BitmapFont();
             DesignerSpecs = new class_BitmapFontDesigner();
-			var m_with1 = editor;
             // The editor starts with 16 font bytes. Load can later change the width spinner from
             // the designer file.
-            m_with1.Fontbytes = 16;
-            m_with1.BackColor = specs.BackgroundColor;
-			m_with1.Dock = System.Windows.Forms.DockStyle.Fill;
+            editor.Fontbytes = 16;
+            editor.BackColor = specs.BackgroundColor;
+			editor.Dock = System.Windows.Forms.DockStyle.Fill;
 
 		}
 

@@ -83,18 +83,18 @@ namespace Phoenix
 		{
 			string TargetFolder = GetTargetFolder(DocPath);
 			string Filter = "Drive Pak|*.*";
-			var _with1 = new System.Windows.Forms.SaveFileDialog();
-			_with1.AddExtension = true;
-			_with1.Filter = Filter;
-			_with1.InitialDirectory = TargetFolder;
-			_with1.Title = "Save File (" + DocPath + ") As: ";
-			_with1.FileName = System.IO.Path.GetFileName(DocPath);
+			var dialog = new System.Windows.Forms.SaveFileDialog();
+			dialog.AddExtension = true;
+			dialog.Filter = Filter;
+			dialog.InitialDirectory = TargetFolder;
+			dialog.Title = "Save File (" + DocPath + ") As: ";
+			dialog.FileName = System.IO.Path.GetFileName(DocPath);
 			try {
-				if (_with1.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
+				if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
 					// DocPath is set before Save so that Save works with the newly chosen name.
-					DocPath = _with1.FileName;
+					DocPath = dialog.FileName;
 					if (Save()) {
-						DocPath = _with1.FileName;
+						DocPath = dialog.FileName;
 						return true;
 					} else {
 						return false;
@@ -103,8 +103,8 @@ namespace Phoenix
 					return false;
 				}
 			} finally {
-				if (_with1 != null)
-					((System.IDisposable)_with1).Dispose();
+				if (dialog != null)
+					dialog.Dispose();
 			}
 		}
 

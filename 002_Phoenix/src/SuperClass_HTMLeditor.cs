@@ -182,19 +182,19 @@ namespace Phoenix
 			TargetFolder = GetTargetFolder(DocPath);
 			Filter = "HTML|*.*";
 			Filename = System.IO.Path.GetFileName(DocPath);
-			var _with3 = new System.Windows.Forms.SaveFileDialog();
-			_with3.Filter = Filter;
-			_with3.InitialDirectory = TargetFolder;
-			_with3.Title = Title;
-			_with3.FileName = Filename;
+			var dialog = new System.Windows.Forms.SaveFileDialog();
+			dialog.Filter = Filter;
+			dialog.InitialDirectory = TargetFolder;
+			dialog.Title = Title;
+			dialog.FileName = Filename;
 			try {
-				if (_with3.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
-					DocPath = _with3.FileName;
+				if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
+					DocPath = dialog.FileName;
 					return Save();
 				}
 			} finally {
-				if (_with3 != null)
-					((System.IDisposable)_with3).Dispose();
+				if (dialog != null)
+					dialog.Dispose();
 			}
 			return false;
 		}
@@ -229,11 +229,10 @@ namespace Phoenix
 			// There is no font for this pane; setting one only re-docks and repaints the control.
 			get { return null; }
 			set {
-				var _with4 = editor;
-				_with4.Dock = System.Windows.Forms.DockStyle.Fill;
-				_with4.Invalidate();
-				_with4.Refresh();
-				_with4.Show();
+				editor.Dock = System.Windows.Forms.DockStyle.Fill;
+				editor.Invalidate();
+				editor.Refresh();
+				editor.Show();
 			}
 		}
 

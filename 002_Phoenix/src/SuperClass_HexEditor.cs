@@ -31,21 +31,20 @@ namespace Phoenix
 			// the file, so this byte never ends up in a loaded document.
 			hex = new Be.Windows.Forms.DynamicByteProvider(new byte[] {0});
 
-			var _with1 = editor;
-			_with1.Font = specs.DocFont;
-			_with1.Visible = true;
-			_with1.Dock = System.Windows.Forms.DockStyle.Fill;
-			_with1.ForeColor = System.Drawing.Color.Black;
-			_with1.BackColor = specs.BackgroundColor;
+			editor.Font = specs.DocFont;
+			editor.Visible = true;
+			editor.Dock = System.Windows.Forms.DockStyle.Fill;
+			editor.ForeColor = System.Drawing.Color.Black;
+			editor.BackColor = specs.BackgroundColor;
 			//set property values
-			_with1.BytesPerLine = 16;
-			_with1.UseFixedBytesPerLine = true;
-			_with1.StringViewVisible = true;
-			_with1.LineInfoVisible = true;
-			_with1.VScrollBarVisible = true;
-			_with1.HexCasing = Be.Windows.Forms.HexCasing.Lower;
-			_with1.ByteProvider = hex;
-			_with1.Focus();
+			editor.BytesPerLine = 16;
+			editor.UseFixedBytesPerLine = true;
+			editor.StringViewVisible = true;
+			editor.LineInfoVisible = true;
+			editor.VScrollBarVisible = true;
+			editor.HexCasing = Be.Windows.Forms.HexCasing.Lower;
+			editor.ByteProvider = hex;
+			editor.Focus();
 		}
 
 		private Be.Windows.Forms.HexBox _editor;
@@ -186,22 +185,22 @@ namespace Phoenix
 		{
 			string TargetFolder = GetTargetFolder(DocPath);
 			string Filter = "Binary|*.bin|Binary|*.*";
-			var _with2 = new System.Windows.Forms.SaveFileDialog();
-			_with2.AddExtension = true;
-			_with2.Filter = Filter;
-			_with2.InitialDirectory = TargetFolder;
-			_with2.Title = "Save Hex File (" + DocPath + ") As: ";
-			_with2.FileName = System.IO.Path.GetFileName(DocPath);
+			var dialog = new System.Windows.Forms.SaveFileDialog();
+			dialog.AddExtension = true;
+			dialog.Filter = Filter;
+			dialog.InitialDirectory = TargetFolder;
+			dialog.Title = "Save Hex File (" + DocPath + ") As: ";
+			dialog.FileName = System.IO.Path.GetFileName(DocPath);
 			try {
-				if (_with2.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
-					DocPath = _with2.FileName;
+				if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
+					DocPath = dialog.FileName;
 					return Save();
 				} else {
 					return false;
 				}
 			} finally {
-				if (_with2 != null)
-					((System.IDisposable)_with2).Dispose();
+				if (dialog != null)
+					dialog.Dispose();
 			}
 		}
 
@@ -259,11 +258,10 @@ namespace Phoenix
 		public override System.Drawing.Font DocFont {
 			get { return editor.Font; }
 			set {
-				var _with3 = editor;
-				_with3.Font = value;
-				_with3.Invalidate();
-				_with3.Refresh();
-				_with3.Show();
+				editor.Font = value;
+				editor.Invalidate();
+				editor.Refresh();
+				editor.Show();
 			}
 		}
 

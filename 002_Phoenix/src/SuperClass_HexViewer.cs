@@ -100,20 +100,20 @@ namespace Phoenix
 		{
 			string TargetFolder = GetTargetFolder(DocPath);
 			string Filter = "Binary|*.bin|Binary|*.*";
-			var _with2 = new System.Windows.Forms.SaveFileDialog();
-			_with2.AddExtension = true;
-			_with2.Filter = Filter;
-			_with2.InitialDirectory = TargetFolder;
-			_with2.Title = "Save Hex File (" + DocPath + ") As: ";
-			_with2.FileName = System.IO.Path.GetFileName(DocPath);
+			var dialog = new System.Windows.Forms.SaveFileDialog();
+			dialog.AddExtension = true;
+			dialog.Filter = Filter;
+			dialog.InitialDirectory = TargetFolder;
+			dialog.Title = "Save Hex File (" + DocPath + ") As: ";
+			dialog.FileName = System.IO.Path.GetFileName(DocPath);
 			try {
-				if (_with2.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
-					DocPath = _with2.FileName;
+				if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
+					DocPath = dialog.FileName;
 					return Save();
 				}
 			} finally {
-				if (_with2 != null)
-					((System.IDisposable)_with2).Dispose();
+				if (dialog != null)
+					dialog.Dispose();
 			}
 			return false;
 		}
@@ -145,10 +145,9 @@ namespace Phoenix
 		public override System.Drawing.Font DocFont {
 			get { return editor.hex.Font; }
 			set {
-				var _with3 = editor.hex;
-				_with3.Font = value;
-				_with3.Refresh();
-				_with3.Show();
+				editor.hex.Font = value;
+				editor.hex.Refresh();
+				editor.hex.Show();
 			}
 		}
 	}
