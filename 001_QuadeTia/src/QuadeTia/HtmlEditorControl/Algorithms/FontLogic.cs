@@ -11,6 +11,7 @@ using System.Windows.Forms;
 using mshtml;
 using App.TableCellStyles;
 using CssHtmlUtils;
+using EditorDefaults;
 using EditorDomHelpers;
 using ElementMatching;
 using App.TextEncoding;
@@ -195,14 +196,14 @@ namespace QuadeTia.HtmlEditorControl.Algorithms
                 {
                     // Pixels convert to points at 72/96 and are rounded to whole points. 16px
                     // gives 12 and 15px gives 11.25, which rounds to 11.
-                    return (float)Math.Round(size.Value * 72 / 96);
+                    return (float)Math.Round(size.Value * StyleConstants.PointsPerInch / StyleConstants.PixelsPerInch);
                 }
 
                 if (fontSize1.EndsWith("em", StringComparison.OrdinalIgnoreCase))
                 {
                     // An em is taken as 16px before the point conversion. 1.5em gives 1.5 × 16 ×
                     // 72 / 96 = 18. The parent's real size is not consulted.
-                    return (float)Math.Round(size.Value * 16 * 72 / 96);
+                    return (float)Math.Round(size.Value * 16 * StyleConstants.PointsPerInch / StyleConstants.PixelsPerInch);
                 }
 
                 if (fontSize1.EndsWith("%", StringComparison.OrdinalIgnoreCase))
