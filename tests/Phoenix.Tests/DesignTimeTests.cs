@@ -38,7 +38,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q28_SmartTagPropertiesChangeTheControlAndMarkTheFormChanged()
+        public void SmartTagPropertiesChangeTheControlAndMarkTheFormChanged()
         {
             using (var surface = new DesignSurface(typeof(Form)))
             {
@@ -74,7 +74,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q28_FontDialogEditorReturnsTheChosenFont()
+        public void FontDialogEditorReturnsTheChosenFont()
         {
             string shownFamily = null;
             bool shownBold = false;
@@ -97,7 +97,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q28_DictionaryFileEditorReturnsThePickedPath()
+        public void DictionaryFileEditorReturnsThePickedPath()
         {
             PropertyDescriptor userDictionary = TypeDescriptor.GetProperties(typeof(DictionaryFileInfo))["UserDictionaryFilePath"];
             var fileEditor = (UITypeEditor)userDictionary.GetEditor(typeof(UITypeEditor));

@@ -109,7 +109,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q17_LocalImagesAreUploadedAndTheirSrcBecomeTheirUrls()
+        public void LocalImagesAreUploadedAndTheirSrcBecomeTheirUrls()
         {
             string images = Path.Combine(Path.GetTempPath(), "Images-" + Guid.NewGuid().ToString("N"));
             using (FtpServer server = new FtpServer())
@@ -133,7 +133,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q17_AnUploadToAClosedPortReportsItsErrorThroughTheControl()
+        public void AnUploadToAClosedPortReportsItsErrorThroughTheControl()
         {
             string images = Path.Combine(Path.GetTempPath(), "images-" + Guid.NewGuid().ToString("N"));
             using (Form form = new Form())
@@ -151,7 +151,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void P17_UploadProjectLeavesTheBundledPhxOnTheServer()
+        public void UploadProjectLeavesTheBundledPhxOnTheServer()
         {
             Main main = PhoenixRun.StartMain();
             string title = "Test " + Guid.NewGuid().ToString("N").Substring(0, 8);

@@ -27,7 +27,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q18_CleaningRemovesTheEditorsMarksAndKeepsTheRest()
+        public void CleaningRemovesTheEditorsMarksAndKeepsTheRest()
         {
             WinFormHtmlEditor editor = Open("<p class=\"k\">A <span name=\"__SPELL_CHECK_1\">wrold</span> here</p>"
                 + "<table border=\"0\"><tr><td>cell</td></tr></table>"
@@ -52,7 +52,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q18_HeadElementInsertedAndRemoved()
+        public void HeadElementInsertedAndRemoved()
         {
             IContentService content = Open("<p>x</p>").Content;
             content.InsertHtmlBetweenHead("<style id=\"s1\">p{color:red}</style><link rel=\"stylesheet\" href=\"a.css\">");
@@ -67,7 +67,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q18_ElementChangedByIdAndMissingIdReported()
+        public void ElementChangedByIdAndMissingIdReported()
         {
             IContentService content = Open("<p id=\"a\" class=\"k\" title=\"1\" title=\"2\" title=\"3\">x</p><div id=\"b\">old</div>").Content;
             Assert.Equal("k", content.GetAttributeValueOfAnElement("a", "class"));
@@ -89,7 +89,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q19_HeadingListAndTableGiveFormattedPlainText()
+        public void HeadingListAndTableGiveFormattedPlainText()
         {
             WinFormHtmlEditor editor = Open("<h1>Title</h1><ul><li>one</li><li>two</li></ul>"
                 + "<table><tr><td>a</td><td>b</td></tr></table><p>end</p><p>if a&lt;b and c&gt;d, Tom &amp;amp; Jerry</p>");
@@ -100,7 +100,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q20_MailHoldsTheHtmlWithLocalImagesAndAPlainTextView()
+        public void MailHoldsTheHtmlWithLocalImagesAndAPlainTextView()
         {
             // Not in the project's folder, where later file dialogs start: Mono's file dialog,
             // closed while it makes the thumbnails of the images it shows, deadlocks.

@@ -168,7 +168,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q8_TableInsertedItsPropertiesAndACellsChangedRowsAndColumnsInsertedAndDeletedCellsMergedGuidelinesNotSaved()
+        public void TableInsertedItsPropertiesAndACellsChangedRowsAndColumnsInsertedAndDeletedCellsMergedGuidelinesNotSaved()
         {
             Open("<p>Figures</p>");
             Select("Figures", true);
@@ -278,7 +278,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q9_HyperlinkInsertedEditedAndUnlinked()
+        public void HyperlinkInsertedEditedAndUnlinked()
         {
             Open("<p>Visit our site today</p>");
             Select("our site");
@@ -322,7 +322,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q10_ImageInsertedEditedAndLocalImagesEmbeddedAsBase64()
+        public void ImageInsertedEditedAndLocalImagesEmbeddedAsBase64()
         {
             string picture = Path.Combine(Path.GetTempPath(), "dialog-tests-" + Guid.NewGuid().ToString("N") + ".png");
             using (var bitmap = new Bitmap(4, 3)) bitmap.Save(picture, System.Drawing.Imaging.ImageFormat.Png);
@@ -381,7 +381,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q11_YouTubeVideoInserted()
+        public void YouTubeVideoInserted()
         {
             Open("<p>Watch</p>");
             Select("Watch", true);
@@ -396,7 +396,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q13_BodyStyleSetWithTheStyleBuilder()
+        public void BodyStyleSetWithTheStyleBuilder()
         {
             Open("<p>Styled</p>");
             editor.BodyStyle = "margin: 4px";
@@ -419,7 +419,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q14_SearchReplaceAndReplaceAllInDesignAndSourceModesWithCaseAndWholeWord()
+        public void SearchReplaceAndReplaceAllInDesignAndSourceModesWithCaseAndWholeWord()
         {
             Open("<p>Word word sword wordy word</p>");
             string found = null;
@@ -475,7 +475,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q22_PrintPreviewOfTheDocumentProducesPages()
+        public void PrintPreviewOfTheDocumentProducesPages()
         {
             Open(string.Concat(Enumerable.Range(1, 120).Select(i => "<p>Line " + i + "</p>")));
             PrintDocument document = null;
@@ -516,7 +516,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q27_AHostsDialogSetOnTheDialogServiceIsTheOneUsed()
+        public void AHostsDialogSetOnTheDialogServiceIsTheOneUsed()
         {
             Open("<p>Host</p>");
             Select("Host", true);

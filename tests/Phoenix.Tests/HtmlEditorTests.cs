@@ -24,7 +24,7 @@ namespace Phoenix.Tests
         public void Dispose() { PhoenixRun.Stop(main); }
 
         [Fact]
-        public void P10_HtmlPageOpensItsTitleIsEditedTypedInAndSaved()
+        public void HtmlPageOpensItsTitleIsEditedTypedInAndSaved()
         {
             SuperClass_HTMLeditor pane = OpenPage(main, "<html><head><title>Old</title></head><body><p>Hi</p></body></html>");
             Assert.Equal("Old", pane.editor.HtmlTitleBox.Text);
@@ -57,7 +57,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q1_DocumentAndBodyHtmlTextStyleClassAndRightToLeftRoundTrip()
+        public void DocumentAndBodyHtmlTextStyleClassAndRightToLeftRoundTrip()
         {
             WinFormHtmlEditor editor = OpenBody(main, "<p>One</p>");
             Assert.Equal("<html><head><title>Page</title></head><body><p>One</p></body></html>", editor.DocumentHtml);
@@ -86,7 +86,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q2_BoldItalicUnderlineStrikeSubSuperscriptAndRemoveFormatFromTheToolbar()
+        public void BoldItalicUnderlineStrikeSubSuperscriptAndRemoveFormatFromTheToolbar()
         {
             WinFormHtmlEditor editor = OpenBody(main, "<p>Hello big world</p>");
             editor.Selection.SelectText(0, 5);
@@ -117,7 +117,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q3_FontNameSizeColourAndHighlight()
+        public void FontNameSizeColourAndHighlight()
         {
             WinFormHtmlEditor editor = OpenBody(main, "<p>Hello world</p>");
             editor.Selection.SelectText(0, 5);
@@ -159,7 +159,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q4_HeadingAppliedAndRemovedFromTheTitleCombo()
+        public void HeadingAppliedAndRemovedFromTheTitleCombo()
         {
             WinFormHtmlEditor editor = OpenBody(main, "<p>Title text</p><p>More</p>");
             editor.Selection.SelectText(0, 10);
@@ -186,7 +186,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q5_OrderedAndUnorderedListsFromTheToolbar()
+        public void OrderedAndUnorderedListsFromTheToolbar()
         {
             WinFormHtmlEditor editor = OpenBody(main, "<p>First</p><p>Second</p>");
             editor.Selection.SelectText(0, 12);
@@ -207,7 +207,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q6_AlignmentIndentAndOutdentFromTheToolbar()
+        public void AlignmentIndentAndOutdentFromTheToolbar()
         {
             WinFormHtmlEditor editor = OpenBody(main, "<p>Left text</p><p>Other</p>");
             editor.Selection.SelectText(2, 0);
@@ -233,7 +233,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q7_CutCopyPasteWithItsEventDeleteUndoRedoSelectAllAndOverwrite()
+        public void CutCopyPasteWithItsEventDeleteUndoRedoSelectAllAndOverwrite()
         {
             WinFormHtmlEditor editor = OpenBody(main, "<p>Hello world</p>");
             int pastings = 0;
@@ -294,7 +294,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q12_SymbolRuleAndInsertedHtmlTextAndScript()
+        public void SymbolRuleAndInsertedHtmlTextAndScript()
         {
             WinFormHtmlEditor editor = OpenBody(main, "<p>Text</p>");
             editor.Dialog.SymbolDialog = new SymbolPicker();
@@ -314,7 +314,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q21_NewOpenSaveFromTheToolbarAndSaveAsXml()
+        public void NewOpenSaveFromTheToolbarAndSaveAsXml()
         {
             WinFormHtmlEditor editor = OpenBody(main, "<p>Old</p>");
             string other = ProjectFile("other.htm"), saved = ProjectFile("saved.htm"), xml = ProjectFile("saved.xml");
@@ -343,7 +343,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q23_DesignSourceAndPreviewKeepTheContentAndTheSelection()
+        public void DesignSourceAndPreviewKeepTheContentAndTheSelection()
         {
             WinFormHtmlEditor editor = OpenBody(main, "<p>Hello <b>big</b> world</p>");
             var views = editor.ToolbarItemOverrider.ToolbarItems;
@@ -396,7 +396,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q24_ToolbarButtonsFollowTheSelection()
+        public void ToolbarButtonsFollowTheSelection()
         {
             WinFormHtmlEditor editor = OpenBody(main, "<p><b>Bold</b> and <i>slanted</i></p>");
             editor.Selection.SelectText(1, 2);
@@ -408,7 +408,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q25_FooterListsTheTagsAroundTheCaret()
+        public void FooterListsTheTagsAroundTheCaret()
         {
             WinFormHtmlEditor editor = OpenBody(main, "<p>Plain <b>strong</b> text</p>");
             Func<string[]> tags = () => editor.ToolbarFooter.Items.Cast<ToolStripItem>().SkipWhile(i => !(i is ToolStripSeparator)).Skip(1).Select(i => i.Text).ToArray();
@@ -423,7 +423,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q26_AHostsHandlerReplacesAButtonsActionAndTheItemsAreReachable()
+        public void AHostsHandlerReplacesAButtonsActionAndTheItemsAreReachable()
         {
             WinFormHtmlEditor editor = OpenBody(main, "<p>Hello</p>");
             var items = editor.ToolbarItemOverrider.ToolbarItems;
@@ -445,7 +445,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q29_ScrollbarSettingsAndAutoSize()
+        public void ScrollbarSettingsAndAutoSize()
         {
             WinFormHtmlEditor editor = OpenBody(main, "<p>Short</p>");
             editor.Dock = DockStyle.None;

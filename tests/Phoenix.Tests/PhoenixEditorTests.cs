@@ -72,7 +72,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void P6_SourceFileOpensIsEditedSavedWithItsLineTerminatorAndSavedAs()
+        public void SourceFileOpensIsEditedSavedWithItsLineTerminatorAndSavedAs()
         {
             File.WriteAllText(Path.Combine(Globals.Project.SolutionFolder, "p6.src"), "one\ntwo");
 
@@ -89,7 +89,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void P6_AFailedSaveLeavesTheDocumentChanged()
+        public void AFailedSaveLeavesTheDocumentChanged()
         {
             string folder = Path.Combine(Globals.Project.SolutionFolder, Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
@@ -110,7 +110,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void P7_MacSourceFileIsMadeEditedSavedWithCarriageReturnsAndSavedAs()
+        public void MacSourceFileIsMadeEditedSavedWithCarriageReturnsAndSavedAs()
         {
             SubClass_MyBase pane = AddFile(main.BarButtonItem18, "p7.src");
 
@@ -122,7 +122,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void P13_EditCommandsChangeTheActivePanesTextAndFindFinds()
+        public void EditCommandsChangeTheActivePanesTextAndFindFinds()
         {
             SubClass_MyBase pane = AddFile(main.BarButtonItem28, "p13.txt");
             SyntaxEdit text = Text(pane);
@@ -156,7 +156,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void P14_PrintingTheActivePanePrintsItsTextOnPages()
+        public void PrintingTheActivePanePrintsItsTextOnPages()
         {
             File.WriteAllText(Path.Combine(Globals.Project.SolutionFolder, "p14.src"), string.Join("\n", Enumerable.Range(1, 300).Select(i => "line " + i)));
             PrintDocument document = Text(AddFile(main.BarButtonItem14, "p14.src")).Printing.PrintDialog.Document;

@@ -49,7 +49,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void P8_HexFileOpensAByteIsTypedAndPastedAndItIsSaved()
+        public void HexFileOpensAByteIsTypedAndPastedAndItIsSaved()
         {
             string path = ProjectFile("data.bin");
             File.WriteAllBytes(path, new byte[] { 1, 2, 3 });
@@ -79,7 +79,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void P9_HexViewerShowsAFilesBytesAndSavesThemAsAnotherFile()
+        public void HexViewerShowsAFilesBytesAndSavesThemAsAnotherFile()
         {
             string path = ProjectFile("view.bin"), copy = ProjectFile("copy.bin");
             byte[] bytes = Enumerable.Range(0, 40).Select(i => (byte)(i * 7)).ToArray();
@@ -100,7 +100,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void P11_NewBitmapFontEditedInvertedImportedSavedAndReopenedTheSame()
+        public void NewBitmapFontEditedInvertedImportedSavedAndReopenedTheSame()
         {
             string path = ProjectFile("font.fon"), fnt = ProjectFile("glyphs.fnt");
             byte[] glyphs = Enumerable.Range(0, 2048).Select(i => (byte)(i * 13 + 5)).ToArray();
@@ -152,7 +152,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void P12_VirtualDiskPaneOpensFromAPathAndSaves()
+        public void VirtualDiskPaneOpensFromAPathAndSaves()
         {
             string path = ProjectFile("disk.dsk");
             File.WriteAllBytes(path, new byte[] { 9, 8 });

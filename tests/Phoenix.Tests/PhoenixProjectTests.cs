@@ -15,7 +15,7 @@ namespace Phoenix.Tests
         public void Dispose() { PhoenixRun.Stop(main); }
 
         [Fact]
-        public void P2_NewProjectMakesItsFolderAndPhxAndTheSandboxIsThere()
+        public void NewProjectMakesItsFolderAndPhxAndTheSandboxIsThere()
         {
             Assert.True(File.Exists(Path.Combine(Globals.ProjectsFolder, "My Sandbox Project", "My Sandbox Project.phx")));
 
@@ -30,7 +30,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void P3_SavedProjectOpensAgainWithItsFilesAndPanes()
+        public void SavedProjectOpensAgainWithItsFilesAndPanes()
         {
             string phx = PhoenixRun.NewProject(main, title);
             PhoenixRun.OpenDisk(main, "a.dsk", new byte[] { 1, 2 });
@@ -50,7 +50,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void P4_SaveAllSavesEveryPaneAndTheProjectAndABundleHoldsTheFiles()
+        public void SaveAllSavesEveryPaneAndTheProjectAndABundleHoldsTheFiles()
         {
             string phx = PhoenixRun.NewProject(main, title);
             SubClass_MyBase a = PhoenixRun.OpenDisk(main, "a.dsk", new byte[] { 1, 2, 3 });
@@ -74,7 +74,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void P5_CloseProjectLeavesNoPaneOpen()
+        public void CloseProjectLeavesNoPaneOpen()
         {
             PhoenixRun.NewProject(main, title);
             PhoenixRun.OpenDisk(main, "a.dsk", new byte[] { 1 });
@@ -89,7 +89,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void P15_PropertyChangedInTheGridIsInThePhxAfterSave()
+        public void PropertyChangedInTheGridIsInThePhxAfterSave()
         {
             string phx = PhoenixRun.NewProject(main, title);
             SubClass_MyBase pane = PhoenixRun.OpenDisk(main, "a.dsk", new byte[] { 1 });
@@ -113,7 +113,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void P18_SwitchingTabsChangesTheGridsObject()
+        public void SwitchingTabsChangesTheGridsObject()
         {
             PhoenixRun.NewProject(main, title);
             SubClass_MyBase a = PhoenixRun.OpenDisk(main, "a.dsk", new byte[] { 1 });
@@ -130,7 +130,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void P20_AProjectThatCantBeReadIsInTheErrorLog()
+        public void AProjectThatCantBeReadIsInTheErrorLog()
         {
             string phx = Path.Combine(Globals.ProjectsFolder, title, title + ".phx");
             Directory.CreateDirectory(Path.GetDirectoryName(phx));

@@ -52,7 +52,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void P19_AnImageOpensForViewingInADocumentTab()
+        public void AnImageOpensForViewingInADocumentTab()
         {
             // Not in the folder the dialog starts in: Mono's file dialog, closed while it makes
             // the thumbnails of the images it shows, deadlocks.
@@ -76,7 +76,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void P19_ASkinAppliedChangesTheWindowsColours()
+        public void ASkinAppliedChangesTheWindowsColours()
         {
             Color back = main.BackColor, fore = main.ForeColor;
 
@@ -91,7 +91,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void P19_ALayoutAppliedMovesTheDockPanels()
+        public void ALayoutAppliedMovesTheDockPanels()
         {
             Assert.Equal(0, main.DockPanel_Shared2.Left);
 
@@ -103,7 +103,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void P6_AGutterClickOnALineTogglesItsBookmarkAndAClickInTheTextDoesNot()
+        public void AGutterClickOnALineTogglesItsBookmarkAndAClickInTheTextDoesNot()
         {
             string path = Path.Combine(Globals.Project.SolutionFolder, Guid.NewGuid().ToString("N") + ".src");
             File.WriteAllText(path, "one\ntwo\nthree");

@@ -11,7 +11,7 @@ namespace Phoenix.Tests
         public void Dispose() { PhoenixRun.Stop(main); }
 
         [Fact]
-        public void P1_MainOpensWithRibbonDocksAndTabsBehindTheLicenceGate()
+        public void MainOpensWithRibbonDocksAndTabsBehindTheLicenceGate()
         {
             Assert.True(main.Visible);
             Assert.True(main.RibbonControl_Main.Pages.Contains(main.RibbonPage2));

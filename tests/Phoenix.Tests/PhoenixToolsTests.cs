@@ -49,7 +49,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void P16_AToolAddedInTheDialogIsSavedAndInTheGalleryAfterARestart()
+        public void AToolAddedInTheDialogIsSavedAndInTheGalleryAfterARestart()
         {
             PhoenixRun.OnDialog(form =>
             {
@@ -79,7 +79,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void P16_ClickingAToolRunsItInTheProjectFolderAndItsOutputIsInTheReadout()
+        public void ClickingAToolRunsItInTheProjectFolderAndItsOutputIsInTheReadout()
         {
             AddScriptTool("greeter", "echo \"$GREETING from $(pwd)\"").EnvironmentVars.Add("GREETING=hello");
 
@@ -89,7 +89,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void P16_GoRunsThePanesBuilderOnItsFileWithItsSwitchesAndFunctions()
+        public void GoRunsThePanesBuilderOnItsFileWithItsSwitchesAndFunctions()
         {
             class_Tool tool = AddScriptTool("builder", "echo \"$# args: $*\"");
             tool.Arguments = "%switches% %source%";
@@ -106,7 +106,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void P16_DroppingAToolInTheGalleryMovesItLastAndSavesTheOrder()
+        public void DroppingAToolInTheGalleryMovesItLastAndSavesTheOrder()
         {
             Globals.Tools.ToolBox.Insert(0, new class_Tool("first", "", ""));
             Call("ToolGalleryLoad");
@@ -121,7 +121,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void P16_ResetToolsRestoresTheStartingList()
+        public void ResetToolsRestoresTheStartingList()
         {
             AddScriptTool("extra", "true");
             Globals.Tools.Save();

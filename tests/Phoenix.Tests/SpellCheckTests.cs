@@ -76,7 +76,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q15_InlineCheckMarksWrongWordsAndASuggestionFromTheContextMenuReplacesOne()
+        public void InlineCheckMarksWrongWordsAndASuggestionFromTheContextMenuReplacesOne()
         {
             editor.DocumentHtml = string.Format(Page, "This sentense has a mispelled word");
 
@@ -118,7 +118,7 @@ namespace Phoenix.Tests
         }
 
         [Fact]
-        public void Q16_DialogCheckWalksTheWrongWordsWithChangeIgnoreAndAddToTheUserDictionary()
+        public void DialogCheckWalksTheWrongWordsWithChangeIgnoreAndAddToTheUserDictionary()
         {
             string userDictionary = Path.Combine(Path.GetTempPath(), "spell-tests-" + Guid.NewGuid().ToString("N") + ".dic");
             editor.SpellCheckOptions.AlertComplete = false;
