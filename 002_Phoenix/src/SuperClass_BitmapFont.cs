@@ -152,8 +152,7 @@ namespace Phoenix
 			bool bResult = true;
 			if (DocChanged) {
 				Microsoft.VisualBasic.MsgBoxResult Answer = 0;
-							        string blabber = DocPath;
-				Answer = (Microsoft.VisualBasic.MsgBoxResult)System.Windows.Forms.MessageBox.Show(blabber, "Save changes to this file?", System.Windows.Forms.MessageBoxButtons.YesNoCancel, System.Windows.Forms.MessageBoxIcon.Question);
+				Answer = (Microsoft.VisualBasic.MsgBoxResult)System.Windows.Forms.MessageBox.Show(DocPath, "Save changes to this file?", System.Windows.Forms.MessageBoxButtons.YesNoCancel, System.Windows.Forms.MessageBoxIcon.Question);
 				if (Answer == Microsoft.VisualBasic.MsgBoxResult.Cancel) {
 					bResult = false;
 				} else if (Answer == Microsoft.VisualBasic.MsgBoxResult.Yes) {
