@@ -507,10 +507,8 @@ namespace Phoenix
 			byte charnum = System.Convert.ToByte(SpinEdit1.Value);
 			charpos = GetCharMem(charnum);
 			
-			int toLoop;
-			int toLoop1;
 			// Every byte of the selected glyph is inverted, using Fontbytes bytes per glyph.
-			for (toLoop = charpos, toLoop1 = checked(charpos + Fontbytes - 1), l = toLoop; l <= toLoop1; l++) {
+			for (l = charpos; l <= checked(charpos + Fontbytes - 1); l++) {
 				Fontdata[l] = checked((byte)(255 - Fontdata[l]));
 			}
 			ShowChar(charnum);
