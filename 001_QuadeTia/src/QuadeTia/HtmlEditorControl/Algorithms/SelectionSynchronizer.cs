@@ -45,20 +45,21 @@ namespace QuadeTia.HtmlEditorControl.Algorithms
             {
                 return;
             }
-            IHTMLTxtRange range2 = domDocument.selection.createRange() as IHTMLTxtRange;
-            if (range2 == null)
+            IHTMLTxtRange selection = domDocument.selection.createRange() as IHTMLTxtRange;
+            if (selection == null)
             {
                 return;
             }
             // The right marker goes in first so that inserting the left marker cannot shift the
             // end of the selection.
-            IHTMLTxtRange range3 = range2.duplicate();
-            range3.collapse(false);
-            range3.text = this.rightMarker;
-            // range2 is duplicated again because range3 now covers the inserted right marker.
-            range3 = range2.duplicate();
-            range3.collapse(true);
-            range3.text = this.leftMarker;
+            IHTMLTxtRange markerRange = selection.duplicate();
+            markerRange.collapse(false);
+            markerRange.text = this.rightMarker;
+            // The selection is duplicated again because markerRange now covers the inserted right
+            // marker.
+            markerRange = selection.duplicate();
+            markerRange.collapse(true);
+            markerRange.text = this.leftMarker;
         }
 
         public string RemoveMarkers(string html)
@@ -143,9 +144,9 @@ namespace QuadeTia.HtmlEditorControl.Algorithms
             }
             // The end marker is inserted first so the start index is still valid for the second
             // insert.
-            string str2 = this.textBox.Text.Insert(end.Value, this.rightMarker);
-            str2 = str2.Insert(start.Value, this.leftMarker);
-            this.textBox.Text = str2;
+            string text = this.textBox.Text.Insert(end.Value, this.rightMarker);
+            text = text.Insert(start.Value, this.leftMarker);
+            this.textBox.Text = text;
         }
 
         public void SelectMarkedBrowserText()
@@ -167,24 +168,24 @@ namespace QuadeTia.HtmlEditorControl.Algorithms
             IHTMLTxtRange range = element.createTextRange();
             if (range.findText(this.leftMarker, 999999, 0))
             {
-                IHTMLTxtRange range2 = range.duplicate();
-                range2.collapse(true);
+                IHTMLTxtRange leftMarkerRange = range.duplicate();
+                leftMarkerRange.collapse(true);
                 // Moving back by the maximum count returns a negative number of characters.
                 // Negating it gives the marker's offset from the start of the body.
-                int num = -range2.move("Character", -2147483647);
-                // The left marker is deleted before the right marker is searched for, so num2 is
-                // measured without it and num2 minus num is the length of the selected text.
+                int start = -leftMarkerRange.move("Character", -2147483647);
+                // The left marker is deleted before the right marker is searched for, so end is
+                // measured without it and end minus start is the length of the selected text.
                 range.text = "";
                 range = element.createTextRange();
                 if (range.findText(this.rightMarker, 999999, 0))
                 {
-                    IHTMLTxtRange range3 = range.duplicate();
-                    range3.collapse(true);
-                    int num2 = -range3.move("Character", -2147483647);
+                    IHTMLTxtRange rightMarkerRange = range.duplicate();
+                    rightMarkerRange.collapse(true);
+                    int end = -rightMarkerRange.move("Character", -2147483647);
                     range.text = "";
                     range = element.createTextRange();
-                    range.move("character", num);
-                    range.moveEnd("character", num2 - num);
+                    range.move("character", start);
+                    range.moveEnd("character", end - start);
                     range.select();
                     if (this.webBrowser.Document.Body != null)
                     {
