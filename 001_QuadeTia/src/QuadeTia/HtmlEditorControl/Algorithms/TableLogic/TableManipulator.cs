@@ -454,8 +454,8 @@ namespace QuadeTia.HtmlEditorControl.Algorithms.TableLogic
                     {
                         // Turns the visual column back into a DOM index for this row, capped at
                         // the row's cell count so the cell is appended when the row is shorter.
-                        int num = columnCount - gotchaDict[htmlTableRow.rowIndex];
-                        htmlTableRow.insertCell(htmlTableRow.cells.length < num ? htmlTableRow.cells.length : num);
+                        int insertIndex = columnCount - gotchaDict[htmlTableRow.rowIndex];
+                        htmlTableRow.insertCell(htmlTableRow.cells.length < insertIndex ? htmlTableRow.cells.length : insertIndex);
                     }
                 }
             }
@@ -539,7 +539,7 @@ namespace QuadeTia.HtmlEditorControl.Algorithms.TableLogic
                                     // The check uses the rowSpan before it is raised. A cell that
                                     // reaches the new row is stretched once to cover it, and the
                                     // new row gets no cell of its own in those columns.
-                                    bool flag = htmlTableRow.rowIndex + htmlTableCell.rowSpan > newTableRow.rowIndex;
+                                    bool reachesNewRow = htmlTableRow.rowIndex + htmlTableCell.rowSpan > newTableRow.rowIndex;
                                     for (int colCount = 0; colCount < htmlTableCell.colSpan; ++colCount)
                                     {
                                         if (gotchaDict.ContainsKey(columnCounter))
@@ -547,14 +547,14 @@ namespace QuadeTia.HtmlEditorControl.Algorithms.TableLogic
                                             // A later row only overwrites the entry when its cell
                                             // reaches the new row, so an earlier covering cell is
                                             // not replaced by null.
-                                            if (flag)
+                                            if (reachesNewRow)
                                                 gotchaDict[columnCounter] = htmlTableCell;
                                         }
                                         else
-                                            gotchaDict.Add(columnCounter, flag ? htmlTableCell : null);
+                                            gotchaDict.Add(columnCounter, reachesNewRow ? htmlTableCell : null);
                                         ++columnCounter;
                                     }
-                                    if (flag)
+                                    if (reachesNewRow)
                                         ++htmlTableCell.rowSpan;
                                 }
                             }
@@ -602,40 +602,40 @@ namespace QuadeTia.HtmlEditorControl.Algorithms.TableLogic
                     else
                         htmlTableCell = selectedCell as HTMLTableCell;
                     CellGrid selectCellMatrix = this.get_selected_cells_matrix((HTMLTable)table);
-                    List<GridPoint> positionList1 = selectCellMatrix.CellMap[htmlTableCell];
+                    List<GridPoint> cellPositions = selectCellMatrix.CellMap[htmlTableCell];
                     // The column removed is the leftmost visual column of the chosen cell.
-                    GridPoint startIndex = GridPoint.Min(positionList1);
-                    List<GridPoint> positionList2 = new List<GridPoint>();
+                    GridPoint startIndex = GridPoint.Min(cellPositions);
+                    List<GridPoint> columnPositions = new List<GridPoint>();
                     for (int index = 0; index < table.rows.length; ++index)
                     {
                         if (index < selectCellMatrix.SizeRow)
-                            positionList2.Add(selectCellMatrix.Positions[startIndex.Cell, index]);
+                            columnPositions.Add(selectCellMatrix.Positions[startIndex.Cell, index]);
                     }
                     List<HTMLTableCell> htmlTableCellList = new List<HTMLTableCell>();
-                    foreach (GridPoint pos in positionList2)
+                    foreach (GridPoint pos in columnPositions)
                     {
                         if (pos != null)
                         {
-                            HTMLTableCell htmlTableCell1 = ((table.rows.item(pos.Row, Missing.Value) as IHTMLTableRow).cells.item(pos.Cell, Missing.Value) as
+                            HTMLTableCell columnCell = ((table.rows.item(pos.Row, Missing.Value) as IHTMLTableRow).cells.item(pos.Cell, Missing.Value) as
                               HTMLTableCell);
                             // A cell spanning several rows appears in the column more than once
                             // but is handled once.
-                            if (!htmlTableCellList.Contains(htmlTableCell1))
-                                htmlTableCellList.Add(htmlTableCell1);
+                            if (!htmlTableCellList.Contains(columnCell))
+                                htmlTableCellList.Add(columnCell);
                         }
                     }
-                    foreach (HTMLTableCell htmlTableCell1 in htmlTableCellList)
+                    foreach (HTMLTableCell columnCell in htmlTableCellList)
                     {
                         // Wide cells lose one column of span. Cells one column wide are removed.
-                        if (htmlTableCell1.colSpan > 1)
-                            htmlTableCell1.colSpan--;
+                        if (columnCell.colSpan > 1)
+                            columnCell.colSpan--;
                         else
-                            ((IHTMLDOMNode)htmlTableCell1).removeNode(true);
+                            ((IHTMLDOMNode)columnCell).removeNode(true);
                     }
-                    IHTMLTableRow htmlTableRow1 = table.rows.item(0, Missing.Value) as IHTMLTableRow;
+                    IHTMLTableRow firstRow = table.rows.item(0, Missing.Value) as IHTMLTableRow;
                     // If the first row has no cells left, the whole table element is removed from
                     // its parent.
-                    if (htmlTableRow1.cells.length == 0)
+                    if (firstRow.cells.length == 0)
                     {
                         IHTMLDOMNode htmlDomNode;
                         if ((htmlDomNode = table as IHTMLDOMNode) != null)
@@ -705,7 +705,7 @@ namespace QuadeTia.HtmlEditorControl.Algorithms.TableLogic
                             HTMLTableCell htmlTableCell = htmlTableCellList[cellRun];
                             List<GridPoint> positionList = matrixSelectedCells.CellMap[htmlTableCell];
                             GridPoint startIndex = GridPoint.Min(positionList);
-                            int num1 = -1;
+                            int lastCellBefore = -1;
                             // Finds the last cell that starts in the next row left of where the
                             // moved cell ends. The copy goes right after it, or at index 0 if
                             // there is none.
@@ -713,12 +713,12 @@ namespace QuadeTia.HtmlEditorControl.Algorithms.TableLogic
                             {
                                 GridPoint pos = matrixSelectedCells.Positions[cellCounter, htmlTableRow.rowIndex];
                                 if (pos != null && pos.Row == htmlTableRow.rowIndex)
-                                    num1 = pos.Cell;
+                                    lastCellBefore = pos.Cell;
                             }
-                            HTMLTableCell htmlTableCell1 = (HTMLTableCell)htmlTableRow.insertCell(num1 + 1);
-                            htmlTableCell1.rowSpan = htmlTableCell.rowSpan - 1;
-                            htmlTableCell1.colSpan = htmlTableCell.colSpan;
-                            htmlTableCell1.innerHTML = htmlTableCell.innerHTML;
+                            HTMLTableCell movedCell = (HTMLTableCell)htmlTableRow.insertCell(lastCellBefore + 1);
+                            movedCell.rowSpan = htmlTableCell.rowSpan - 1;
+                            movedCell.colSpan = htmlTableCell.colSpan;
+                            movedCell.innerHTML = htmlTableCell.innerHTML;
                         }
                     }
                     // The row is removed only after the tall cells have been copied, because their
@@ -778,8 +778,8 @@ namespace QuadeTia.HtmlEditorControl.Algorithms.TableLogic
             List<GridPoint> positionList = matrixSelectedCells.GetPositionsForCells(cells);
             GridPoint startIndex = GridPoint.Min(positionList);
             GridPoint endIndex = GridPoint.Max(positionList);
-            int num1 = endIndex.Cell - startIndex.Cell;
-            int num2 = endIndex.Row - startIndex.Row;
+            int columnOffset = endIndex.Cell - startIndex.Cell;
+            int rowOffset = endIndex.Row - startIndex.Row;
             string str = string.Empty;
             foreach (HTMLTableCell htmlTableCell in cells)
             {
@@ -788,8 +788,8 @@ namespace QuadeTia.HtmlEditorControl.Algorithms.TableLogic
                     ((IHTMLDOMNode)htmlTableCell).removeNode(true);
             }
             cells[0].innerHTML = str.Trim();
-            cells[0].colSpan = num1 + 1;
-            cells[0].rowSpan = num2 + 1;
+            cells[0].colSpan = columnOffset + 1;
+            cells[0].rowSpan = rowOffset + 1;
         }
 
         /// <summary>
@@ -803,31 +803,31 @@ namespace QuadeTia.HtmlEditorControl.Algorithms.TableLogic
           HTMLTableCell startHtmlTableCell, HTMLTableCell endHtmlTableCell)
         {
             // Starts with the rectangle spanned by the start and end cells.
-            List<GridPoint> positionList1 = new List<GridPoint>();
-            positionList1.AddRange(matrixSelectedCells.CellMap[startHtmlTableCell]);
+            List<GridPoint> cornerPositions = new List<GridPoint>();
+            cornerPositions.AddRange(matrixSelectedCells.CellMap[startHtmlTableCell]);
             if (startHtmlTableCell != endHtmlTableCell)
-                positionList1.AddRange(matrixSelectedCells.CellMap[endHtmlTableCell]);
-            GridPoint startIndex = GridPoint.Min(positionList1);
-            GridPoint endIndex = GridPoint.Max(positionList1);
+                cornerPositions.AddRange(matrixSelectedCells.CellMap[endHtmlTableCell]);
+            GridPoint startIndex = GridPoint.Min(cornerPositions);
+            GridPoint endIndex = GridPoint.Max(cornerPositions);
             TableCellSet tableBO = TableManipulator.create_tableboundaries(matrixSelectedCells, startIndex, endIndex);
-            bool flag = false;
+            bool complete = false;
             // Repeats until the rectangle contains every slot of every cell that touches it. This
             // way a spanning cell is never only partly inside the selection. The rectangle only
             // grows and is bounded by the grid, so the loop ends.
-            while (!flag)
+            while (!complete)
             {
-                List<GridPoint> positionList2 = new List<GridPoint>();
+                List<GridPoint> coveredPositions = new List<GridPoint>();
                 foreach (HTMLTableCell key in tableBO.All)
-                    positionList2.AddRange(matrixSelectedCells.CellMap[key]);
-                GridPoint startIndex1 = GridPoint.Min(positionList2);
-                GridPoint endIndex1 = GridPoint.Max(positionList2);
-                if (startIndex.Cell == startIndex1.Cell && startIndex.Row == startIndex1.Row &&
-                  endIndex.Cell == endIndex1.Cell && endIndex.Row == endIndex1.Row)
-                    flag = true;
+                    coveredPositions.AddRange(matrixSelectedCells.CellMap[key]);
+                GridPoint coveredStart = GridPoint.Min(coveredPositions);
+                GridPoint coveredEnd = GridPoint.Max(coveredPositions);
+                if (startIndex.Cell == coveredStart.Cell && startIndex.Row == coveredStart.Row &&
+                  endIndex.Cell == coveredEnd.Cell && endIndex.Row == coveredEnd.Row)
+                    complete = true;
                 else
                 {
-                    startIndex = startIndex1;
-                    endIndex = endIndex1;
+                    startIndex = coveredStart;
+                    endIndex = coveredEnd;
                     tableBO = TableManipulator.create_tableboundaries(matrixSelectedCells, startIndex, endIndex);
                 }
             }
