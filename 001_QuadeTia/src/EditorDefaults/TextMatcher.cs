@@ -113,10 +113,10 @@ namespace EditorDefaults
                 if (length == oldValue.Length)
                 {
                     // get fixed portion
-                    string str2 = startIndex + length < text.Length - 1 ? text.Substring(0, startIndex + length + 1) : text;
+                    string textToSelectionEnd = startIndex + length < text.Length - 1 ? text.Substring(0, startIndex + length + 1) : text;
 
                     // find the item
-                    int index = IndexOfMatch(str2, oldValue, startIndex, true, caseSesitive, wholeWord);
+                    int index = IndexOfMatch(textToSelectionEnd, oldValue, startIndex, true, caseSesitive, wholeWord);
 
                     /* check that item sarts with given index*/
                     if (index == startIndex)

@@ -438,15 +438,15 @@ namespace ListEditing {
 				stringBuilder.AppendFormat("<p{0} {1}>", tagAttributes, "selectionPending=\"true\"");
 			}
 
-			var source2 = new System.Collections.Generic.List<string>();
-			foreach (mshtml.IHTMLElement item2 in list) {
-				string itemAttributes = CssHtmlUtils.CssHelper.GetOpeningTagInner(item2.outerHTML, "li");
+			var itemHtmls = new System.Collections.Generic.List<string>();
+			foreach (mshtml.IHTMLElement listItem in list) {
+				string itemAttributes = CssHtmlUtils.CssHelper.GetOpeningTagInner(listItem.outerHTML, "li");
 				// An li with attributes has them kept on a span around its content. A bare li
 				// contributes its innerHTML unchanged.
-				source2.Add((string.IsNullOrEmpty(itemAttributes.Trim()) ? item2.innerHTML : string.Format("<span{0}>{1}</span>", itemAttributes, item2.innerHTML)));
+				itemHtmls.Add((string.IsNullOrEmpty(itemAttributes.Trim()) ? listItem.innerHTML : string.Format("<span{0}>{1}</span>", itemAttributes, listItem.innerHTML)));
 			}
 
-			stringBuilder.Append(string.Join("<br />", source2.ToArray()));
+			stringBuilder.Append(string.Join("<br />", itemHtmls.ToArray()));
 			if (!html.ToLower().Contains("<hr")) {
 				stringBuilder.Append("</p>");
 			}

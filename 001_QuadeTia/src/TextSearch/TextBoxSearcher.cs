@@ -57,15 +57,15 @@ namespace TextSearch
                 startindex = (alwaysSearchFromBeginning) ? this._textBox.SelectionStart : 0;
             }
 
-            var num = TextMatcher.IndexOfMatch(this._textBox.Text, findText, startindex, searchForward, caseSensitive, wholeWord);
-            if (num < 0)
+            var matchIndex = TextMatcher.IndexOfMatch(this._textBox.Text, findText, startindex, searchForward, caseSensitive, wholeWord);
+            if (matchIndex < 0)
             {
                 return false;
             }
 
             // The selection length is the search text's length. This holds because the pattern is
             // escaped literal text, so a match has the same length even when the case differs.
-            this._textBox.Select(num, findText.Length);
+            this._textBox.Select(matchIndex, findText.Length);
             return true;
         }
 

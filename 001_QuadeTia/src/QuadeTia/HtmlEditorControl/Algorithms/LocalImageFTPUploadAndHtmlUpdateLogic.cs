@@ -195,7 +195,7 @@ namespace QuadeTia.HtmlEditorControl.Algorithms
                 }
             }
 
-            int num = 0;
+            int fileNumber = 0;
             foreach (string imagePath in dictionary.Keys)
             {
                 string fileName = Path.GetFileName(imagePath);
@@ -210,8 +210,8 @@ namespace QuadeTia.HtmlEditorControl.Algorithms
                 int? port = ftpSettings.Port;
                 FtpFileTransfer ftpFileTransfer = new FtpFileTransfer(host, userName, password, localFilePath, remoteFileName, remotePath, ftpSettings.ConnectionMode == FTPSettings.ConnectionModes.Active ? FTPConnectMode.ACTIVE : FTPConnectMode.PASV, ftpSettings.Timeout, port);
                 // Copies the loop counter so each progress handler reports its own file index
-                // rather than the final value of num.
-                int index = num;
+                // rather than the final value of fileNumber.
+                int index = fileNumber;
                 ftpFileTransfer.ProgressChanged += delegate(object sender, FileTransferProgressEventArgs e)
                 {
                     this.RaiseProgressChanged(dictionary.Keys.Count, index, fileName, e.FileSize, e.Percentage, e.SpeedKbps);
@@ -234,7 +234,7 @@ namespace QuadeTia.HtmlEditorControl.Algorithms
                     imageNode.SetAttributeValue("src", imageInfo.ProcessedImageName);
                 }
 
-                num++;
+                fileNumber++;
             }
 
             return htmlDocument.DocumentNode.InnerHtml;
@@ -252,8 +252,8 @@ namespace QuadeTia.HtmlEditorControl.Algorithms
                 // file index 1 at 50% reports 33 + 16.5, truncated to 49. Because of the rounding,
                 // the last file can finish below 100. fileCount is never zero here, since progress
                 // only comes from a file being uploaded.
-                int num = 100 / fileCount;
-                int overallPercentage = (int)((decimal)(fileIndex * num) + (decimal)percentage / 100m * (decimal)num);
+                int share = 100 / fileCount;
+                int overallPercentage = (int)(fileIndex * share + percentage / 100m * share);
                 this.ProgressChanged(this, new MultipleFtpFileTransferProgressChangedEventArg(overallPercentage, fileCount, fileIndex, fileName, fileSize, percentage, speedKbps));
             }
         }
