@@ -133,15 +133,7 @@ namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
                         }
                         catch { }
 
-                        var protocol = "http";
-                        try
-                        {
-                            protocol = new Uri(URL).Scheme;
-                        }
-                        catch (Exception)
-                        { }
-
-                        string u = protocol + "://www.youtube.com/embed/" + m;
+                        string u = UrlScheme() + "://www.youtube.com/embed/" + m;
                         TheActiveHTMLElement.setAttribute("src", u, 0);
 
                         // The style size goes first, so the size ends up only in the width and
@@ -203,10 +195,6 @@ namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
         {
             string p = null;
 
-            // Falls back to http when the URL is null or not absolute, since the Uri constructor
-            // then throws.
-            var protocol = "http";
-
             try
             {
                 p = Regex.Match(URL, @"youtu(?:\.be|be\.com)/(?:.*v(?:/|=)|(?:.*/)?)([a-zA-Z0-9-_]+)", RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Singleline).Groups[1].Value;
@@ -214,21 +202,12 @@ namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
             }
             catch { }
 
-
-            try
-            {
-                var uri = new Uri(URL);
-                protocol = uri.Scheme;
-            }
-            catch (Exception)
-            { }
-
             var allValidAttributes = new List<string>();
 
             // With no URL there is no src at all, but the other attributes are still written.
             if (!string.IsNullOrEmpty(URL))
             {
-                allValidAttributes.Add(string.Format("src=\"{0}{1}{2}{3}\"", protocol, "://", "www.youtube.com/embed/", p));
+                allValidAttributes.Add(string.Format("src=\"{0}{1}{2}{3}\"", UrlScheme(), "://", "www.youtube.com/embed/", p));
             }
 
             if (!string.IsNullOrEmpty(Title))
@@ -290,6 +269,22 @@ namespace QuadeTia.HtmlEditorControl.Domain.BOs.Entities
 
 
         #endregion
+
+        /// <summary>
+        /// The scheme of URL; http when URL is null or not absolute, since the Uri constructor then
+        /// throws.
+        /// </summary>
+        private string UrlScheme()
+        {
+            try
+            {
+                return new Uri(URL).Scheme;
+            }
+            catch (Exception)
+            {
+                return "http";
+            }
+        }
 
         public string URL { get; set; }
         public string Width { get; set; }
