@@ -107,7 +107,7 @@ namespace HtmlMailExport
             string path;
             foreach (var img in imageNodes)
             {
-                path = this.getPath(img.Attributes["src"] == null ? null : img.Attributes["src"].Value);
+                path = this.getPath(img.GetAttributeValue("src", null));
                 if (File.Exists(path))
                 {
                     if (!_result.ContainsKey(path))
@@ -132,7 +132,7 @@ namespace HtmlMailExport
             string path;
             foreach (var img in imageNodes)
             {
-                path = img.Attributes["src"] == null ? null : img.Attributes["src"].Value;
+                path = img.GetAttributeValue("src", null);
                 if (path == null || !path.StartsWith("data:", StringComparison.OrdinalIgnoreCase))
                 {
                     continue;
