@@ -17,7 +17,7 @@ namespace QuadeTia.HtmlEditorControl.FrameworkExtensions.ZeroBorderTableUtils
 		/// </summary>
 		private const string BORDER_TYPE_ATTRIBUTE_NAME = "BorderType";
 
-		private readonly object _editorSyncRoot;
+		private readonly WebBrowser _editor;
 		/// <summary>
 		/// Starts signalled so the first worker may run; each DoWork waits on it and each
 		/// RunWorkerCompleted sets it, so decorating and undecorating never overlap.
@@ -43,7 +43,7 @@ namespace QuadeTia.HtmlEditorControl.FrameworkExtensions.ZeroBorderTableUtils
 
 			// Both workers hand their document walks to the editor control's thread, which owns the
 			// document.
-			_editorSyncRoot = editor;
+			_editor = editor;
 
 			editorDocument = editor.Document;
 			if (null == editorDocument)
@@ -381,7 +381,7 @@ namespace QuadeTia.HtmlEditorControl.FrameworkExtensions.ZeroBorderTableUtils
 			// Blocks until any running decorate or undecorate pass has completed.
 			_zeroBorderBusyEvent.WaitOne();
 
-			((Control)this._editorSyncRoot).Invoke((MethodInvoker)delegate
+			this._editor.Invoke((MethodInvoker)delegate
 			{
 				var tableElements = this.editorDocument.GetElementsByTagName("TABLE");
 				for (var i = 0; i < tableElements.Count; ++i)
@@ -417,7 +417,7 @@ namespace QuadeTia.HtmlEditorControl.FrameworkExtensions.ZeroBorderTableUtils
 		{
 			_zeroBorderBusyEvent.WaitOne();
 
-			((Control)this._editorSyncRoot).Invoke((MethodInvoker)delegate
+			this._editor.Invoke((MethodInvoker)delegate
 			{
 				var tableElements = this.editorDocument.GetElementsByTagName("TABLE");
 				foreach (HtmlElement element in tableElements)
