@@ -255,13 +255,13 @@ namespace ListEditing {
 					return;
 				}
 
+				mshtml.IHTMLElementCollection myCollection = EditorDomHelpers.MshtmlHelper.GetSelectedElement(document).parentElement.children as mshtml.IHTMLElementCollection;
 				// The selected items are the selectedCount sibling items that end at the caret
 				// element, so the first one is found by counting back among the siblings.
-				int firstSelectedIndex = GetFirstSelectedIndex(EditorDomHelpers.MshtmlHelper.GetSelectedElement(document).parentElement.children as mshtml.IHTMLElementCollection, sourceIndex, selectedCount);
+				int firstSelectedIndex = GetFirstSelectedIndex(myCollection, sourceIndex, selectedCount);
 				// The sibling items are divided into three groups: before, selected and after.
 				// Each group is kept as trimmed outerHTML so it can be put back together as a
 				// string.
-				mshtml.IHTMLElementCollection myCollection = EditorDomHelpers.MshtmlHelper.GetSelectedElement(document).parentElement.children as mshtml.IHTMLElementCollection;
 				var before = new System.Collections.Generic.List<string>();
 				var selected = new System.Collections.Generic.List<string>();
 				var after = new System.Collections.Generic.List<string>();
