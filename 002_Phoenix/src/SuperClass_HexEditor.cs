@@ -172,13 +172,15 @@ namespace Phoenix
 				}
 				System.IO.File.WriteAllBytes(DocPath, a);
 				editor.ByteProvider.ApplyChanges();
+				DocChanged = false;
+				return true;
 			} catch (System.Exception ex) {
 				Microsoft.VisualBasic.CompilerServices.ProjectData.SetProjectError(ex);
 				System.Exception ignore = ex;
+				Microsoft.VisualBasic.Interaction.MsgBox("There was a problem saving the file: " + DocPath);
 				Microsoft.VisualBasic.CompilerServices.ProjectData.ClearProjectError();
+				return false;
 			}
-			DocChanged = false;
-			return true;
 		}
 
 		public override bool SaveAs()
@@ -229,7 +231,7 @@ namespace Phoenix
 				if (response == Microsoft.VisualBasic.MsgBoxResult.Cancel) {
 					OKtoClose = false;
 				} else if (response == Microsoft.VisualBasic.MsgBoxResult.Yes) {
-					Save();
+					OKtoClose = Save();
 				}
 			}
 			if (OKtoClose) {

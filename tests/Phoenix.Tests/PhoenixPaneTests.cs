@@ -76,6 +76,20 @@ namespace Phoenix.Tests
             pane.DeleteSelection();
             main.tidybar_Save.PerformClick();
             Assert.Empty(File.ReadAllBytes(path));
+
+            // A save that fails says so and leaves the pane changed; Yes to saving on close then keeps it open.
+            Raise(pane.editor, "OnKeyPress", new KeyPressEventArgs('1'));
+            File.Delete(path);
+            Directory.CreateDirectory(path);
+            PhoenixRun.OnDialog(error => error.Close());
+            main.tidybar_Save.PerformClick();
+            Assert.True(pane.DocChanged);
+            PhoenixRun.OnDialog(ask => { PhoenixRun.OnDialog(error => error.Close()); ask.DialogResult = DialogResult.Yes; });
+            Globals.SpecsForEditor(pane).EditorForm.Close();
+            Assert.False(Globals.SpecsForEditor(pane).EditorForm.IsDisposed);
+            Directory.Delete(path);
+            main.tidybar_Save.PerformClick();
+            Assert.Equal(new byte[] { 0x10 }, File.ReadAllBytes(path));
         }
 
         [Fact]
