@@ -114,6 +114,12 @@ namespace Phoenix.Tests
             source.Select(source.Text.IndexOf("big"), 3);
             editor.BtnBold.PerformClick();
             Assert.Contains("<b>big</b>", source.Text);
+
+            // Removing all formats unwraps every element outside the safe list, nested ones too.
+            editor.EditorMode = EditorModes.WYSIWYG_Design;
+            editor.Content.SetBodyHtml("<div><blockquote>deep</blockquote></div><p>end</p>");
+            editor.Formatting.RemoveFormatAll();
+            Assert.Equal("deep<p>end</p>", Body(editor));
         }
 
         [Fact]

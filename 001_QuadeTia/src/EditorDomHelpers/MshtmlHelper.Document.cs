@@ -154,15 +154,14 @@ namespace EditorDomHelpers
         }
         public static void UnwrapUnlistedElements(HtmlElementCollection elements)
         {
-            // Each element is checked before its children are visited, but unwrapping replaces it,
-            // so the recursion reads Children from the element object taken before the
-            // replacement.
+            // An element's children are visited before it is checked, because unwrapping
+            // replaces the element and its children with new nodes parsed from its inner html.
             for (int i = 0; i < elements.Count; i++)
             {
                 if (elements[i].Children.Count > 0)
                 {
-                    UnwrapIfUnlisted(elements[i]);
                     UnwrapUnlistedElements(elements[i].Children);
+                    UnwrapIfUnlisted(elements[i]);
                 }
                 else
                 {
