@@ -83,6 +83,12 @@ namespace Phoenix.Tests
             editor.DocumentTitle = "Found";
             Assert.Equal("Found", editor.DocumentTitle);
             Assert.Contains("no head", editor.DocumentHtml);
+
+            // In the source view the text is the source's, as it is typed.
+            editor.EditorMode = EditorModes.HTML_Edit;
+            TextBox source = editor.GetTheRawHtmlTextEditor();
+            source.Text = source.Text.Replace("no head", "typed");
+            Assert.Equal("typed", editor.Content.GetBodyText());
         }
 
         [Fact]

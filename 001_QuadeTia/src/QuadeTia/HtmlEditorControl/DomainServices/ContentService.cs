@@ -85,9 +85,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
                     }
 
                 case EditorModes.HTML_Edit:
-                    // In raw-source mode, text is taken from the browser's DocumentText, not from
-                    // the text box.
-                    return HtmlDocumentFactory.ExtractBodyText(_editorMembers.EditorWebBrowser.DocumentText);
+                    return HtmlDocumentFactory.ExtractBodyText(_editorMembers.EditorTextBoxForRawHtml.Text);
                
                 case EditorModes.ReadOnly_Preview:
                     try
