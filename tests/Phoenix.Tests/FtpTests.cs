@@ -118,6 +118,7 @@ namespace Phoenix.Tests
                 WinFormHtmlEditor editor = EditorWithTwoLocalImages(form, images, server.Port);
                 System.Collections.Concurrent.ConcurrentQueue<string> status = new System.Collections.Concurrent.ConcurrentQueue<string>();
                 editor.StatusChanged += (s, e) => status.Enqueue(e.StatusMessage);
+                Assert.False(editor.Content.IsFTPUploaderBusy);
 
                 Assert.True(Upload(editor).Successful);
 

@@ -46,7 +46,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
         /// <summary>
         /// Whether FTP uploader is busy.
         /// </summary>
-        public bool IsFTPUploaderBusy => _ftpApi.IsBusy;
+        public bool IsFTPUploaderBusy => _ftpApi != null && _ftpApi.IsBusy;
 
         #endregion
 
@@ -1552,8 +1552,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
             var ftpSettings = _editorMembers.Options.FTPSettingsForRemoteResources;
 
             // Each call creates a new uploader and replaces the field, so IsFTPUploaderBusy
-            // describes only the latest upload. It throws before any upload has started, because
-            // the field is still null.
+            // describes only the latest upload. Before any upload has started it is false.
             _ftpApi = new LocalImageFTPUploadAndHtmlUpdateLogic();
             _ftpApi.ProgressChanged += ftpUploadAndUpdateapi_ProgressChanged;
             _ftpApi.FtpUploadCompleted += ftpUploadAndUpdateapi_FtpUploadCompleted;
