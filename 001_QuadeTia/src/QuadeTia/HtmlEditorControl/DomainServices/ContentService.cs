@@ -643,7 +643,7 @@ namespace QuadeTia.HtmlEditorControl.DomainServices
                 case EditorModes.WYSIWYG_Design:
                     try
                     {
-                        while (!_editorMembers.EditorWebBrowser.IsReady) Application.DoEvents();
+                        while (_editorMembers.EditorWebBrowser.ReadyState != WebBrowserReadyState.Uninitialized && !_editorMembers.EditorWebBrowser.IsReady) Application.DoEvents();
 
                         if (_editorMembers.EditorWebBrowser.Document != null && _editorMembers.EditorWebBrowser.Document.Body != null)
                         {
