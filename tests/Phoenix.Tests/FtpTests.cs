@@ -129,6 +129,14 @@ namespace Phoenix.Tests
                 Assert.Contains("src=\"http://127.0.0.1/images/Beta.png\"", body);
                 // progress: the file, the whole upload's percentage, the file's percentage
                 Assert.Contains("Beta.png 100 100", status);
+
+                // Two images of one name from two folders keep apart on the server.
+                File.WriteAllBytes(Path.Combine(images, "Other", "a.png"), new byte[] { 4, 5 });
+                editor.DocumentHtml = "<html><body><p><img src=\"a.png\"> and <img src=\"Other/a.png\"></p></body></html>";
+                Assert.True(Upload(editor).Successful);
+                Assert.Equal(new byte[] { 4, 5 }, File.ReadAllBytes(Path.Combine(server.Folder, "a_1.png")));
+                Assert.Equal(File.ReadAllBytes(Path.Combine(images, "a.png")), File.ReadAllBytes(Path.Combine(server.Folder, "a.png")));
+                Assert.Contains("src=\"http://127.0.0.1/images/a_1.png\"", editor.Content.GetBodyHtml(false));
             }
             Directory.Delete(images, true);
         }

@@ -196,9 +196,16 @@ namespace QuadeTia.HtmlEditorControl.Algorithms
             }
 
             int fileNumber = 0;
+            HashSet<string> remoteFileNames = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             foreach (string imagePath in dictionary.Keys)
             {
                 string fileName = Path.GetFileName(imagePath);
+                // Images of one name from different folders get numbered remote names (a.png,
+                // a_1.png), so one upload does not overwrite the other.
+                for (int copy = 1; !remoteFileNames.Add(fileName); copy++)
+                {
+                    fileName = Path.GetFileNameWithoutExtension(imagePath) + "_" + copy + Path.GetExtension(imagePath);
+                }
                 LocalImageInfo imageInfo = dictionary[imagePath];
                 string host = ftpSettings.Host;
                 string userName = ftpSettings.UserName;
